@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves this object along a spline, looping from the start when the end is reached.
+/// </summary>
+public class TestBezierFollow : MonoBehaviour 
+{
+	public BezierSplineComponent spline;
+	public float overrideSpeed;
+	public bool maintainVertSpeed = true;
+	public bool matchStarshipSpeed = true;
+	public float percentOfStarshipSpeed = 1f;
+	
+	private float _speed;
+	private BaseSpline.SplineIterator _splineIter;
+	private Vector3 _tangent;
+	private Vector3 _savedTangent = Vector3.zero;
+
+	private void Awake () 
+	{
+		_splineIter = spline.Spline.GetIterator();
+		_splineIter.SetTransform(spline.transform);
+	}
+
+	private void Start()
+	{
+		if(!maintainVertSpeed)
+		{
+			_speed = overrideSpeed;
+		}
+	}
+
+	// Update is called once per frame
+	private void Update() 
+	{
+		if(maintainVertSpeed)
+		{
+			_speed = GameManager.StarShip.VertSpeed;
+		}
+
+		_tangent = _splineIter.GetTangent();
+		
+		// Rescales the speed so the vertical rate matches the ship. Only recomputed when the
+		// tangent changes, and skipped when tangent.x is zero. Tangent (3,4) at speed 8 gives
+		// 5/(4/8) = 10.
+		if(_tangent.x != 0f && maintainVertSpeed && _tangent != _savedTangent)
+		{
+			// Divides by tangent.y, so a horizontal tangent divides by zero.
+			_speed = new Vector2(_tangent.x, _tangent.y).magnitude / (_tangent.y / _speed);
+		}
+		
+		_splineIter.Iterate(_speed*Time.deltaTime);
+		transform.position = _splineIter.GetPosition();
+		
+		if(_savedTangent != _tangent)
+		{
+			_savedTangent = _tangent;
+		}
+		
+		// Wraps to the spline start once the offset reaches 100 percent.
+		if(_splineIter.GetOffsetPercent() >= 1f)
+		{
+			_splineIter.Reset();
+		}
+	}
+}
