@@ -88,35 +88,35 @@ int _defaultWidth;
 			
 			case 502:
 				//Fuel Capacity
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString() + "% EXTRA FUEL";
+				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% EXTRA FUEL";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorFuel;
 				break;
 				
 			case 503:
 				//Delivery Bar Increase
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString() + "% DELIVERY BAR CAPACITY";
+				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% DELIVERY BAR CAPACITY";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorFuel;
 				break;
 				
 			case 504:
 				//Reduce Acceleration
-				bonusLabel.text = "BEGIN RUNS " + (_t.bonusAmount * 100f).ToString() + "% SLOWER";
+				bonusLabel.text = "BEGIN RUNS " + (_t.bonusAmount * 100f).ToString("G7") + "% SLOWER";
 				bonusLabel.color = Color.white;
 				descriptionBG.color = writerRef.colorSpeed;
 				break;
 				
 			case 505:
 				//More Driver Protection
-				bonusLabel.text = "+" + (_t.bonusAmount).ToString() + "s. DAMAGE PROTECTION AFTER HITS";
+				bonusLabel.text = "+" + (_t.bonusAmount).ToString("G7") + "s. DAMAGE PROTECTION AFTER HITS";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorProt;
 				break;
 				
 			case 506:
 				//Extra Cash
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString() + "% DELIVERY CASH EARNED";
+				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% DELIVERY CASH EARNED";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorCash;
 				break;

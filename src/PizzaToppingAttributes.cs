@@ -31,7 +31,8 @@ public class PizzaToppingAttributes : GameAttribute {
 
 			// Fills the "{x}" placeholder; running this twice does nothing more once it is
 			// replaced.
-			top.bonusName = top.bonusName.Replace("{x}", value.ToString());
+			// Seven significant digits, as Unity's runtime prints a float: 0.15 * 100 shows as 15.
+			top.bonusName = top.bonusName.Replace("{x}", value.ToString("G7"));
 		}
 	}
 

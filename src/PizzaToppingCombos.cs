@@ -36,7 +36,7 @@ public class PizzaToppingCombos : GameAttribute {
 
 			// Combos use "{0}" as the placeholder, not the "{x}" used by toppings, so table text
 			// must match.
-			combo.bonusName = combo.bonusName.Replace("{0}", value.ToString());
+			combo.bonusName = combo.bonusName.Replace("{0}", value.ToString("G7"));
 		}
 	}
 

@@ -44,6 +44,16 @@ namespace StandIn
         /// <summary>An active object of the running scene by name.</summary>
         public static GameObject Find(string name) => GameObject.Find(name);
 
+        /// <summary>Any object of the running scene by name, inactive ones too (active ones first).</summary>
+        public static GameObject FindAny(string name) =>
+            GameObject.Find(name) ?? Engine.SceneObjects().FirstOrDefault(g => g.name == name);
+
+        /// <summary>What the screen shows: each active, enabled, visible UILabel with text, in hierarchy order.</summary>
+        public static IEnumerable<UILabel> VisibleLabels() =>
+            Engine.SceneObjects().Where(g => g.transform.parent == null)
+                .SelectMany(root => root.GetComponentsInChildren<UILabel>())
+                .Where(l => l.enabled && !string.IsNullOrEmpty(NGUIText.StripSymbols(l.text)) && l.finalAlpha > 0.001f);
+
         /// <summary>Makes the object a prefab (an asset): out of the scene, no callbacks, found by nothing but its references.</summary>
         public static GameObject Prefab(GameObject g) { Engine.MakeAsset(g); return g; }
         /// <summary>Puts an asset where Resources.Load finds it.</summary>

@@ -29,6 +29,7 @@ namespace UnityEngine
             if (c is Collider col) colliders.Add(col);
             if (c is Renderer r) renderers.Add(r);
         }
+        internal static IEnumerable<GameObject> SceneObjects() => objects.ToList().Where(g => !g.destroyed && !g.isAsset);
         internal static IEnumerable<GameObject> LiveObjects() => objects.ToList().Where(g => g.Live);
         internal static IEnumerable<Object> FindComponents(Type type)
         {

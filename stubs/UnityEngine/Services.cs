@@ -22,13 +22,13 @@ namespace UnityEngine
         public static float timeSinceLevelLoad => (float)gameTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
+        /// <summary>A new frame: the clock moves on by the last frame's time, so the first frame runs at time 0, as in Unity.</summary>
         internal static void Advance()
         {
+            if (frameCount > 0) { gameTime += deltaTime; realtime += unscaledDeltaTime; }
             frameCount++;
             unscaledDeltaTime = Engine.FrameTime;
             deltaTime = Engine.FrameTime * scale;
-            gameTime += (double)Engine.FrameTime * scale;
-            realtime += Engine.FrameTime;
         }
         internal static void Reset() { gameTime = 0; realtime = 0; scale = 1f; frameCount = 0; deltaTime = 0; }
     }
