@@ -48,6 +48,9 @@ namespace StandIn
         public static GameObject FindAny(string name) =>
             GameObject.Find(name) ?? Engine.SceneObjects().FirstOrDefault(g => g.name == name);
 
+        /// <summary>The root objects of the scene being built or run.</summary>
+        public static GameObject[] SceneRoots() => Engine.SceneObjects().Where(g => g.transform.parent == null).ToArray();
+
         /// <summary>What the screen shows: each active, enabled, visible UILabel with text, in hierarchy order.</summary>
         public static IEnumerable<UILabel> VisibleLabels() =>
             Engine.SceneObjects().Where(g => g.transform.parent == null)

@@ -95,15 +95,24 @@ namespace UnityEngine
             }
         }
         float HalfWidth => orthographicSize * aspect;
+        /// <summary>The view's lower left corner: a 2D Toolkit camera sits there, a plain camera in the middle.</summary>
+        Vector3 Corner
+        {
+            get
+            {
+                Vector3 p = transform.position;
+                return GetComponent("tk2dCamera") != null ? p : new Vector3(p.x - HalfWidth, p.y - orthographicSize, p.z);
+            }
+        }
         public Vector3 WorldToViewportPoint(Vector3 w)
         {
-            Vector3 p = transform.position;
-            return new Vector3((w.x - p.x) / (2f * HalfWidth) + 0.5f, (w.y - p.y) / (2f * orthographicSize) + 0.5f, w.z - p.z);
+            Vector3 c = Corner;
+            return new Vector3((w.x - c.x) / (2f * HalfWidth), (w.y - c.y) / (2f * orthographicSize), w.z - c.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
-            Vector3 p = transform.position;
-            return new Vector3(p.x + (v.x - 0.5f) * 2f * HalfWidth, p.y + (v.y - 0.5f) * 2f * orthographicSize, p.z + v.z);
+            Vector3 c = Corner;
+            return new Vector3(c.x + v.x * 2f * HalfWidth, c.y + v.y * 2f * orthographicSize, c.z + v.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z));
@@ -111,8 +120,8 @@ namespace UnityEngine
         public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         internal bool Sees(Bounds b)
         {
-            Vector3 p = transform.position;
-            return b.max.x >= p.x - HalfWidth && b.min.x <= p.x + HalfWidth && b.max.y >= p.y - orthographicSize && b.min.y <= p.y + orthographicSize;
+            Vector3 c = Corner;
+            return b.max.x >= c.x && b.min.x <= c.x + 2f * HalfWidth && b.max.y >= c.y && b.min.y <= c.y + 2f * orthographicSize;
         }
     }
 

@@ -50,8 +50,9 @@ namespace UnityEngine
         {
             if (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
             string s = where + ": " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace;
+            // Like Unity's console, a repeated message is shown once.
+            if (!errors.Contains(s)) log(s);
             errors.Add(s);
-            log(s);
         }
 
         // ---- activation ----

@@ -98,7 +98,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
-            Component c = (Component)Activator.CreateInstance(type);
+            Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             Serialization.ApplyDefaults(c);
             components.Add(c);

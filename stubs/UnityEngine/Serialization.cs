@@ -22,7 +22,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo x in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!x.IsInitOnly && !x.IsNotSerialized && (x.IsPublic || x.IsDefined(typeof(SerializeField), true)) && Serializable(x.FieldType))
+                    if (!x.IsInitOnly && !x.IsDefined(typeof(NonSerializedAttribute), false) && (x.IsPublic || x.IsDefined(typeof(SerializeField), true)) && Serializable(x.FieldType))
                         list.Add(x);
             return fieldCache[type] = list.ToArray();
         }
@@ -147,7 +147,7 @@ namespace UnityEngine
             foreach (Component c in src.components)
             {
                 if (c is Transform) continue;
-                var copy = (Component)Activator.CreateInstance(c.GetType());
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.Attach(dst);
                 dst.components.Add(copy);
                 Engine.RegisterComponent(copy);
