@@ -15,11 +15,12 @@ public static partial class FlightScene
         public Starship ship;
         public SpawnPool enemies, ambient, chunks, helpers, projectiles, particles, uiPool;
         public Transform ground;
+        public bool tutorial;
     }
 
     public static void Build(bool tutorial)
     {
-        var p = new Parts { common = CommonScene.Build(false, "Sector1", "Sector2", "Sector3") };
+        var p = new Parts { common = CommonScene.Build(false, "Sector1", "Sector2", "Sector3"), tutorial = tutorial };
         p.ui = p.common.center;
         p.common.gameCamera.gameObject.AddComponent<QuickFollow>();
         Pools(p);
@@ -29,8 +30,20 @@ public static partial class FlightScene
         Hud(p);
         Level(p);
         GameOver(p);
+        Run(p);
+        Deliveries(p);
+        Abilities(p);
+        Tutorial(p);
+        DebugTools(p);
         CommonScene.Finish(p.common);
     }
+
+    // Each job's part of the scene is built in its own file.
+    static partial void Run(Parts p);
+    static partial void Deliveries(Parts p);
+    static partial void Abilities(Parts p);
+    static partial void Tutorial(Parts p);
+    static partial void DebugTools(Parts p);
 
     static SpawnPool Pool(string name)
     {

@@ -4,20 +4,42 @@ using UnityEngine;
 
 public static partial class MenuScene
 {
+    /// <summary>What the parts of the scene builder hand each other.</summary>
+    public class Parts
+    {
+        public CommonScene.Parts common;
+        public Transform ui;
+        public MenuManager menu;
+        public MenuSceneLoadHandler loader;
+        public bool tutorial;
+    }
+
     public static void Build(bool tutorial)
     {
-        CommonScene.Parts common = CommonScene.Build(true, "Menu");
+        var m = new Parts { common = CommonScene.Build(true, "Menu"), tutorial = tutorial };
+        m.ui = m.common.center;
         Make.Object("AudioListener").AddComponent<AudioListener>();
-        MenuManager menu = Make.Object("MenuManager").AddComponent<MenuManager>();
+        m.menu = Make.Object("MenuManager").AddComponent<MenuManager>();
 
-        Transform ui = common.center;
-        MenuSceneLoadHandler loader = Make.Button<MenuSceneLoadHandler>("LaunchButton", ui, 0f, -400f);
+        MenuSceneLoadHandler loader = Make.Button<MenuSceneLoadHandler>("LaunchButton", m.ui, 0f, -400f);
+        m.loader = loader;
         Make.Fill(loader);
         Make.Label("LaunchLabel", loader.transform, "LAUNCH");
         loader.jibberish = new[] { "RECALIBRATING OVEN", "WARMING UP THE CHEESE", "PLOTTING DELIVERY COURSE" };
         loader.transitionOutSprites = new[] { Make.Object("Out0", loader.transform), Make.Object("Out1", loader.transform), Make.Object("Out2", loader.transform), Make.Object("Out3", loader.transform) };
         loader.transitionInSprites = Make.Children<UISprite>("In", loader.transform, 3);
         loader.menuTextRef.text = "MAIN MENU";
-        CommonScene.Finish(common);
+
+        PizzaScreens(m);
+        MoreScreens(m);
+        Tutorial(m);
+        DebugTools(m);
+        CommonScene.Finish(m.common);
     }
+
+    // Each screen of the menu is built in its own file.
+    static partial void PizzaScreens(Parts m);
+    static partial void MoreScreens(Parts m);
+    static partial void Tutorial(Parts m);
+    static partial void DebugTools(Parts m);
 }
