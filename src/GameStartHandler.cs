@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Title over the launch pad on the first load (the GameStartPanel). The title comes in, the
-/// liftoff button appears when the title is skipped or after titleTime, and the panel fades out
-/// when the run starts. Later loads hide this panel and use QuickLevelStartHandler instead.
+/// liftoff button appears when the title is tapped away, and the panel fades out when the run
+/// starts. Later loads hide this panel and use QuickLevelStartHandler instead.
 /// </summary>
 public class GameStartHandler : MonoBehaviour
 {
@@ -11,11 +11,8 @@ public class GameStartHandler : MonoBehaviour
     public UITweener[] titleTweens;
     public GameObject liftoffButton;
     public TweenAlpha[] alphaTweens;
-    public float titleTime = 4f;
 
-    private bool _titleShowing;
     private bool _skipped;
-    private float _elapsed;
 
     /// <summary>
     /// Called by LevelPreLoadHandler once the scene has settled. With the title disabled the
@@ -37,20 +34,6 @@ public class GameStartHandler : MonoBehaviour
             t.PlayForward();
         }
         liftoffButton.SetActive(false);
-        _elapsed = 0f;
-        _titleShowing = true;
-    }
-
-    void Update()
-    {
-        if (_titleShowing)
-        {
-            _elapsed += Time.deltaTime;
-            if (_elapsed >= titleTime)
-            {
-                Skip();
-            }
-        }
     }
 
     /// <summary>
@@ -58,7 +41,6 @@ public class GameStartHandler : MonoBehaviour
     /// </summary>
     public void Skip()
     {
-        _titleShowing = false;
         _skipped = true;
         foreach (GameObject go in titleObjects)
         {
@@ -72,7 +54,6 @@ public class GameStartHandler : MonoBehaviour
     /// </summary>
     public void StartRun()
     {
-        _titleShowing = false;
         foreach (TweenAlpha t in alphaTweens)
         {
             t.PlayForward();
