@@ -122,6 +122,8 @@ public class IAPHandler : MonoBehaviour
 		Soomla.Store.StoreEvents.OnMarketItemsRefreshFinished += OnMarketItemsRefreshFinished;
 		Soomla.Store.StoreEvents.OnIabServiceStarted += OnIabServiceStarted;
 		Soomla.Store.StoreEvents.OnIabServiceStopped += OnIabServiceStopped;
+		Soomla.Store.StoreEvents.OnRestoreTransactionsStarted += OnRestoreTransactionsStarted;
+		Soomla.Store.StoreEvents.OnRestoreTransactionsFinished += OnRestoreTransactionsFinished;
 		
 		// The refresh result arrives in OnMarketItemsRefreshFinished, which fills in the offer
 		// text and restores ownership.
@@ -450,6 +452,16 @@ public class IAPHandler : MonoBehaviour
 	
 	void OnRestoreTransactionsFinished(bool success)
 	{
+		// Mended: the restore's end closes the overlay Restore put up and tells the result with the
+		// restore strings (nothing read them, so the overlay stayed up for good).
+		if(_isRestoring)
+		{
+			_isRestoring = false;
+			restoringOverlay.SetActive(false);
+			dialogBox.gameObject.SetActive(true);
+			dialogTitle.text = success ? restoreSuccessTitle : restoreFailTitle;
+			dialogDescription.text = success ? restoreSuccessDescription : restoreFaileDescription;
+		}
 		if(success)
 		{
 			RestoreFinal();
@@ -606,6 +618,8 @@ public class IAPHandler : MonoBehaviour
 			Soomla.Store.StoreEvents.OnMarketItemsRefreshFinished -= OnMarketItemsRefreshFinished;
 			Soomla.Store.StoreEvents.OnIabServiceStarted -= OnIabServiceStarted;
 			Soomla.Store.StoreEvents.OnIabServiceStopped -= OnIabServiceStopped;
+			Soomla.Store.StoreEvents.OnRestoreTransactionsStarted -= OnRestoreTransactionsStarted;
+			Soomla.Store.StoreEvents.OnRestoreTransactionsFinished -= OnRestoreTransactionsFinished;
 		}
 	}
 	
@@ -663,6 +677,9 @@ public class IAPHandler : MonoBehaviour
 	{
 		restoringOverlay.SetActive(true);
 		_isRestoring = true;
+		// Mended: the store was never asked to restore, and this handler's restore events were never
+		// hooked (CompleteInitialize now does), so no restore ever ran.
+		Soomla.Store.SoomlaStore.RestoreTransactions();
 	}
 	
 	void ApplyNum(int num)

@@ -33,6 +33,7 @@ public static partial class FlightScene
         Run(p);
         Deliveries(p);
         Abilities(p);
+        Options(p);
         Tutorial(p);
         DebugTools(p);
         CommonScene.Finish(p.common);
@@ -42,6 +43,7 @@ public static partial class FlightScene
     static partial void Run(Parts p);
     static partial void Deliveries(Parts p);
     static partial void Abilities(Parts p);
+    static partial void Options(Parts p);
     static partial void Tutorial(Parts p);
     static partial void DebugTools(Parts p);
 
