@@ -65,14 +65,15 @@ public class AutoScroll : MonoBehaviour
 
 	public void ResetAutoScroll(string newLabel)
 	{
-		// The first segment skips this branch, so it neither destroys a follower nor rewinds to
-		// the stored position here.
+		// Mended: the follower of the old text goes whichever segment this is. The first segment
+		// kept it, and that orphan, never handed a follower of its own, threw on reaching the start.
+		if(_nextScroll != null)
+		{
+			Destroy(_nextScroll.gameObject);
+		}
+		// The first segment skips this branch, so it does not rewind to the stored position here.
 		if(!first)
 		{
-			if(_nextScroll != null)
-			{
-				Destroy(_nextScroll.gameObject);
-			}
 			transform.localPosition = MenuManager.PizzaCreatorDefaultScrollPositionLocal;
 			MenuManager.PizzaCreatorAutoScrollRef = this;
 			first = false;

@@ -4,7 +4,7 @@ public class BuyIngredientButton : MonoBehaviour
 {
     public int initialCost = 500;
     /// <summary>
-    /// Each purchase multiplies the price by this and rounds, so 500 → 595 → 707, until it stops at
+    /// Each purchase multiplies the price by this and rounds, so 500 → 595 → 708, until it stops at
     /// maxCost.
     /// </summary>
     public float modCostRate = 1.189207f;

@@ -16,8 +16,7 @@ public static partial class MenuScene
     {
         public static void Build(Parts m)
         {
-            GameObject buttons = Make.Object("MenuButtons", m.ui, 0f, -100f);
-            buttons.AddComponent<InterfaceElement>();
+            GameObject buttons = m.menuButtons;
             GameObject upgrades = Upgrades(m, out UpgradeChoicePremium goldShip);
             Opener("Upgrades", "UPGRADES", upgrades, buttons, 150f);
             Opener("Store", "STORE", Store(m, goldShip), buttons, 50f);

@@ -11,6 +11,8 @@ public static partial class MenuScene
         public Transform ui;
         public MenuManager menu;
         public MenuSceneLoadHandler loader;
+        /// <summary>The main menu's buttons, each opening a screen in their place.</summary>
+        public GameObject menuButtons;
         public bool tutorial;
     }
 
@@ -29,6 +31,8 @@ public static partial class MenuScene
         loader.transitionOutSprites = new[] { Make.Object("Out0", loader.transform), Make.Object("Out1", loader.transform), Make.Object("Out2", loader.transform), Make.Object("Out3", loader.transform) };
         loader.transitionInSprites = Make.Children<UISprite>("In", loader.transform, 3);
         loader.menuTextRef.text = "MAIN MENU";
+        m.menuButtons = Make.Object("MenuButtons", m.ui, 0f, -100f);
+        m.menuButtons.AddComponent<InterfaceElement>();
 
         PizzaScreens(m);
         MoreScreens(m);
