@@ -1044,6 +1044,7 @@ public class LevelManager : MonoBehaviour {
 		}
 
 		GameManager.GameOverManagerRef.Trigger();
+		gameOverElement.Activate(isFailure);
 
 		// Disable our StarShip's Collider
 		GameManager.StarShip.SetColliderState(false);
