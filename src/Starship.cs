@@ -51,6 +51,9 @@ public class Starship : MonoBehaviour
 	public float cloudShakeTime = 0.5f;
 	public float cloudShakeMagnitude = 3f;
 
+	// Past this height the level asks for the mega-reset chunk, whose trigger shifts the world down 150000.
+	public float megaResetHeight = 160000f;
+
 	public ShieldUI shieldUI;
 	public BarrelRollIndicator barrelRollIndicator;
 
@@ -172,6 +175,8 @@ public class Starship : MonoBehaviour
 		GameManager.LevelManagerRef.OnLiftoff();
 		TiltControlRef.Liftoff();
 		FullVertSpeed = StartingSpeed();
+		// The run starts with the shields set now (the debug +/- buttons change shieldAmount on the pad).
+		CurrentShields = shieldAmount;
 		VertSpeed = 0f;
 		speedState = SPEEDSTATE.normal;
 		_standstillX = transform.position.x;
@@ -220,6 +225,9 @@ public class Starship : MonoBehaviour
 			YHeight += climb;
 			AttemptTime += climb;
 		}
+		// Nothing set LevelManager.PrepForMega, so the world was never shifted down: far up, the level now sends the mega-reset chunk.
+		if(YHeight > megaResetHeight)
+			GameManager.LevelManagerRef.PrepForMega = true;
 		transform.position = new Vector3(x, YHeight, transform.position.z);
 	}
 

@@ -31,8 +31,9 @@ public static partial class FlightScene
         Level(p);
         GameOver(p);
         Run(p);
-        Deliveries(p);
         Abilities(p);
+        // After the sectors exist, so that each gets its delivery chunks.
+        Deliveries(p);
         Options(p);
         Tutorial(p);
         DebugTools(p);
