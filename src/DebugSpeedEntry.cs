@@ -12,7 +12,8 @@ public class DebugSpeedEntry : MonoBehaviour {
 	void Start () {
 		errorLabel.enabled = false;
 
-		input.label.text = GameManager.StarShip.startingVertSpeed.ToString();
+		// startingVertSpeed is the ship's array of starting speeds (one a sector): the first is shown, not the array's type name.
+		input.label.text = GameManager.StarShip.startingVertSpeed[0].ToString();
 	}
 
 	void OnEnable() {
