@@ -333,6 +333,9 @@ public class Starship : MonoBehaviour
 			return;
 
 		HitThisFrame = true;
+		// A hit during the flight tutorial's dodging lesson starts its count over.
+		if(GameManager.TutorialManagerRef.Phase == 2)
+			GameManager.TutorialManagerRef.ResetPhase2();
 		VertSpeed -= VertSpeed * slowDown;
 		if(isHumanoid && level.TheHeadSelector != null)
 			level.TheHeadSelector.SetRandomHead(true);
@@ -454,6 +457,8 @@ public class Starship : MonoBehaviour
 		ExecutingBarrelRoll = true;
 		_barrelRollCooling = true;
 		_barrelRoll.Trigger(left);
+		// The first roll brings up the barrel-roll tip (shown once; it holds the run until dismissed).
+		GameManager.TutorialManagerRef.CheckTutorialState(6005);
 		if(barrelRollIndicator != null)
 			barrelRollIndicator.Deactivate();
 		StartCoroutine(BarrelRollTimer());
@@ -515,6 +520,9 @@ public class Starship : MonoBehaviour
 		_laneWidth = width;
 		_pizzaSpeed = speed;
 		speedState = SPEEDSTATE.moveToPizza;
+		// With the multi-delivery charger the first lane brings up its tip.
+		if(GameManager.MultiDeliveryCharger)
+			GameManager.TutorialManagerRef.CheckTutorialState(6007);
 	}
 
 	/// <summary>

@@ -13,15 +13,17 @@ public static class Program
     {
         Host.RegisterScene(0, () => MenuScene.Build(false));
         Host.RegisterScene(1, () => FlightScene.Build(false));
+        Host.RegisterScene(3, () => FlightScene.Build(true));
+        Host.RegisterScene(4, () => MenuScene.Build(true));
     }
 
-    /// <summary>The index given as the only argument; else the level saved under levelToLoad; else the flight scene.</summary>
+    /// <summary>The index given as the only argument; else the level saved under levelToLoad; else the flight tutorial.</summary>
     public static int FirstScene(string[] args)
     {
         if (args.Length == 1 && int.TryParse(args[0], out int index)) return index;
         if (ES2.Exists(ExtensionsClass.Exists("levelToLoad")))
             return ES2.Load<int>(ExtensionsClass.ToFile("levelToLoad", PlayerPrefs.GetString("gravy")));
-        return 1;
+        return 3;
     }
 
     public static void Main(string[] args)

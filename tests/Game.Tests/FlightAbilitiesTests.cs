@@ -10,6 +10,8 @@ using Xunit;
 /// </summary>
 public class FlightAbilitiesTests : GameTest
 {
+    public FlightAbilitiesTests() => TipsSeen();
+
     static LevelManager Level => GameManager.LevelManagerRef;
     static Starship Ship => GameManager.StarShip;
     Transform mine;

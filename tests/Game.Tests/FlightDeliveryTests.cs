@@ -7,6 +7,8 @@ using Xunit;
 /// <summary>Deliveries and their cash, the game-over screen, the next run from the pad and the way back to the menu.</summary>
 public class FlightDeliveryTests : GameTest
 {
+    public FlightDeliveryTests() => TipsSeen();
+
     static Starship Ship => GameManager.StarShip;
 
     /// <summary>

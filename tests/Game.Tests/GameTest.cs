@@ -41,6 +41,13 @@ public abstract class GameTest : IDisposable
 
     protected string Screen() => Do("screen");
 
+    /// <summary>The one-time tips already seen, so that none holds a job that isn't about them.</summary>
+    protected static void TipsSeen()
+    {
+        foreach (string tip in new[] { "PizzaTutorial", "ShieldTutorial", "AbilityTutorial", "ScrapTutorial", "BarrelRollTutorial", "EMRTutorial", "MultiChargerTutorial" })
+            UnityEngine.PlayerPrefs.SetInt(tip, 1);
+    }
+
     /// <summary>Scripts must not throw while a job runs.</summary>
     protected void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n\n", Host.Errors.Take(3)));
 

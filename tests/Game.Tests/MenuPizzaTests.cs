@@ -10,6 +10,7 @@ public class MenuPizzaTests : GameTest
     /// <summary>The menu on a device holding this much cash, and, when given, these unlocked toppings.</summary>
     void OpenMenu(int cash = 0, int[] unlocked = null)
     {
+        TipsSeen();
         Directory.CreateDirectory(DataFolder);
         File.WriteAllText(Path.Combine(DataFolder, "cash"), "int\n" + cash + "\n");
         if (unlocked != null)
