@@ -101,12 +101,15 @@ public class RadialWarningMeter : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows caution only; the state is left unchanged here.
+	/// Shows the meter in caution; Update moves it to warning past warningThreshold.
 	/// </summary>
 	public void Trigger() {
 		StopAllCoroutines();
 		if(GameManager.StarShip.ZoneDamageAmount < warningThreshold) {
 			cautionSprite.enabled = true;
 		}
+		// The meter leaves off here, or Update never fills the bar and Reset keeps it hidden.
+		radialBar.enabled = _thisSprite.enabled = true;
+		state = STATE.onCaution;
 	}
 }

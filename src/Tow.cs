@@ -73,6 +73,8 @@ public class Tow : MonoBehaviour
         {
             this._selectedSpawnPos = this.spawnPointRight.position;
         }
+        // The trailing point chosen above was never applied, so the crate hung wherever the spawner sat.
+        this.spawner.transform.position = this._selectedSpawnPos;
         this.spawner.Create();
         yield break;
     }

@@ -1,0 +1,307 @@
+using System.Linq;
+using PathologicalGames;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The run: steering through the streaming level, obstacles and enemies, pickups, pause, and the end at zero
+/// heat; then the ship's rules they rest on (immunity, shields, zones).
+/// </summary>
+public class FlightRunTests : GameTest
+{
+    public FlightRunTests() => TipsSeen();
+
+    /// <summary>The flight from the title screen to liftoff. Deliveries are held back: their chunks are another job.</summary>
+    void Liftoff(bool quietSky = false)
+    {
+        Open(1);
+        Do("wait 1", "tap Title", "wait 2");
+        LevelManager level = GameManager.LevelManagerRef;
+        foreach (LevelManager.SECTOR s in level.sectors)
+            s.minTimeBetweenDeliveries = s.maxTimeBetweenDeliveries = 1e6f;
+        if (quietSky)
+        {
+            // Open sky only, and no mine dropped on a ship holding still: nothing ends the climb early.
+            foreach (LevelManager.ChunkHandler c in level.sectors[0].chunks)
+                if (c.label != "open") c.rate = 0;
+            level.standstillEnemies = null;
+        }
+        Do("tap LiftoffButton", "wait 2");
+    }
+
+    static Starship Ship => GameManager.StarShip;
+
+    /// <summary>A prefab the sector's chunks spawn, or one a pool spawns by name.</summary>
+    static Transform Prefab(string name)
+    {
+        foreach (string pool in new[] { "Helpers", "Enemies", "Particles", "Ambient" })
+            foreach (Transform t in PoolManager.Pools[pool].prefabs)
+                if (t.name == name) return t;
+        foreach (LevelManager.ChunkHandler c in GameManager.LevelManagerRef.sectors[0].chunks)
+        {
+            Transform root = c.chunk.transform;
+            var all = root.GetComponentsInChildren<SpawnerNew>().SelectMany(s => s.prefabList)
+                .Concat(root.GetComponentsInChildren<SpawnerBasic>().Select(s => s.prefabToSpawn))
+                .Concat(root.GetComponentsInChildren<SpawnArea>().SelectMany(a => a.enemyPrefabs.Select(g => g.transform).Append(a.replacementSpawner)));
+            Transform found = all.FirstOrDefault(t => t != null && t.name == name);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>Puts a copy of the prefab in the ship's path, the given distance ahead.</summary>
+    static Transform Ahead(string pool, string prefab, float distance, float dx = 0f) =>
+        PoolManager.Pools[pool].Spawn(Prefab(prefab), Ship.transform.position + new Vector3(dx, distance, 0f), Quaternion.identity);
+
+    static string[] Spawned(string pool) =>
+        PoolManager.Pools[pool].transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+
+    [Fact]
+    public void TiltSteersTheClimbingShipWithinTheClampAndTheHudFollows()
+    {
+        Liftoff();
+        string hud = Screen();
+        Assert.Contains("Speed: 00112928", hud);
+        Assert.Contains("Temperature: 1000 K", hud);
+        Assert.Contains("CurrentFuel: 100", hud);
+        Assert.Contains("TickerDefaultText: PIZZA STARSHIP NEWS", hud);
+
+        Do("tilt 0.25", "wait 5.5");
+        Assert.InRange(Ship.transform.position.x, 424f, 426f);
+        Assert.Contains("Ship_Default00", Do("show Starship"));
+        Do("tilt -0.25", "wait 0.3");
+        Assert.True(Ship.ShipSprite.scale.x < 0f, "leaning left mirrors the lean frame");
+        Assert.NotEqual("Ship_Default00", Ship.ShipSprite.CurrentSprite.name);
+        Do("wait 5");
+        Assert.InRange(Ship.transform.position.x, 200.5f, 203f);
+
+        // A tilt past the clamp steers no further than the clamp.
+        Do("tilt 2", "wait 6");
+        Assert.InRange(Ship.transform.position.x, 424f, 426f);
+        Assert.Equal(Ship.transform.position.y - FlightScene.PadHeight, GameManager.FollowCam.transform.position.y, 1);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SpeedStepsUpEveryTenThousandUnitsClimbed()
+    {
+        Liftoff(quietSky: true);
+        Do("wait 23");
+        Assert.Contains("Speed: 00112928", Screen());
+        Do("wait 4");
+        Assert.Equal(425f, Ship.FullVertSpeed);
+        Assert.Contains("Speed: 00119986", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheLevelStreamsChunksAheadWithTheirContentAndDropsThemBehindWhileTheTickerRuns()
+    {
+        Liftoff();
+        Transform first = StreamedChunks().OrderBy(c => c.position.y).First();
+        float firstY = first.position.y;
+        string screens = "";
+        for (int i = 0; i < 16; i++) screens += Do("wait 1", "screen");
+        Assert.Matches("Ticker(Traffic|Weather)Text: ", screens);
+        Assert.True(!first.gameObject.activeSelf || first.position.y > firstY, "the first chunk went back to the pool once passed");
+        Transform[] chunks = StreamedChunks();
+        Assert.NotEmpty(chunks);
+        Assert.All(chunks, c => Assert.True(c.GetComponent<Chunk>().ChunkTopY > Ship.YHeight - GameManager.DestroyYOffset));
+        Assert.True(GameManager.LevelManagerRef.TopChunkPoint > Ship.YHeight);
+        Assert.NotEmpty(Spawned("Enemies"));
+        Assert.Contains("SkyTile", Spawned("Ambient"));
+        Assert.Contains(Spawned("Particles"), n => n.StartsWith("Star"));
+        NoErrors();
+    }
+
+    /// <summary>The chunks the level spawned (not the ground chunk placed on the pad).</summary>
+    static Transform[] StreamedChunks() => PoolManager.Pools["Chunks"].transform.Cast<Transform>()
+        .Where(t => t.gameObject.activeSelf && t.GetComponent<PreRuntimePoolItem>() == null).ToArray();
+
+    [Fact]
+    public void AnAsteroidHitCostsHeatAndBlowsItUpThenItsHeatHomesInAndRefuels()
+    {
+        Liftoff();
+        Ahead("Enemies", "Asteroid", 250f);
+        Do("wait 0.8");
+        Assert.Contains("Temperature: 850 K", Screen());
+        Assert.Contains("Explosion", Spawned("Particles"));
+        Do("wait 1");
+        Assert.Matches(@"CurrentFuel: 1[1-9]\d", Screen());
+        Assert.DoesNotContain("LeftoverHeat", Spawned("Helpers"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void AZoneBurnsHeatEachSecondAndShowsTheWarningMeter()
+    {
+        Liftoff();
+        RadialWarningMeter meter = Object.FindObjectOfType<RadialWarningMeter>();
+        Ahead("Enemies", "RadiationZone", 250f);
+        Do("wait 0.6");
+        Assert.True(meter.radialBar.enabled && meter.cautionSprite.enabled, "the meter shows caution in the zone");
+        Assert.True(meter.radialBar.fillAmount < meter.startValue);
+        Assert.InRange(Ship.CurrentHeat, 800f, 999f);
+        Do("wait 2");
+        Assert.False(meter.radialBar.enabled, "the meter fades once the ship is out");
+        NoErrors();
+    }
+
+    [Fact]
+    public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
+    {
+        Liftoff();
+        Ahead("Helpers", "Crate", 200f);
+        Do("wait 0.8");
+        string screen = Screen();
+        Assert.Contains("BonusLabel: NEW TOPPING!", screen);
+        Assert.Contains("NewToppingPopUpText: NEW TOPPING", screen);
+        Do("wait 4");
+        Assert.DoesNotContain("NewToppingPopUpText", Screen());
+
+        Ship.HitShip(5000f, 0f, false, "test", false, 0);
+        Do("wait 2", "tap RestartButton", "wait 2");
+        Assert.Contains("NewIngredientNumber: 1", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void LeftoverHeatHomesInFromWithinItsRangeOnlyEvenWhenReused()
+    {
+        Liftoff();
+        GameObject magnet = Ship.GetComponentsInChildren<FuelMagnetEffect>(true)[0].gameObject;
+        Transform heat = Ahead("Helpers", "LeftoverHeat", 150f, 40f);
+        bool magnetShown = false;
+        for (int i = 0; i < 60 && heat.gameObject.activeSelf; i++) { Host.Step(); magnetShown |= magnet.activeSelf; }
+        Assert.True(magnetShown, "the magnet shows while the heat homes in");
+        Assert.Contains("CurrentFuel: 115", Screen());
+
+        Transform reused = Ahead("Helpers", "LeftoverHeat", 300f, 250f);
+        Assert.Same(heat, reused);
+        Do("wait 1");
+        Assert.True(reused.position.x > Ship.transform.position.x + 200f, "heat out of range drifts on");
+        Assert.Contains("CurrentFuel: 115", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void ATugHangsItsCrateOnItsTrailingSide()
+    {
+        Liftoff();
+        Transform left = Ahead("Enemies", "TowShip", 600f, 150f);
+        Transform right = Ahead("Enemies", "TowShip", 900f, -150f);
+        Do("wait 0.2");
+        Assert.True(left.GetComponentInChildren<Crate>().transform.position.x > left.position.x + 60f, "moving left, the crate trails on the right");
+        Assert.True(right.GetComponentInChildren<Crate>().transform.position.x < right.position.x - 60f, "moving right, the crate trails on the left");
+        NoErrors();
+    }
+
+    [Fact]
+    public void PauseStopsTheRunAndResumeBringsBackTheSameState()
+    {
+        Liftoff();
+        Do("tap PauseButtonFinal");
+        float y = Ship.YHeight;
+        Do("wait 1");
+        Assert.Contains("PausedLabel: PAUSED", Screen());
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(y, Ship.YHeight);
+        Ship.HitShip(100f, 0f, false, "test", false, 0);
+        Assert.Equal(1000f, Ship.CurrentHeat);
+
+        Do("tap ResumeButton", "wait 1");
+        Assert.DoesNotContain("PAUSED", Screen());
+        Assert.Equal(GameManager.GAMESTATES.flyingNormal, GameManager.GameState);
+        Assert.True(Ship.YHeight > y + 300f);
+
+        // The app going to the background pauses too; a delivery lane comes back as a delivery lane.
+        GameManager.GameState = GameManager.GAMESTATES.flyingDelivery;
+        Do("pause", "resume", "wait 1");
+        Assert.Contains("PausedLabel: PAUSED", Screen());
+        Do("tap ResumeButton");
+        Assert.Equal(GameManager.GAMESTATES.flyingDelivery, GameManager.GameState);
+        Assert.Equal(1f, Time.timeScale);
+        NoErrors();
+    }
+
+    [Fact]
+    public void WhenTheHeatIsGoneTheRunEndsInTheGameOverScreen()
+    {
+        Liftoff();
+        for (int i = 0; i < 8; i++) Ahead("Enemies", "Asteroid", 400f + i * 600f);
+        Do("wait 14");
+        Assert.Equal(0f, Ship.CurrentHeat);
+        Assert.Equal(GameManager.GAMESTATES.gameOver, GameManager.GameState);
+        Assert.Contains("GameOverHeader: GAME OVER", Screen());
+        NoErrors();
+    }
+
+    // ---- the ship's rules the run rests on ----
+
+    [Fact]
+    public void AHitWhileImmuneCostsNothingUntilTheImmunityRunsOut()
+    {
+        Liftoff();
+        Ship.HitShip(100f, 0.5f, false, "rock", false, 0);
+        Assert.Equal(900f, Ship.CurrentHeat);
+        Assert.Equal(200f, Ship.VertSpeed, 1);
+        Assert.True(Ship.FrameImmune);
+        Do("wait 0.5");
+        Ship.HitShip(100f, 0.5f, false, "rock", false, 0);
+        Assert.Equal(900f, Ship.CurrentHeat);
+        Do("wait 0.6");
+        // A whole-number slow-down is a percentage.
+        Ship.HitShip(100f, 50f, false, "rock", false, 0);
+        Assert.Equal(800f, Ship.CurrentHeat);
+        Assert.Equal(200f, Ship.VertSpeed, 1);
+        Assert.Contains("Temperature: 800 K", Do("wait 0.1", "screen"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void AShieldTakesTheHitInsteadOfHeatAndGoesDarkInTheHud()
+    {
+        Open(1);
+        GameManager.AddToAbilityUnlocks(9011);
+        Open(1);
+        Assert.Equal(2, Ship.shieldAmount);
+        Do("wait 1", "tap LiftoffButton", "wait 1");
+        ShieldUI row = Object.FindObjectOfType<ShieldUI>();
+        Assert.Equal(2, row.threeSprites.Count(s => s.enabled));
+
+        Ship.HitShip(150f, 0f, false, "rock", false, 0);
+        Assert.Equal(1000f, Ship.CurrentHeat);
+        Assert.Equal(1, Ship.CurrentShields);
+        Assert.True(Ship.ShieldImmune);
+        Assert.Equal("shield_off", row.threeSprites[1].spriteName);
+        Do("wait 1.1");
+        Ship.HitShip(150f, 0f, false, "rock", false, 0);
+        Do("wait 1.1");
+        Ship.HitShip(150f, 0f, false, "rock", false, 0);
+        Assert.Equal(0, Ship.CurrentShields);
+        Assert.Equal(850f, Ship.CurrentHeat);
+        Do("wait 0.1");
+        ShieldTracker icons = Object.FindObjectOfType<ShieldTracker>();
+        Assert.All(icons.shieldElements, e => Assert.False(e.sprites[0].enabled));
+        NoErrors();
+    }
+
+    [Fact]
+    public void AZoneCountsTheShareOfHeatTakenSinceEntryAndTheMeterTurnsToWarning()
+    {
+        Liftoff();
+        RadialWarningMeter meter = Object.FindObjectOfType<RadialWarningMeter>();
+        for (int i = 0; i < 60; i++)
+        {
+            Ship.HitShip(900f, 0f, true, "zone", false, 0);
+            Host.Step();
+        }
+        Assert.Equal(100f, Ship.CurrentHeat, 0);
+        Assert.Equal(0.9f, Ship.ZoneDamageAmount, 2);
+        Assert.True(meter.warningSprite.enabled && !meter.cautionSprite.enabled, "past the threshold the meter warns");
+        Host.Step();
+        Assert.Equal(0f, Ship.ZoneDamageAmount);
+        NoErrors();
+    }
+}
