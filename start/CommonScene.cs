@@ -24,6 +24,7 @@ public static class CommonScene
         p.gameManager = Make.Object("GameManager");
         p.gameManager.AddComponent<GameManager>();
         Tables.AddTo(p.gameManager);
+        p.gameManager.AddComponent<PrecheckDevice>().mainCollectionData = FlightScene.Collection;
         Make.Object("LevelLoader").AddComponent<LevelLoader>();
 
         GameObject cam = Make.Object("tk2dCamera", null, 0f, 0f, -70f);
@@ -61,6 +62,10 @@ public static class CommonScene
 
         LevelLoadPanel panel = Make.Object("LevelLoadPanel", p.center).AddComponent<LevelLoadPanel>();
         panel.cover = Make.Sprite("LoadCover", panel.transform, "black");
+        // Under the cover, so they show only while it fades in: a flipbook and a stepping "LOADING...".
+        SequentialEnable flipbook = Make.Object("LoadingFlipbook", panel.cover.transform).AddComponent<SequentialEnable>();
+        flipbook.spriteList = new[] { Make.Sprite("Loading0", flipbook.transform, "loading0"), Make.Sprite("Loading1", flipbook.transform, "loading1"), Make.Sprite("Loading2", flipbook.transform, "loading2") };
+        Make.Label("LoadingDots", panel.cover.transform, "LOADING").gameObject.AddComponent<StepLabel>().sequence = new[] { "LOADING", "LOADING.", "LOADING..", "LOADING..." };
         return p;
     }
 

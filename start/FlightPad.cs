@@ -13,7 +13,9 @@ public static partial class FlightScene
         SkipTitle skip = Make.Button<SkipTitle>("Title", title.transform, 0f, 200f);
         skip.startHandler = start;
         Make.Label("TitleLabel", skip.transform, "PIZZA STARSHIP");
-        Make.Label("TapToSkip", skip.transform, "TAP TO START", 0f, -60f);
+        FlashElement tapFlash = Make.Label("TapToSkip", skip.transform, "TAP TO START", 0f, -60f).gameObject.AddComponent<FlashElement>();
+        tapFlash.flashSpeed = 0.6f;
+        tapFlash.minAlpha = 0.3f;
         skip.gameObject.SetActive(false);
         start.titleObjects = new[] { skip.gameObject };
         start.alphaTweens = new[] { Make.Fade(title, 1f, 0f) };
@@ -31,6 +33,10 @@ public static partial class FlightScene
         p.pad = pad.transform;
         LiftoffButton liftoff = Make.Button<LiftoffButton>("LiftoffButton", pad.transform, 0f, -300f);
         Make.Label("LiftoffLabel", liftoff.transform, "LIFTOFF");
+        Make.Tween<TweenPosition>(liftoff.gameObject);
+        liftoff.gameObject.AddComponent<ButtonTweenCorrection>();
+        UISprite glow = Make.Sprite("PadGlow", pad.transform, "padglow", 0f, -300f);
+        glow.gameObject.AddComponent<WaitFrames>().tweenToPlayOnComplete = Make.Fade(glow.gameObject, 0f, 1f);
         liftoff.gameStartHandlerRef = start;
         liftoff.objectToDisable = pad;
         start.liftoffButton = liftoff.gameObject;
@@ -49,7 +55,9 @@ public static partial class FlightScene
         // The pause button is found by name when the scene loads, then hidden until liftoff.
         GameObject pauseObject = Make.Object("PauseButtonFinal", p.ui, 260f, 420f);
         UIPanel pausePanel = pauseObject.AddComponent<UIPanel>();
-        Make.Sprite("PauseIcon", pauseObject.transform, "pause");
+        TargetSpecificAnim pop = Make.Sprite("PauseIcon", pauseObject.transform, "pause").gameObject.AddComponent<TargetSpecificAnim>();
+        pop.tweener = Make.Scale(pop.gameObject, Vector3.one, new Vector3(1.2f, 1.2f, 1f), 0.1f);
+        Make.OnClick(pauseObject, pop, "Run");
         PauseButton pause = pauseObject.AddComponent<PauseButton>();
         pause.disableOnStart = true;
         pause.objectToDisable = pauseObject;
@@ -57,7 +65,8 @@ public static partial class FlightScene
         GameObject pauseMenu = Make.Object("PauseMenu", p.ui);
         pauseMenu.AddComponent<UIPanel>();
         InterfaceElement pauseMenuElement = pauseMenu.AddComponent<InterfaceElement>();
-        Make.Label("PausedLabel", pauseMenu.transform, "PAUSED", 0f, 200f);
+        Make.Fade(Make.Label("PausedLabel", pauseMenu.transform, "PAUSED", 0f, 200f).gameObject, 0f, 1f, 0.2f);
+        pauseMenu.AddComponent<AutoFadeEnabler>();
         Button resume = Make.Button<Button>("ResumeButton", pauseMenu.transform, 0f, 0f);
         Make.Label("ResumeLabel", resume.transform, "RESUME");
         resume.elementToActivate = pause;

@@ -33,12 +33,30 @@ public static partial class MenuScene
         loader.menuTextRef.text = "MAIN MENU";
         m.menuButtons = Make.Object("MenuButtons", m.ui, 0f, -100f);
         m.menuButtons.AddComponent<InterfaceElement>();
+        Make.Sprite("SplashCover", m.ui, "splash").gameObject.AddComponent<SpriteDisableStart>();
 
         PizzaScreens(m);
         MoreScreens(m);
         Tutorial(m);
         DebugTools(m);
+        MainButtons(m);
         CommonScene.Finish(m.common);
+    }
+
+    /// <summary>The main menu's buttons bob now and then, and fade back in each time the menu comes back.</summary>
+    static void MainButtons(Parts m)
+    {
+        Transform buttons = m.menuButtons.transform;
+        RandomWiggle wiggle = m.menuButtons.AddComponent<RandomWiggle>();
+        wiggle.objects = new[] { buttons.Find("PizzaButton"), buttons.Find("PizzeriaButton"), buttons.Find("UpgradesButton"), buttons.Find("StoreButton") };
+        wiggle.timeBetween = new Vector2(3f, 6f);
+        wiggle.numWiggles = new[] { 1, 3 };
+        MainMenuVisibilityHack back = m.menuButtons.AddComponent<MainMenuVisibilityHack>();
+        back.mainScene = true;
+        back.mainContainer = m.menuButtons;
+        back.backButtonObject = m.ui.Find("OptionsGear").gameObject;
+        back.backButtonAlpha = Make.Fade(back.backButtonObject, 0f, 1f);
+        back.mainButtonsAlpha = System.Array.ConvertAll(wiggle.objects, b => Make.Fade(b.gameObject, 0f, 1f));
     }
 
     // Each screen of the menu is built in its own file.
