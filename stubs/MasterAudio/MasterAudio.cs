@@ -40,8 +40,6 @@ public class MasterAudio : MonoBehaviour
 
     // ---- Sounds: nothing is heard; each call gives a playing variation of the sound group asked for.
 
-    public static PlaySoundResult PlaySound(string soundGroupName, float volumePercentage = 1f) => Play(soundGroupName);
-
     public static PlaySoundResult PlaySound3DAtTransform(string soundGroupName, Transform sourceTrans, float volumePercentage = 1f) => Play(soundGroupName);
     public static PlaySoundResult PlaySound3DFollowTransform(string soundGroupName, Transform sourceTrans, float volumePercentage = 1f) => Play(soundGroupName);
     public static void PlaySound3DAtTransformAndForget(string soundGroupName, Transform sourceTrans, float volumePercentage = 1f) => Play(soundGroupName);
