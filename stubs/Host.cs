@@ -12,10 +12,8 @@ namespace StandIn
     public static class Host
     {
         public static void RegisterScene(int index, Action builder) => Engine.RegisterScene(index, builder);
-        public static bool HasScene(int index) => Engine.HasScene(index);
         /// <summary>Opens a scene as the device opens the first one (no OnLevelWasLoaded).</summary>
         public static void Load(int index) => Engine.LoadNow(index, false);
-        public static int LoadedLevel => Application.loadedLevel;
 
         /// <summary>The data folder (PlayerPrefs, saves, gallery).</summary>
         public static string DataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
@@ -23,7 +21,6 @@ namespace StandIn
         public static Action<string> Log { get => Engine.log; set => Engine.log = value; }
         /// <summary>Exceptions the scripts threw (Unity logs them and goes on).</summary>
         public static IReadOnlyList<string> Errors => Engine.errors;
-        public static IReadOnlyList<string> Warnings => Engine.warnings;
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Step(); }
         /// <summary>Runs the game for so many seconds of game time (real frames while the game is paused).</summary>

@@ -29,15 +29,6 @@ public class MasterAudio : MonoBehaviour
         return bus;
     }
 
-    /// <summary>For scene builders: declares a playlist of this MasterAudio and returns it.</summary>
-    public Playlist AddPlaylist(string playlistName, params string[] songNames)
-    {
-        var list = new Playlist { playlistName = playlistName };
-        foreach (string song in songNames) list.MusicSettings.Add(new MusicSetting { songName = song });
-        musicPlaylists.Add(list);
-        return list;
-    }
-
     // ---- Sounds: nothing is heard; each call gives a playing variation of the sound group asked for.
 
     public static PlaySoundResult PlaySound3DAtTransform(string soundGroupName, Transform sourceTrans, float volumePercentage = 1f) => Play(soundGroupName);
@@ -107,7 +98,6 @@ public class GroupBus
 [System.Serializable]
 public class MusicSetting
 {
-    public string songName = "";
     public bool isLoop = true;
 }
 

@@ -13,8 +13,6 @@ public class HUDText : MonoBehaviour
     class Entry { public UILabel label; public Color color; public float removeAt; }
     [NonSerialized] List<Entry> entries = new List<Entry>();
 
-    public bool isVisible => entries.Count > 0;
-
     /// <summary>Shows the object's text in the colour for stayDuration seconds (unscaled), then fades it out.</summary>
     public void Add(object obj, Color c, float stayDuration)
     {

@@ -1,6 +1,6 @@
 // Replacement of NGUI (UI library): touches and the components that answer them. UICamera (on the UI
 // root with its Camera) delivers the device's touches: OnPress(true), then OnPress(false) and OnClick, sent
-// to the touched object; UIButton, UIToggle, UIEventTrigger and UIPlayTween answer those messages and run
+// to the touched object; UIButton, UIToggle and UIPlayTween answer those messages and run
 // their EventDelegates. UIInput holds typed text and shows it in its label.
 using System;
 using System.Collections.Generic;
@@ -117,29 +117,6 @@ public class UIToggle : MonoBehaviour
     void Show()
     {
         if (activeSprite != null) activeSprite.alpha = mValue ? 1f : 0f;
-    }
-}
-
-/// <summary>Runs delegates on a touch of its object.</summary>
-public class UIEventTrigger : MonoBehaviour
-{
-    /// <summary>The trigger whose delegates are running.</summary>
-    public static UIEventTrigger current;
-
-    public List<EventDelegate> onPress = new List<EventDelegate>();
-    public List<EventDelegate> onRelease = new List<EventDelegate>();
-    public List<EventDelegate> onClick = new List<EventDelegate>();
-
-    void OnPress(bool pressed) => Run(pressed ? onPress : onRelease);
-    void OnClick() => Run(onClick);
-
-    void Run(List<EventDelegate> list)
-    {
-        if (!enabled) return;
-        UIEventTrigger before = current;
-        current = this;
-        EventDelegate.Execute(list);
-        current = before;
     }
 }
 

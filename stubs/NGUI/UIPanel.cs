@@ -117,8 +117,6 @@ public class UICenterOnChild : MonoBehaviour
     public float springStrength = 8f;
     [NonSerialized] GameObject mCenteredObject;
 
-    public GameObject centeredObject => mCenteredObject;
-
     public void CenterOn(Transform target)
     {
         UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);

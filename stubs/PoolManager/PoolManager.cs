@@ -24,8 +24,6 @@ namespace PathologicalGames
             }
         }
 
-        public bool ContainsKey(string poolName) => TryGetValue(poolName, out _);
-
         public bool TryGetValue(string poolName, out SpawnPool pool)
         {
             if (poolName != null && pools.TryGetValue(poolName, out pool) && pool != null) return true;

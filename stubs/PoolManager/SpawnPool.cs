@@ -37,13 +37,7 @@ namespace PathologicalGames
         void OnDestroy() => PoolManager.Pools.Remove(this);
 
         // ---- spawning ----
-        public Transform Spawn(Transform prefab) =>
-            prefab == null ? Spawn(prefab, Vector3.zero, Quaternion.identity) : Spawn(prefab, prefab.position, prefab.rotation);
         public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot) => Spawn(prefab, pos, rot, null);
-        public Transform Spawn(GameObject prefab) => Spawn(prefab == null ? null : prefab.transform);
-        public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) => Spawn(prefab == null ? null : prefab.transform, pos, rot, null);
-        public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot, Transform parent) => Spawn(prefab == null ? null : prefab.transform, pos, rot, parent);
-        public Transform Spawn(string prefabName) => Spawn(prefabName, Vector3.zero, Quaternion.identity, null);
         public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot) => Spawn(prefabName, pos, rot, null);
         public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot, Transform parent)
         {
@@ -94,15 +88,6 @@ namespace PathologicalGames
             instance.gameObject.SetActive(false);
             if (instance.parent != transform) instance.parent = transform;
             group.despawned.Add(instance);
-        }
-
-        /// <summary>Despawns the instance after so many seconds of game time, if it is still spawned then.</summary>
-        public void Despawn(Transform instance, float seconds) => StartCoroutine(DespawnLater(instance, seconds));
-
-        IEnumerator DespawnLater(Transform instance, float seconds)
-        {
-            yield return new WaitForSeconds(seconds);
-            if (IsSpawned(instance)) Despawn(instance);
         }
 
         public void DespawnAll()

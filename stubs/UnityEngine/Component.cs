@@ -14,31 +14,20 @@ namespace UnityEngine
         public Transform transform => m_GameObject.transform;
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string t) => m_GameObject.tag == t;
-
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => m_GameObject.GetComponent<T>();
         public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() where T : Component => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
         public T GetComponentInChildren<T>() where T : Component => m_GameObject.GetComponentInChildren<T>();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() where T : Component => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() where T : Component => m_GameObject.GetComponentInParent<T>();
 
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(method, value, options);
         public void SendMessage(string method, SendMessageOptions options) => m_GameObject.SendMessage(method, null, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(method, value, options);
         public void BroadcastMessage(string method, SendMessageOptions options) => m_GameObject.BroadcastMessage(method, null, options);
 
         // Unity 4 shortcuts
         public Renderer renderer => m_GameObject.GetComponent<Renderer>();
-        public Collider collider => m_GameObject.GetComponent<Collider>();
         public Camera camera => m_GameObject.GetComponent<Camera>();
-        public Animation animation => m_GameObject.GetComponent<Animation>();
-        public AudioSource audio => m_GameObject.GetComponent<AudioSource>();
     }
 
     public class Behaviour : Component
@@ -63,8 +52,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started, enabledCalled;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -72,12 +59,8 @@ namespace UnityEngine
             IEnumerator routine = Messages.InvokeCoroutine(this, methodName, value);
             return routine == null ? null : Coroutines.Start(this, routine, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => ReferenceEquals(c.routine, routine));
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => ReferenceEquals(c, routine));
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

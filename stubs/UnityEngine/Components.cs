@@ -11,17 +11,13 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] Material m_Material;
         [NonSerialized] internal bool visibleNow;
         /// <summary>Set by a sprite that knows its size (tk2d); else the renderer is a point at its position.</summary>
         [NonSerialized] internal Func<Bounds> boundsSource;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get; set; } = "Default";
         public bool isVisible => visibleNow;
         public Bounds bounds => boundsSource != null ? boundsSource() : new Bounds(transform.position, Vector3.zero);
-        public Material material { get => m_Material ??= new Material(); set => m_Material = value; }
-        public Material sharedMaterial { get => material; set => m_Material = value; }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
@@ -37,7 +33,6 @@ namespace UnityEngine
         [SerializeField] bool m_IsTrigger;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Bounds bounds => WorldBounds();
         internal virtual Bounds LocalBox() => new Bounds(Vector3.zero, Vector3.one);
         internal Bounds WorldBounds()
         {
@@ -77,11 +72,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera over a 640x960 screen.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 480f;
-        public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -116,8 +107,6 @@ namespace UnityEngine
         }
         public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z));
-        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         internal bool Sees(Bounds b)
         {
             Vector3 c = Corner;
@@ -125,7 +114,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
+    public class AudioListener : Behaviour { }
 
     public class AudioClip : Object
     {
@@ -137,13 +126,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop, mute, playOnAwake;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) { }
     }
 
     public class AnimationClip : Object
@@ -156,7 +141,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public AnimationClip[] clips = new AnimationClip[0];
-        public bool playAutomatically = true;
         [NonSerialized] AnimationClip playing;
         [NonSerialized] float started;
         public bool isPlaying => playing != null && Time.time - started < playing.length;
@@ -168,9 +152,7 @@ namespace UnityEngine
         public bool Play() { playing = clip; started = Time.time; return clip != null; }
         public bool Play(string name) { playing = GetClip(name); started = Time.time; return playing != null; }
         public void Rewind() { started = Time.time; }
-        public void Rewind(string name) => Rewind();
         public void Stop() { playing = null; }
-        public bool IsPlaying(string name) => isPlaying && playing.name == name;
     }
 
     /// <summary>Mecanim animator: keeps its parameters and the state asked for.</summary>
@@ -180,27 +162,17 @@ namespace UnityEngine
         [NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
         public string currentState { get; private set; }
         public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void Play(string state) => currentState = state;
-        public void Play(string state, int layer) => currentState = state;
-        public void Play(string state, int layer, float normalizedTime) => currentState = state;
         public void CrossFade(string state, float duration) => currentState = state;
-        public void CrossFade(string state, float duration, int layer) => currentState = state;
     }
 
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
-        public Material() { }
-        public Material(Shader s) { shader = s; }
-        public Material(Material m) { shader = m.shader; color = m.color; }
     }
 
     public class Texture : Object
@@ -215,7 +187,6 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = Math.Max(1, width); this.height = Math.Max(1, height); }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
         /// <summary>A valid PNG of the texture's size (black, as nothing is drawn).</summary>
@@ -253,12 +224,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect;
-        public Texture2D texture;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0f));
     }
 
     public class TextAsset : Object
     {
-        public string text = "";
     }
 }

@@ -169,7 +169,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         internal static void RegisterScene(int index, Action builder) => scenes[index] = builder;
-        internal static bool HasScene(int index) => scenes.ContainsKey(index);
         internal static void RequestLoad(int index) => pendingLoad = index;
         internal static void LoadNow(int index, bool levelWasLoaded)
         {

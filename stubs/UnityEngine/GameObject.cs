@@ -14,7 +14,6 @@ namespace UnityEngine
         bool m_Active = true;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -42,7 +41,6 @@ namespace UnityEngine
         }
         /// <summary>In the running scene (not a prefab or asset, not destroyed) and active.</summary>
         internal bool Live => !destroyed && !isAsset && activeInHierarchy;
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -57,7 +55,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T GetComponent<T>() where T : Component => GetComponent(typeof(T)) as T;
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
@@ -106,13 +103,6 @@ namespace UnityEngine
             return c;
         }
 
-        // Unity 4 shortcuts
-        public Renderer renderer => GetComponent<Renderer>();
-        public Collider collider => GetComponent<Collider>();
-        public Camera camera => GetComponent<Camera>();
-        public Animation animation => GetComponent<Animation>();
-        public AudioSource audio => GetComponent<AudioSource>();
-
         // ---- messages ----
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -131,7 +121,5 @@ namespace UnityEngine
         // ---- lookups ----
         public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag).ToArray();
-        public static GameObject FindWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 }

@@ -30,14 +30,10 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().Name + ")";
-        public int GetInstanceID() => instanceId;
 
         /// <summary>Destroys at the end of the current frame.</summary>
         public static void Destroy(Object o) { if (!IsNull(o)) Engine.ScheduleDestroy(o); }
-        public static void Destroy(Object o, float t) { if (!IsNull(o)) Engine.ScheduleDestroy(o, t); }
         public static void DestroyImmediate(Object o) { if (!IsNull(o)) Engine.DestroyNow(o); }
-        public static void DestroyImmediate(Object o, bool allowAssets) => DestroyImmediate(o);
-        public static void DontDestroyOnLoad(Object o) { }
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation);

@@ -14,12 +14,8 @@ namespace UnityEngine
         static float scale = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float time => (float)gameTime;
-        public static float unscaledTime => (float)realtime;
         public static float realtimeSinceStartup => (float)realtime;
-        public static float timeSinceLevelLoad => (float)gameTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         /// <summary>A new frame: the clock moves on by the last frame's time, so the first frame runs at time 0, as in Unity.</summary>
@@ -36,10 +32,8 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 acceleration { get; set; } = new Vector3(0f, -1f, 0f);
-        public static int touchCount => 0;
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Screen
@@ -47,20 +41,15 @@ namespace UnityEngine
         public static int width => 640;
         public static int height => 960;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static float dpi => 326f;
     }
 
     public static class QualitySettings { public static int vSyncCount { get; set; } }
-
-    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public static class Application
     {
         static string dataPath;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int loadedLevel { get; internal set; }
         public static int targetFrameRate { get; set; } = 60;
         /// <summary>The device's data folder: GAME_DATA, else save/ under the working directory.</summary>
@@ -81,7 +70,6 @@ namespace UnityEngine
         public static void LoadLevel(int index) => Engine.RequestLoad(index);
         /// <summary>The phone would open the address in its browser; the stand-in prints it.</summary>
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-        public static void Quit() { }
     }
 
     public static class PlayerPrefs
@@ -106,20 +94,13 @@ namespace UnityEngine
         internal static void Reload() => values = null;
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
-        public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value.Replace("\n", "\\n")));
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
-        public float progress => 1f;
     }
 
     public class ResourceRequest : AsyncOperation
@@ -144,9 +125,7 @@ namespace UnityEngine
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
             return null;
         }
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
@@ -200,8 +179,6 @@ namespace UnityEngine
         public static void Log(object message) => Engine.log("Log: " + message);
         public static void LogWarning(object message) => Engine.Warn(message?.ToString());
         public static void LogError(object message) => Engine.log("Error: " + message);
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     /// <summary>Editor drawing helpers: nothing is drawn.</summary>
@@ -211,26 +188,19 @@ namespace UnityEngine
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawWireCube(Vector3 c, Vector3 s) { }
         public static void DrawWireSphere(Vector3 c, float r) { }
-        public static void DrawCube(Vector3 c, Vector3 s) { }
-        public static void DrawSphere(Vector3 c, float r) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } }
     public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         internal Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
-        public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
     }
 }

@@ -81,8 +81,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
         get { if (library == null) library = new tk2dSpriteAnimation(); return library; }
         set => library = value;
     }
-    public int DefaultClipId { get => defaultClipId; set => defaultClipId = value; }
-    /// <summary>The library's clip at DefaultClipId; an empty library gets a blank clip named "default".</summary>
+    /// <summary>The library's default clip; an empty library gets a blank clip named "default".</summary>
     public tk2dSpriteAnimationClip DefaultClip
     {
         get
@@ -92,14 +91,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
             return clips[Mathf.Clamp(defaultClipId, 0, clips.Count - 1)];
         }
     }
-    public tk2dSpriteAnimationClip CurrentClip => current;
     public bool Playing => playing;
     public bool IsPlaying(string clipName) => playing && current != null && current.name == clipName;
-    public bool IsPlaying(tk2dSpriteAnimationClip clip) => playing && current == clip;
 
     /// <summary>Plays the current clip (the default one at first); a clip already playing goes on.</summary>
     public void Play() => Play(current ?? DefaultClip);
-    public void Play(string clipName) => Play(Library.GetClipByName(clipName));
     public void Play(tk2dSpriteAnimationClip clip)
     {
         if (playing && clip == current) return;

@@ -21,7 +21,7 @@ public class tk2dSpriteDefinition
 }
 
 /// <summary>The sprites of one atlas, by id (their index) and by name. A scene builder makes one with
-/// <c>new tk2dSpriteCollectionData("Name")</c> and may give sizes with <c>GetSpriteDefinition(name).size</c>.</summary>
+/// <c>new tk2dSpriteCollectionData("Name")</c> and may give sizes with <c>GetSpriteDefinition(GetSpriteIdByName(name)).size</c>.</summary>
 public class tk2dSpriteCollectionData : Object
 {
     public List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
@@ -30,7 +30,6 @@ public class tk2dSpriteCollectionData : Object
     /// <summary>The collection of sprites that were given none.</summary>
     internal static tk2dSpriteCollectionData Blank => blank ?? (blank = new tk2dSpriteCollectionData("Blank"));
 
-    public tk2dSpriteCollectionData() { }
     public tk2dSpriteCollectionData(string name) { this.name = name; }
 
     /// <summary>The id of the sprite with that name; a name not seen before gets a new blank sprite.</summary>
@@ -42,8 +41,6 @@ public class tk2dSpriteCollectionData : Object
         spriteDefinitions.Add(new tk2dSpriteDefinition(spriteName));
         return spriteDefinitions.Count - 1;
     }
-
-    public tk2dSpriteDefinition GetSpriteDefinition(string spriteName) => spriteDefinitions[GetSpriteIdByName(spriteName)];
 
     /// <summary>The sprite with that id; an id with no sprite gives a blank, unnamed one.</summary>
     public tk2dSpriteDefinition GetSpriteDefinition(int spriteId) =>

@@ -23,7 +23,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour
         set => collection = value;
     }
     public int spriteId { get => _spriteId; set => _spriteId = value; }
-    public void SetSprite(int newSpriteId) => spriteId = newSpriteId;
     public void SetSprite(string spriteName) => spriteId = GetSpriteIdByName(spriteName);
     public int GetSpriteIdByName(string spriteName) => Collection.GetSpriteIdByName(spriteName);
     public tk2dSpriteDefinition CurrentSprite => Collection.GetSpriteDefinition(_spriteId);
