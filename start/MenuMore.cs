@@ -356,14 +356,7 @@ public static partial class MenuScene
             view.listOfAds = new[] { ad };
             view.pizzaViewRef = pizza;
             view.panelRef = cards.GetComponent<ShareManager>().panelRef;
-            PizzaToppingViewer.Topping[] Kind(params int[] types) => Tables.Toppings.Concat(Tables.Premium).Where(t => types.Contains(t.toppingType))
-                .Select(t => new PizzaToppingViewer.Topping { name = t.toppingName, id = t.toppingID, layerOrder = t.toppingID % 10 }).ToArray();
-            view.crusts = Kind(0);
-            view.sauces = Kind(1);
-            view.cheeses = Kind(2);
-            view.twoDToppings = Kind(3, 4);
-            view.threeDToppings = Kind(5);
-            view.megas = Kind(6);
+            Tables.FillViewer(view);
             view.crustLayer = Make.Child<UI2DSprite>(name + "Crust", view.transform);
             view.sauceLayer = Make.Child<UI2DSprite>(name + "Sauce", view.transform);
             view.cheeseLayer = Make.Child<UI2DSprite>(name + "Cheese", view.transform);

@@ -152,15 +152,7 @@ public static partial class MenuScene
     {
         PizzaToppingViewer viewer = Make.Object("PizzaPreview", parent, -150f, 220f).AddComponent<PizzaToppingViewer>();
         viewer.panelRef = viewer.gameObject.AddComponent<UIPanel>();
-        var all = Tables.Toppings.Concat(Tables.Premium).ToArray();
-        PizzaToppingViewer.Topping[] Kind(params int[] types) => all.Where(t => types.Contains(t.toppingType))
-            .Select(t => new PizzaToppingViewer.Topping { name = t.toppingName, id = t.toppingID, layerOrder = t.toppingID % 10 }).ToArray();
-        viewer.crusts = Kind(0);
-        viewer.sauces = Kind(1);
-        viewer.cheeses = Kind(2);
-        viewer.twoDToppings = Kind(3, 4);
-        viewer.threeDToppings = Kind(5);
-        viewer.megas = Kind(6);
+        Tables.FillViewer(viewer);
         viewer.namePriorityOrder = viewer.megas.Concat(viewer.twoDToppings).Concat(viewer.threeDToppings).Concat(viewer.cheeses)
             .Concat(viewer.sauces).Concat(viewer.crusts).Select(t => t.id).ToArray();
 

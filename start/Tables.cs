@@ -53,6 +53,21 @@ public static class Tables
         }
     }
 
+    /// <summary>A pizza viewer's lists of toppings by kind (the table's toppingType: crusts, sauces, cheeses,
+    /// meats and veggies drawn flat, questionables standing, extras as megas).</summary>
+    public static void FillViewer(PizzaToppingViewer viewer)
+    {
+        var all = Toppings.Concat(Premium).ToArray();
+        PizzaToppingViewer.Topping[] Kind(params int[] types) => all.Where(t => types.Contains(t.toppingType))
+            .Select(t => new PizzaToppingViewer.Topping { name = t.toppingName, id = t.toppingID, layerOrder = t.toppingID % 10 }).ToArray();
+        viewer.crusts = Kind(0);
+        viewer.sauces = Kind(1);
+        viewer.cheeses = Kind(2);
+        viewer.twoDToppings = Kind(3, 4);
+        viewer.threeDToppings = Kind(5);
+        viewer.megas = Kind(6);
+    }
+
     public static PizzaToppingAttributes.Topping[] Toppings => Rows<PizzaToppingAttributes.Topping>("toppings.csv");
     public static PizzaToppingAttributes.Topping[] Premium => Rows<PizzaToppingAttributes.Topping>("premium.csv");
 }
