@@ -6,6 +6,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class BatchHelper : MonoBehaviour 
 {
+	[ContextMenu("Layer Sprites By Depth")]
 	public void Run()
 	{
 		tk2dBaseSprite[] taggedObjects = GetComponentsInChildren<tk2dBaseSprite>();
@@ -17,9 +18,9 @@ public class BatchHelper : MonoBehaviour
 				taggedObject.transform.parent = transform;
 			}
 
-			// The z is overwritten on each pass, so only the last sprite's order survives, scaled
-			// by 0.01.
-			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, taggedObject.SortingOrder * 0.01f);
+			// Each sprite's order becomes its own z, scaled by 0.01.
+			Transform spriteTransform = taggedObject.transform;
+			spriteTransform.localPosition = new Vector3(spriteTransform.localPosition.x, spriteTransform.localPosition.y, taggedObject.SortingOrder * 0.01f);
 
 			// The order is cleared so depth comes from z alone.
 			taggedObject.SortingOrder = 0;

@@ -8,6 +8,7 @@ public class FlipSelection : MonoBehaviour {
 	/// Mirrors this object across the screen's horizontal centre and toggles FlipX on every child
 	/// sprite, so calling it twice restores the original.
 	/// </summary>
+	[ContextMenu("Flip")]
 	public void Flip() {
 		// Needs an object named "tk2dCamera" in the scene.
 		float screenWidth = GameObject.Find("tk2dCamera").GetComponent<tk2dCamera>().ScreenExtents.width;

@@ -101,6 +101,7 @@ public class HouseColor : MonoBehaviour {
 	/// Snaps roof tiles sitting near x -23 to -22.7 and near 155.15 to 154.7; tiles at other
 	/// positions are left untouched.
 	/// </summary>
+	[ContextMenu("Fix Roof Tiles")]
 	public void FixRoof() {
 		// Find all of the roof's tiles, then make sure the right edges are 2 pixels over the boundry instead of 1.
 		tk2dBaseSprite [] sprites = GetComponentsInChildren<tk2dBaseSprite>();

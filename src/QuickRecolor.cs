@@ -7,6 +7,7 @@ using UnityEngine;
 public class QuickRecolor : MonoBehaviour {
 	public Color newColor = new Color(1,1,1,1);
 	
+	[ContextMenu("Recolor Sprites")]
 	public void Activate() {
 		tk2dBaseSprite [] sprites = GetComponentsInChildren<tk2dBaseSprite>();
 		if(sprites != null && sprites.Length > 0) {

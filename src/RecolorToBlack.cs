@@ -9,6 +9,7 @@ public class RecolorToBlack : MonoBehaviour {
     private Color[] _defaultColors;
     private tk2dBaseSprite[] sprites;
 
+	[ContextMenu("Apply Darkening")]
 	public void Apply () 
     {
         if (affectAllChildren)

@@ -97,7 +97,7 @@ public class SetMinimumWidth : MonoBehaviour
 	private void CheckHeight()
 	{
 		//calc min Height
-		int minHeightSides = _widgetRef.height - (cornerWidth * 2);
+		int minHeightSides = _widgetRef.height - (cornerHeight * 2);
 
 		//check for remainder of side fit
 		int remainder = minHeightSides % sideHeight;

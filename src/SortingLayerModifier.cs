@@ -16,6 +16,7 @@ public class SortingLayerModifier : MonoBehaviour
 	/// Adds layersToAdd to the sorting order or depth of every 2D Toolkit sprite, NGUI widget and
 	/// Unity sprite below this object. Each call adds again, so two calls with 3 add 6.
 	/// </summary>
+	[ContextMenu("Add Layers")]
 	public void Adjust()
 	{
 		_sprites = GetComponentsInChildren<tk2dBaseSprite>();

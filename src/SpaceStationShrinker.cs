@@ -7,6 +7,7 @@ public class SpaceStationShrinker : MonoBehaviour {
 	public int reverseOrder = 5;
 	public float newScale = .85f;
 	
+	[ContextMenu("Shrink And Darken")]
 	public void Run()
 	{
 		tk2dBaseSprite[] children = GetComponentsInChildren<tk2dBaseSprite>();

@@ -3,6 +3,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class SpawnAlignAll : MonoBehaviour {
 	
+	[ContextMenu("Align All")]
 	public void AlignAll()
 	{
 		SpriteAligner[] alignChildren = GetComponentsInChildren<SpriteAligner>();
@@ -20,6 +21,7 @@ public class SpawnAlignAll : MonoBehaviour {
 		}
 	}
 	
+	[ContextMenu("Recolor All")]
 	public void RecolorAll()
 	{
 		tk2dBaseSprite[] children = GetComponentsInChildren<tk2dBaseSprite>();

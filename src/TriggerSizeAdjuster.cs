@@ -16,6 +16,7 @@ public class TriggerSizeAdjuster : MonoBehaviour
         this.newTotal = 300f;
     }
 
+    [ContextMenu("Adjust Trigger Sizes")]
     public void Adjust()
     {
         BaseTrigger[] componentsInChildren = base.GetComponentsInChildren<BaseTrigger>();

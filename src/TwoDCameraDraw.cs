@@ -47,8 +47,7 @@ public class TwoDCameraDraw : MonoBehaviour
 
 	private void Gizmo()
 	{
-		// Uses extents.x and extents.y as the cube size, not width and height.
-		Gizmos.DrawWireCube(new Vector3(extents.center.x, extents.center.y), new Vector3(extents.x,
-		                                                                                 extents.y));
+		Gizmos.DrawWireCube(new Vector3(extents.center.x, extents.center.y), new Vector3(extents.width,
+		                                                                                 extents.height));
 	}
 }
