@@ -65,8 +65,7 @@ public class AutoScroll : MonoBehaviour
 
 	public void ResetAutoScroll(string newLabel)
 	{
-		// Mended: the follower of the old text goes whichever segment this is. The first segment
-		// kept it, and that orphan, never handed a follower of its own, threw on reaching the start.
+		// The follower of the old text goes, whichever segment this is.
 		if(_nextScroll != null)
 		{
 			Destroy(_nextScroll.gameObject);

@@ -12,7 +12,7 @@ public class DebugSpeedEntry : MonoBehaviour {
 	void Start () {
 		errorLabel.enabled = false;
 
-		// startingVertSpeed is the ship's array of starting speeds (one a sector): the first is shown, not the array's type name.
+		// startingVertSpeed holds a starting speed for each sector; the first is shown.
 		input.label.text = GameManager.StarShip.startingVertSpeed[0].ToString();
 	}
 

@@ -452,8 +452,8 @@ public class IAPHandler : MonoBehaviour
 	
 	void OnRestoreTransactionsFinished(bool success)
 	{
-		// Mended: the restore's end closes the overlay Restore put up and tells the result with the
-		// restore strings (nothing read them, so the overlay stayed up for good).
+		// The restore's end closes the overlay Restore put up and tells the result with the
+		// restore strings.
 		if(_isRestoring)
 		{
 			_isRestoring = false;
@@ -677,8 +677,7 @@ public class IAPHandler : MonoBehaviour
 	{
 		restoringOverlay.SetActive(true);
 		_isRestoring = true;
-		// Mended: the store was never asked to restore, and this handler's restore events were never
-		// hooked (CompleteInitialize now does), so no restore ever ran.
+		// The store's restore events reach this handler through CompleteInitialize.
 		Soomla.Store.SoomlaStore.RestoreTransactions();
 	}
 	

@@ -132,7 +132,7 @@ public class LeftoverHeat : HelperObject
 		_driftSpeed = Random.Range(minDriftSpeed, maxDriftSpeed);
 		_initialSpeed = Random.Range(minInitialSpeed, maxInitialSpeed);
 		_currentDeceleration = 0.0f;
-		// A reused pickup kept homing from wherever it was spawned; each life starts out of range.
+		// Each life of a reused pickup starts out of range.
 		_attracted = false;
 		
 		// insideUnitCircle can be shorter than 1, so the drift speed also varies with this

@@ -45,7 +45,7 @@ public class PizzariaNameHandler : MonoBehaviour
         int randNum;
 
         // "Generico's" and "Generic tagline" count as unset, so a random entry is chosen; both lists
-        // must not be empty. Mended: compared "Generico", never the default name GameManager keeps.
+        // must not be empty.
         if (GameManager.ShopName == "Generico's")
         {
             randNum = Random.Range(0, defaultShopNames.Length);

@@ -108,7 +108,7 @@ public class RadialWarningMeter : MonoBehaviour {
 		if(GameManager.StarShip.ZoneDamageAmount < warningThreshold) {
 			cautionSprite.enabled = true;
 		}
-		// The meter leaves off here, or Update never fills the bar and Reset keeps it hidden.
+		// The meter shows from here on; Update fills the bar.
 		radialBar.enabled = _thisSprite.enabled = true;
 		state = STATE.onCaution;
 	}

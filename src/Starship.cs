@@ -225,7 +225,7 @@ public class Starship : MonoBehaviour
 			YHeight += climb;
 			AttemptTime += climb;
 		}
-		// Nothing set LevelManager.PrepForMega, so the world was never shifted down: far up, the level now sends the mega-reset chunk.
+		// Far up, the level sends the mega-reset chunk, which shifts the world down.
 		if(YHeight > megaResetHeight)
 			GameManager.LevelManagerRef.PrepForMega = true;
 		transform.position = new Vector3(x, YHeight, transform.position.z);

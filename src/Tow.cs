@@ -56,8 +56,7 @@ public class Tow : MonoBehaviour
     {
         // Waits a frame so the obstacle's moveDirection is set before it is read.
         yield return 1;
-        // Moving left uses the right spawn point and moving right the left one. Only the third
-        // branch moves the spawner; the first two just record the position.
+        // Moving left uses the right spawn point and moving right the left one.
         if (this._obstacle.moveDirection != BasicShipObstacle.MOVEDIR.left)
         {
             if (this._obstacle.moveDirection != BasicShipObstacle.MOVEDIR.right)
@@ -73,7 +72,7 @@ public class Tow : MonoBehaviour
         {
             this._selectedSpawnPos = this.spawnPointRight.position;
         }
-        // The trailing point chosen above was never applied, so the crate hung wherever the spawner sat.
+        // The crate is made at the trailing point chosen above.
         this.spawner.transform.position = this._selectedSpawnPos;
         this.spawner.Create();
         yield break;
