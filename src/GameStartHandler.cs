@@ -8,30 +8,21 @@ using UnityEngine;
 public class GameStartHandler : MonoBehaviour
 {
     public GameObject[] titleObjects;
-    public UITweener[] titleTweens;
     public GameObject liftoffButton;
     public TweenAlpha[] alphaTweens;
 
-    private bool _skipped;
-
     /// <summary>
     /// Called by LevelPreLoadHandler once the scene has settled. With the title disabled the
-    /// panel is hidden, and the launch pad is left as it is, liftoff button included; a title
-    /// already skipped in the frames before is not brought back.
+    /// panel is hidden, and the launch pad is left as it is, liftoff button included.
     /// </summary>
     public void InitialStart()
     {
-        if (!gameObject.activeInHierarchy || _skipped)
+        if (!gameObject.activeInHierarchy)
             return;
 
         foreach (GameObject go in titleObjects)
         {
             go.SetActive(true);
-        }
-        foreach (UITweener t in titleTweens)
-        {
-            t.ResetToBeginning();
-            t.PlayForward();
         }
         liftoffButton.SetActive(false);
     }
@@ -41,7 +32,6 @@ public class GameStartHandler : MonoBehaviour
     /// </summary>
     public void Skip()
     {
-        _skipped = true;
         foreach (GameObject go in titleObjects)
         {
             go.SetActive(false);

@@ -18,10 +18,6 @@ public class KCodeChecker : MonoBehaviour
 	/// </summary>
 	public void RecordPress(string codeID)
 	{
-		// An empty code would match every press.
-		if (code == null || code.Length == 0)
-			return;
-
 		_presses.Add(codeID);
 		if (_presses.Count > code.Length)
 			_presses.RemoveAt(0);
@@ -36,8 +32,7 @@ public class KCodeChecker : MonoBehaviour
 
 		// Cleared so the last presses of this code cannot start the next one.
 		_presses.Clear();
-		if (objectsToEnable != null)
-			foreach (GameObject go in objectsToEnable)
-				go.SetActive(true);
+		foreach (GameObject go in objectsToEnable)
+			go.SetActive(true);
 	}
 }

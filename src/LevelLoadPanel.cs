@@ -24,13 +24,6 @@ public class LevelLoadPanel : MonoBehaviour
         if (_running)
             return;
 
-        // A coroutine cannot run on an inactive panel, so the load goes straight through.
-        if (!gameObject.activeInHierarchy)
-        {
-            GameManager.FinalLoad(levelId);
-            return;
-        }
-
         _running = true;
         StartCoroutine(FadeIn(levelId));
     }

@@ -297,9 +297,6 @@ public class Starship : MonoBehaviour
 		if(!IsLiftedOff || GameManager.GameState != GameManager.GAMESTATES.flyingNormal)
 			return;
 		LevelManager level = GameManager.LevelManagerRef;
-		// A whole number is a percentage, as Parallax allows for its speed fraction.
-		if(slowDown > 1f)
-			slowDown *= 0.01f;
 		bool passThrough = ExecutingBarrelRoll || PhaseShifting || (FlightActionActive && ActiveFlightAction.damageImmune);
 
 		if(heatLossPerSecond) {

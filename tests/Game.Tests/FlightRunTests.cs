@@ -250,12 +250,7 @@ public class FlightRunTests : GameTest
         Do("wait 0.5");
         Ship.HitShip(100f, 0.5f, false, "rock", false, 0);
         Assert.Equal(900f, Ship.CurrentHeat);
-        Do("wait 0.6");
-        // A whole-number slow-down is a percentage.
-        Ship.HitShip(100f, 50f, false, "rock", false, 0);
-        Assert.Equal(800f, Ship.CurrentHeat);
-        Assert.Equal(200f, Ship.VertSpeed, 1);
-        Assert.Contains("Temperature: 800 K", Do("wait 0.1", "screen"));
+        Assert.Contains("Temperature: 900 K", Do("wait 0.1", "screen"));
         NoErrors();
     }
 
