@@ -43,10 +43,7 @@ public static class ES2
             text.Append(TypeName(type)).Append('\n');
             text.Append(Write(type, value)).Append('\n');
         }
-        string file = FilePath(path);
-        string temp = file + ".tmp";
-        File.WriteAllText(temp, text.ToString(), new UTF8Encoding(false));
-        File.Move(temp, file, true);
+        File.WriteAllText(FilePath(path), text.ToString(), new UTF8Encoding(false));
     }
 
     public static T Load<T>(string path)

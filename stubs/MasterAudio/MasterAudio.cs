@@ -1,9 +1,9 @@
 // Stand-in for the MasterAudio sound library (the audio device): the MasterAudio object placed in each scene and
-// its static calls. It keeps the state the game sets — bus mute and volume, playlists muted, each playlist
-// controller's clip and volume — and plays nothing. A sound asked for gives a result whose variation can be
-// stopped or faded out.
+// its static calls. It keeps the state the game sets — bus mute, playlists muted — and plays nothing, so
+// volumes, clips and fades change nothing. A sound asked for gives a result whose variation can be
+// stopped or faded out. The scenes declare no playlists, so GrabPlaylist gives null.
 // The buses are the scene's MasterAudio object's (a scene builder lists them with AddBus); with no MasterAudio
-// in the scene the static calls do nothing, GrabBusByName and GrabPlaylist give null, and sounds still give a result.
+// in the scene the static calls do nothing, GrabBusByName gives null, and sounds still give a result.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +13,6 @@ public class MasterAudio : MonoBehaviour
     static MasterAudio current;
 
     public List<GroupBus> groupBuses = new List<GroupBus>();
-    public List<Playlist> musicPlaylists = new List<Playlist>();
     public bool playlistsMuted;
 
     void Awake() { current = this; }
@@ -21,7 +20,7 @@ public class MasterAudio : MonoBehaviour
 
     static MasterAudio Current => current != null ? current : null;
 
-    /// <summary>For scene builders: declares a bus of this MasterAudio (volume 1, not muted) and returns it.</summary>
+    /// <summary>For scene builders: declares a bus of this MasterAudio (not muted) and returns it.</summary>
     public GroupBus AddBus(string busName)
     {
         GroupBus bus = groupBuses.Find(b => b.busName == busName);
@@ -37,7 +36,7 @@ public class MasterAudio : MonoBehaviour
     public static void PlaySound3DFollowTransformAndForget(string soundGroupName, Transform sourceTrans, float volumePercentage = 1f) => Play(soundGroupName);
 
     static PlaySoundResult Play(string soundGroupName) =>
-        new PlaySoundResult { ActingVariation = new SoundGroupVariation(soundGroupName) };
+        new PlaySoundResult { ActingVariation = new SoundGroupVariation() };
 
     // ---- Buses
 
@@ -49,7 +48,7 @@ public class MasterAudio : MonoBehaviour
 
     public static void MuteBus(string busName) { GroupBus bus = GrabBusByName(busName); if (bus != null) bus.isMuted = true; }
     public static void UnmuteBus(string busName) { GroupBus bus = GrabBusByName(busName); if (bus != null) bus.isMuted = false; }
-    public static void SetBusVolumeByName(string busName, float newVolume) { GroupBus bus = GrabBusByName(busName); if (bus != null) bus.volume = Mathf.Clamp01(newVolume); }
+    public static void SetBusVolumeByName(string busName, float newVolume) { }
 
     // ---- Playlists
 
@@ -59,30 +58,15 @@ public class MasterAudio : MonoBehaviour
         set { MasterAudio ma = Current; if (ma != null) ma.playlistsMuted = value; }
     }
 
-    public static Playlist GrabPlaylist(string playlistName)
-    {
-        MasterAudio ma = Current;
-        return ma == null ? null : ma.musicPlaylists.Find(p => p.playlistName == playlistName);
-    }
+    public static Playlist GrabPlaylist(string playlistName) => null;
 
-    /// <summary>The playlist controller of that object name switches to the clip (its current clip is recorded).</summary>
-    public static void TriggerPlaylistClip(string playlistControllerName, string clipName)
-    {
-        foreach (PlaylistController c in PlaylistController.Instances)
-            if (c != null && c.name == playlistControllerName) c.currentClipName = clipName;
-    }
+    public static void TriggerPlaylistClip(string playlistControllerName, string clipName) { }
 
-    /// <summary>Every playlist controller goes to that volume (at once: nothing is heard fading).</summary>
-    public static void FadeAllPlaylistsToVolume(float targetVolume, float fadeTime)
-    {
-        foreach (PlaylistController c in PlaylistController.Instances)
-            if (c != null) c.playlistVolume = Mathf.Clamp01(targetVolume);
-    }
+    public static void FadeAllPlaylistsToVolume(float targetVolume, float fadeTime) { }
 
     [System.Serializable]
     public class Playlist
     {
-        public string playlistName = "";
         public List<MusicSetting> MusicSettings = new List<MusicSetting>();
     }
 }
@@ -91,7 +75,6 @@ public class MasterAudio : MonoBehaviour
 public class GroupBus
 {
     public string busName = "";
-    public float volume = 1f;
     public bool isMuted;
 }
 
@@ -107,19 +90,12 @@ public class PlaySoundResult
     public SoundGroupVariation ActingVariation;
 }
 
-/// <summary>One playing sound. Nothing is heard; it records whether it is still playing.</summary>
+/// <summary>One playing sound. Nothing is heard, so stopping or fading it out changes nothing.</summary>
 public class SoundGroupVariation
 {
-    public SoundGroupVariation(string soundGroupName) { SoundGroupName = soundGroupName; IsPlaying = true; }
+    public void Stop(bool flag = false) { }
 
-    public string SoundGroupName { get; }
-    public bool IsPlaying { get; private set; }
-
-    /// <summary>Stops the sound. src passes false or nothing; the flag changes nothing here.</summary>
-    public void Stop(bool flag = false) { IsPlaying = false; }
-
-    /// <summary>Fades the sound out; with nothing heard it simply stops.</summary>
-    public void FadeOutNow(float fadeTime) { IsPlaying = false; }
+    public void FadeOutNow(float fadeTime) { }
 }
 
 /// <summary>A music player object in the scene; the enabled ones are listed in Instances.</summary>
@@ -132,8 +108,6 @@ public class PlaylistController : MonoBehaviour
     }
 
     public bool isAutoAdvance;
-    public string currentClipName = "";
-    public float playlistVolume = 1f;
 
     void OnEnable() { if (!instances.Contains(this)) instances.Add(this); }
     void OnDisable() { instances.Remove(this); }

@@ -8,7 +8,7 @@ public class HUDText : MonoBehaviour
 {
     public int fontSize = 20;
     /// <summary>Seconds an entry takes to fade out after its stay.</summary>
-    public float fadeDuration = 1f;
+    const float fadeDuration = 1f;
 
     class Entry { public UILabel label; public Color color; public float removeAt; }
     [NonSerialized] List<Entry> entries = new List<Entry>();

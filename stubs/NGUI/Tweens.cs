@@ -1,6 +1,5 @@
 // Replacement of NGUI (UI library): the tweens. A UITweener runs while it is enabled: its factor goes from
-// 0 to 1 (forward) or 1 to 0 (reverse) over `duration` seconds after `delay`, in unscaled time unless
-// ignoreTimeScale is off, and is applied to the widget or transform; a Once tween disables itself at the
+// 0 to 1 (forward) or 1 to 0 (reverse) over `duration` seconds after `delay`, in unscaled time, and is applied to the widget or transform; a Once tween disables itself at the
 // end and runs onFinished. TweenAlpha, TweenColor, TweenHeight, TweenPosition, TweenScale; UIPlayTween.
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
     public enum Trigger { OnClick, OnPress, Manual }
 }
 
@@ -25,7 +23,6 @@ public abstract class UITweener : MonoBehaviour
     public Method method = Method.Linear;
     public float duration = 1f;
     public float delay;
-    public bool ignoreTimeScale = true;
     public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -66,7 +63,7 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        float dt = Time.unscaledDeltaTime;
         if (mWaited < delay) { mWaited += dt; return; }
 
         bool finished = false;
@@ -173,15 +170,12 @@ public class TweenScale : UITweener
     protected override void OnUpdate(float f) => value = Vector3.Lerp(from, to, f);
 }
 
-/// <summary>Plays the tweens of a target (its own object when none) on a click, a press or a call.</summary>
+/// <summary>Plays the tweens of its object on a click, a press or a call.</summary>
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
     public int tweenGroup;
     public Trigger trigger = Trigger.OnClick;
-    public Direction playDirection = Direction.Forward;
     public bool resetOnPlay;
-    public bool includeChildren;
 
     void OnClick()
     {
@@ -192,18 +186,14 @@ public class UIPlayTween : MonoBehaviour
         if (enabled && trigger == Trigger.OnPress) Play(pressed);
     }
 
-    /// <summary>Plays each tween of the group in playDirection (forward = true) or against it; Toggle turns each round.</summary>
+    /// <summary>Plays each tween of the group forward (forward = true) or in reverse.</summary>
     public void Play(bool forward)
     {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
-        foreach (UITweener tw in tweens)
+        foreach (UITweener tw in GetComponents<UITweener>())
         {
             if (tw.tweenGroup != tweenGroup) continue;
-            if (playDirection == Direction.Toggle) { tw.Toggle(); continue; }
-            bool dir = forward ? playDirection == Direction.Forward : playDirection == Direction.Reverse;
-            if (resetOnPlay) { tw.Play(dir); tw.ResetToBeginning(); }
-            else tw.Play(dir);
+            tw.Play(forward);
+            if (resetOnPlay) tw.ResetToBeginning();
         }
     }
 }

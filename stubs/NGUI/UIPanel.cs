@@ -79,11 +79,8 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Moves a panel smoothly to a local position, keeping its clipping rectangle in place on screen.</summary>
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target;
     public float strength = 10f;
-    [NonSerialized] public OnFinished onFinished;
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
     {
@@ -91,7 +88,6 @@ public class SpringPanel : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringPanel>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }
@@ -105,16 +101,14 @@ public class SpringPanel : MonoBehaviour
         transform.localPosition = after;
         UIPanel panel = GetComponent<UIPanel>();
         if (panel != null) panel.clipOffset -= (Vector2)(after - before);
-        if (!done) return;
-        enabled = false;
-        onFinished?.Invoke();
+        if (done) enabled = false;
     }
 }
 
 /// <summary>Centres its scroll view (the panel above it) on one of the children.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-    public float springStrength = 8f;
+    const float springStrength = 8f;
     [NonSerialized] GameObject mCenteredObject;
 
     public void CenterOn(Transform target)

@@ -20,12 +20,10 @@ namespace Soomla.Store
         protected VirtualItem(string name, string description, string itemId)
         {
             Name = name;
-            Description = description;
             ItemId = itemId;
         }
 
         public string Name { get; }
-        public string Description { get; }
         public string ItemId { get; }
     }
 
@@ -62,26 +60,12 @@ namespace Soomla.Store
     public class VirtualCurrencyPack : PurchasableVirtualItem
     {
         public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseWithMarket purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            CurrencyAmount = currencyAmount;
-            CurrencyItemId = currencyItemId;
-        }
-
-        public int CurrencyAmount { get; }
-        public string CurrencyItemId { get; }
+            : base(name, description, itemId, purchaseType) { }
     }
 
     public class VirtualCategory
     {
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds ?? new List<string>();
-        }
-
-        public string Name { get; }
-        public List<string> GoodItemIds { get; }
+        public VirtualCategory(string name, List<string> goodItemIds) { }
     }
 
     /// <summary>Bought with the market: the market's product id and the catalogue's price.</summary>
@@ -99,12 +83,10 @@ namespace Soomla.Store
         public MarketItem(string productId, double price)
         {
             ProductId = productId;
-            Price = price;
             MarketPriceAndCurrency = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
         public string ProductId { get; }
-        public double Price { get; }
         public string MarketTitle { get; internal set; } = "";
         public string MarketPriceAndCurrency { get; internal set; }
     }

@@ -155,16 +155,13 @@ namespace UnityEngine
         public void Stop() { playing = null; }
     }
 
-    /// <summary>Mecanim animator: keeps its parameters and the state asked for.</summary>
+    /// <summary>Mecanim animator: with nothing drawn, its parameters and states change nothing.</summary>
     public class Animator : Behaviour
     {
-        [NonSerialized] readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        [NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
-        public string currentState { get; private set; }
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public void SetTrigger(string name) => triggers.Add(name);
-        public void Play(string state) => currentState = state;
-        public void CrossFade(string state, float duration) => currentState = state;
+        public void SetInteger(string name, int value) { }
+        public void SetTrigger(string name) { }
+        public void Play(string state) { }
+        public void CrossFade(string state, float duration) { }
     }
 
     public class Shader : Object
