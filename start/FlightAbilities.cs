@@ -1,7 +1,6 @@
 // The flight scene's abilities: the ship's flight actions (the active ability the menu equips), the parts
 // the passive upgrades use, the standstill enemy, the later sectors with their start chunks, the warp, the
 // freeway, cloud and mega-reset chunks, and the level end.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class FlightScene
@@ -17,16 +16,6 @@ public static partial class FlightScene
         StandstillEnemy(p);
         Sectors(p);
         LevelEnd(p);
-    }
-
-    static tk2dSpriteAnimator Animated(GameObject g, string clip, float fps, tk2dSpriteAnimationClip.WrapMode wrap, params int[] events)
-    {
-        tk2dSpriteAnimator anim = g.AddComponent<tk2dSpriteAnimator>();
-        anim.Library = new tk2dSpriteAnimation();
-        var frames = new List<tk2dSpriteAnimationFrame>();
-        foreach (int e in events) frames.Add(new tk2dSpriteAnimationFrame { triggerEvent = e >= 0, eventInt = e });
-        anim.Library.clips.Add(new tk2dSpriteAnimationClip { name = clip, fps = fps, wrapMode = wrap, frames = frames.ToArray() });
-        return anim;
     }
 
     static void FlightActions(Parts p)
@@ -50,7 +39,7 @@ public static partial class FlightScene
         gun.objectToFire = bullet.gameObject;
         blaster.firingMechanisms = new[] { gun };
         tk2dSprite flash = Sprite("MuzzleFlash", blasterObject.transform, "MuzzleFlash", 30f, 30f);
-        Animated(flash.gameObject, "Flash", 20f, tk2dSpriteAnimationClip.WrapMode.Once, -1, -1, -1);
+        RunAnimator(flash.gameObject, "Flash", 3, 20f, false);
         blaster.muzzleFlash = flash.gameObject.AddComponent<MuzzleFlash>();
         blasterObject.SetActive(false);
 
@@ -79,7 +68,7 @@ public static partial class FlightScene
         roll.gameObject.tag = "UserWeapon";
         Trigger(roll.gameObject, 70f, 90f).enabled = false;
         // Frame events: 1 half-transparent far frame, 2 opaque mid frame, 3 the centre frame again.
-        Animated(roll.gameObject, "Roll", 8f, tk2dSpriteAnimationClip.WrapMode.Once, 1, -1, 2, 3);
+        RunAnimator(roll.gameObject, "Roll", 4, 8f, false, RunEvent(number: 1), null, RunEvent(number: 2), RunEvent(number: 3));
         roll.gameObject.AddComponent<BarrelRoll>();
 
         UISprite rollIcon = Make.Sprite("BarrelRollIndicator", p.hud, "barrelroll_frame", -260f, -300f);
@@ -90,8 +79,7 @@ public static partial class FlightScene
         indicator.feather.enabled = false;
         indicator.alphaAnim = Make.Fade(indicator.feather.gameObject, 1f, 0f);
         // It sits above the first shield lit in the shield row, else on its base.
-        indicator.shieldWidgets = p.ship.shieldUI != null
-            ? System.Array.ConvertAll(p.ship.shieldUI.threeSprites, s => (UIWidget)s) : new UIWidget[0];
+        indicator.shieldWidgets = System.Array.ConvertAll(p.ship.shieldUI.threeSprites, s => (UIWidget)s);
         indicator.bottomWidget = Make.Sprite("BarrelRollBase", p.hud, "", -260f, -380f);
         p.ship.barrelRollIndicator = indicator;
 
@@ -104,46 +92,6 @@ public static partial class FlightScene
         shield.AddComponent<SphereCollider>().isTrigger = true;
         shield.AddComponent<HyperShield>().bubblePrefab = bubble.transform;
         shield.SetActive(false);
-
-        // Attractor: the magnet effect the ship shows while a pickup homes in on it (the run's builder makes it
-        // with the ship's parts; this one stands in where it has not), and the scrap that homes in.
-        if (ship.Find("FuelMagnet") == null) MagnetEffect(ship);
-        if (p.helpers.prefabs.Find(t => t.name == "LeftoverHeat") == null) p.helpers.prefabs.Add(ScrapPickup());
-
-        // Multi-delivery charger: lights beside the cannon's bars for each pizza a held charge holds (the
-        // deliveries' builder makes them with the cannon's HUD; these stand in where it has not).
-        bool made = p.hud.Find("PizzaChargeCounter1") != null;
-        for (int i = 1; i <= 3 && !made; i++)
-        {
-            UISprite pip = Make.Sprite("PizzaChargeCounter" + i, p.hud, "charge_off", 160f + 40f * i, -290f);
-            PizzaChargeCounter counter = pip.gameObject.AddComponent<PizzaChargeCounter>();
-            counter.chargeNum = i;
-            counter.activeSprite = Make.Sprite("PizzaChargeLit" + i, pip.transform, "charge_on");
-        }
-    }
-
-    static void MagnetEffect(Transform ship)
-    {
-        tk2dSprite magnet = Sprite("FuelMagnet", ship, "FuelMagnet", 90f, 90f);
-        FuelMagnetEffect effect = magnet.gameObject.AddComponent<FuelMagnetEffect>();
-        effect.fadeValues = new Vector2(0.4f, 1f);
-        effect.flashColor = new Color(0.6f, 1f, 0.6f);
-        effect.magnetAnim = Animated(magnet.gameObject, "Pulse", 6f, tk2dSpriteAnimationClip.WrapMode.Loop, 1, -1, 0, -1);
-        effect.leftAnim = Animated(Sprite("MagnetLeft", magnet.transform, "MagnetArc", 20f, 40f, -40f).gameObject, "Arc", 8f, tk2dSpriteAnimationClip.WrapMode.Loop, -1, -1, -1);
-        effect.rightAnim = Animated(Sprite("MagnetRight", magnet.transform, "MagnetArc", 20f, 40f, 40f).gameObject, "Arc", 8f, tk2dSpriteAnimationClip.WrapMode.Loop, -1, -1, -1);
-        effect.topAnim = Animated(Sprite("MagnetTop", magnet.transform, "MagnetArc", 40f, 20f, 0f, 50f).gameObject, "Arc", 8f, tk2dSpriteAnimationClip.WrapMode.Loop, -1, -1, -1);
-        effect.rightFrame = 1;
-        effect.topFrame = 2;
-        magnet.gameObject.SetActive(false);
-    }
-
-    static Transform ScrapPickup()
-    {
-        tk2dSprite s = Sprite("LeftoverHeat", null, "LeftoverHeat", 20f, 20f);
-        Trigger(s.gameObject, 20f, 20f);
-        s.gameObject.AddComponent<LeftoverHeat>();
-        Make.Prefab(s.gameObject);
-        return s.transform;
     }
 
     /// <summary>The emergency matter reconstitutor's overlay: warning, countdown and the hearts that hits fill.</summary>
@@ -200,29 +148,24 @@ public static partial class FlightScene
     /// announces it, and its own special chunks (each kept from repeating for three picks).</summary>
     static LevelManager.SECTOR LaterSector(LevelManager.SECTOR first, SectorTrigger.Sector which, float endTime, params LevelManager.ChunkHandler[] special)
     {
-        var chunks = new List<LevelManager.ChunkHandler>();
-        var labels = new List<LevelManager.LabelHandler>();
-        foreach (LevelManager.ChunkHandler c in first.chunks) chunks.Add(new LevelManager.ChunkHandler { name = c.name, chunk = c.chunk, rate = c.rate, label = c.label });
-        foreach (LevelManager.LabelHandler l in first.labels) labels.Add(new LevelManager.LabelHandler { label = l.label, minBeforeRepeat = l.minBeforeRepeat });
-        foreach (LevelManager.ChunkHandler c in special)
-        {
-            chunks.Add(c);
-            labels.Add(new LevelManager.LabelHandler { label = c.label, minBeforeRepeat = 3 });
-        }
         Chunk start = ChunkPrefab("Sector" + which + "Start", CommonScene.Height);
         SectorTrigger trigger = Make.Child<SectorTrigger>("SectorTrigger", start.transform, CommonScene.Width / 2f, 100f);
         trigger.sector = which;
         Trigger(trigger.gameObject, CommonScene.Width * 2f, 20f);
         Make.Prefab(start.gameObject);
-        return new LevelManager.SECTOR
+        var sector = new LevelManager.SECTOR
         {
             endTime = endTime, sectorStartChunk = start.transform,
             minTimeBetweenDeliveries = first.minTimeBetweenDeliveries, maxTimeBetweenDeliveries = first.maxTimeBetweenDeliveries,
-            chunks = chunks.ToArray(), labels = labels.ToArray(), deliveryChunkNames = first.deliveryChunkNames,
+            chunks = System.Array.ConvertAll(first.chunks, c => new LevelManager.ChunkHandler { name = c.name, chunk = c.chunk, rate = c.rate, label = c.label }),
+            labels = System.Array.ConvertAll(first.labels, l => new LevelManager.LabelHandler { label = l.label, minBeforeRepeat = l.minBeforeRepeat }),
+            deliveryChunkNames = first.deliveryChunkNames,
             bgObjectTimeRange = first.bgObjectTimeRange, bgObjectList = first.bgObjectList,
             nebulaTimeRange = first.nebulaTimeRange, nebulaList = first.nebulaList,
             rareTimeRange = first.rareTimeRange, rareList = first.rareList,
         };
+        foreach (LevelManager.ChunkHandler c in special) AddChunk(sector, c, 3);
+        return sector;
     }
 
     /// <summary>Sectors two, three and the infinite one after the first, advancing with the distance flown
@@ -237,8 +180,7 @@ public static partial class FlightScene
         LevelManager.SECTOR infinite = LaterSector(first, SectorTrigger.Sector.infinite, 0f, ChunkEntry("freeway", freeway.chunk, 2));
         // The first sector ends where the warp puts sector two (InitialNewChunkTrigger.sectorTwoStartTime); clouds fill its sky.
         first.endTime = 20000f;
-        first.chunks = new List<LevelManager.ChunkHandler>(first.chunks) { ChunkEntry("clouds", clouds.chunk, 2) }.ToArray();
-        first.labels = new List<LevelManager.LabelHandler>(first.labels) { new LevelManager.LabelHandler { label = "clouds", minBeforeRepeat = 3 } }.ToArray();
+        AddChunk(first, ChunkEntry("clouds", clouds.chunk, 2), 3);
         level.sectors = new[] { first, two, three, infinite };
         level.megaResetChunk = MegaResetChunk().transform;
 
@@ -294,7 +236,7 @@ public static partial class FlightScene
         }
         tk2dSprite balloon = Sprite("WeatherBalloon", t, "WeatherBalloon", 40f, 60f, CommonScene.Width / 2f, 1700f);
         Trigger(balloon.gameObject, 40f, 60f);
-        Animated(balloon.gameObject, "Pop", 10f, tk2dSpriteAnimationClip.WrapMode.Once, -1, -1, -1, -1);
+        RunAnimator(balloon.gameObject, "Pop", 4, 10f, false);
         balloon.gameObject.AddComponent<CollisionAnimator>();
         Make.Prefab(chunk.gameObject);
         return chunk;

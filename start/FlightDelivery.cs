@@ -27,12 +27,12 @@ public static partial class FlightScene
 
         var looks = new Looks { panel = OrderPanel(), cashLoss = CashLossPanel() };
         LevelManager level = p.common.levelManager;
-        for (int i = 0; i < level.sectors.Length; i++)
+        foreach (LevelManager.SECTOR sector in level.sectors) sector.deliveryChunkNames = DeliveryChunkNames;
+        // Sectors three and four share the third folder.
+        for (int n = 1; n <= 3; n++)
         {
-            level.sectors[i].deliveryChunkNames = DeliveryChunkNames;
-            string folder = "PizzaChunks/Sector" + Mathf.Min(i + 1, 3) + "/";
-            StandIn.Host.Resource(folder + "Rooftops", Rooftops(looks));
-            StandIn.Host.Resource(folder + "Spacewalk", Spacewalk(looks));
+            StandIn.Host.Resource("PizzaChunks/Sector" + n + "/Rooftops", Rooftops(looks));
+            StandIn.Host.Resource("PizzaChunks/Sector" + n + "/Spacewalk", Spacewalk(looks));
         }
     }
 
@@ -252,12 +252,7 @@ public static partial class FlightScene
         DeliveryTarget satellite = House("Satellite", root, looks, right, 500f, 1);
         satellite.deliveryTracker = tracker;
         satellite.sector3and4 = true;
-        tk2dSprite blockSprite = Sprite("PizzaBlock", root, "Block_Full", 40f, 120f, right - 80f, 500f);
-        Trigger(blockSprite.gameObject, 40f, 120f);
-        PizzaBlock block = blockSprite.gameObject.AddComponent<PizzaBlock>();
-        block.inAPool = false;
-        block.hitsRequired = 2;
-        block.alternateSprites = new[] { new PizzaBlock.altSprite { spriteName = "Block_Cracked", numRequired = 1 } };
+        Block(root, "Block_Full", "Block_Cracked", 40f, 120f, right - 80f, 500f);
 
         DeliveryTargetAssignment walkers = Make.Child<DeliveryTargetAssignment>("Spacewalkers", root);
         walkers.deliveryTargetList = new[]

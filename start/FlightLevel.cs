@@ -26,15 +26,14 @@ public static partial class FlightScene
         return s.transform;
     }
 
+    /// <summary>The ship's skins by upgrade id, with the prefix of their sprites; the menu's preview uses them too.</summary>
+    public static readonly (int id, string prefix)[] Skins = { (9023, "Ship_Default"), (9026, "Ship_Gold") };
+
     static void Level(Parts p)
     {
         LevelManager level = p.common.levelManager;
         level.endlessLevel = true;
-        level.skinSlot = new[]
-        {
-            new LevelManager.SkinSlot { id = 9023, spritePrefix = "Ship_Default" },
-            new LevelManager.SkinSlot { id = 9026, spritePrefix = "Ship_Gold" },
-        };
+        level.skinSlot = System.Array.ConvertAll(Skins, s => new LevelManager.SkinSlot { id = s.id, spritePrefix = s.prefix });
         level.completeText = new[] { new LevelManager.CompleteText { labels = new[] { "Order complete", "Delivered", "Enjoy your pizza" } } };
         level.sectors = new[]
         {

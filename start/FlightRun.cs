@@ -610,11 +610,16 @@ public static partial class FlightScene
         Chunk chunk = ChunkPrefab(name, 1400f);
         contents(chunk.transform);
         Make.Prefab(chunk.gameObject);
-        LevelManager.SECTOR sector = p.common.levelManager.sectors[0];
-        sector.chunks = RunAppend(sector.chunks, new LevelManager.ChunkHandler { name = name, chunk = chunk, rate = rate, label = label });
-        if (System.Array.Find(sector.labels, l => l.label == label) == null)
-            sector.labels = RunAppend(sector.labels, new LevelManager.LabelHandler { label = label, minBeforeRepeat = minBeforeRepeat });
+        AddChunk(p.common.levelManager.sectors[0], new LevelManager.ChunkHandler { name = name, chunk = chunk, rate = rate, label = label }, minBeforeRepeat);
         return chunk;
+    }
+
+    /// <summary>Adds a chunk to a sector, and its label where the sector has none of that name.</summary>
+    static void AddChunk(LevelManager.SECTOR sector, LevelManager.ChunkHandler entry, int minBeforeRepeat)
+    {
+        sector.chunks = RunAppend(sector.chunks, entry);
+        if (System.Array.Find(sector.labels, l => l.label == entry.label) == null)
+            sector.labels = RunAppend(sector.labels, new LevelManager.LabelHandler { label = entry.label, minBeforeRepeat = minBeforeRepeat });
     }
 
     static T[] RunAppend<T>(T[] list, T item)
@@ -623,6 +628,17 @@ public static partial class FlightScene
         list.CopyTo(longer, 0);
         longer[list.Length] = item;
         return longer;
+    }
+
+    /// <summary>A block that stops pizzas: two hits break it, the first cracks it.</summary>
+    static void Block(Transform parent, string sprite, string cracked, float width, float height, float x, float y)
+    {
+        GameObject g = Sprite("PizzaBlock", parent, sprite, width, height, x, y).gameObject;
+        Trigger(g, width, height);
+        PizzaBlock block = g.AddComponent<PizzaBlock>();
+        block.inAPool = false;
+        block.hitsRequired = 2;
+        block.alternateSprites = new[] { new PizzaBlock.altSprite { spriteName = cracked, numRequired = 1 } };
     }
 
     static SpawnerNew RunSpawner(Transform chunk, string name, float x, float y, string pool, params Transform[] prefabs)
@@ -709,12 +725,7 @@ public static partial class FlightScene
             mine.rangeLeft = 60f; mine.rangeRight = 560f;
             mine.spawnChance = true;
             mine.spawnChanceRate = 0.75f;
-            tk2dSprite block = Sprite("PizzaBlock", chunk, "block", 60f, 30f, 313.3f, 1100f);
-            Trigger(block.gameObject, 60f, 30f);
-            PizzaBlock pizzaBlock = block.gameObject.AddComponent<PizzaBlock>();
-            pizzaBlock.inAPool = false;
-            pizzaBlock.hitsRequired = 2;
-            pizzaBlock.alternateSprites = new[] { new PizzaBlock.altSprite { spriteName = "block_cracked", numRequired = 1 } };
+            Block(chunk, "block", "block_cracked", 60f, 30f, 313.3f, 1100f);
             PhotoFilterDistance tint = Make.Child<PhotoFilterDistance>("RadiationTint", chunk, 313.3f, 800f);
             tint.filterColor = new Color(0.6f, 1f, 0.4f);
             tint.innerDistance = 150f;

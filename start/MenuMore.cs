@@ -60,11 +60,7 @@ public static partial class MenuScene
 
             UpgradeHandler handler = Make.Object("UpgradeHandler", screen.transform).AddComponent<UpgradeHandler>();
             handler.starshipSprite = Make.Sprite("ShipPreview", handler.transform, "Ship_Default", 0f, 300f);
-            handler.skinSlot = new[]
-            {
-                new UpgradeHandler.SkinSlot { id = 9023, spritePrefix = "Ship_Default" },
-                new UpgradeHandler.SkinSlot { id = 9026, spritePrefix = "Ship_Gold" },
-            };
+            handler.skinSlot = System.Array.ConvertAll(FlightScene.Skins, s => new UpgradeHandler.SkinSlot { id = s.id, spritePrefix = s.prefix });
 
             // Before a first slot is chosen the screen shows a prompt; the first slot tapped fades it out.
             GameObject intro = Make.Label("UpgradesIntro", screen.transform, "CHOOSE A SLOT TO FIT", 0f, -150f).gameObject;
@@ -299,8 +295,7 @@ public static partial class MenuScene
             ShareManager cards = Make.Button<ShareManager>("ShareCard", screen.transform, 0f, 100f);
             cards.shareOnlyBG = shareOnlyBG;
             cards.panelRef = screen.AddComponent<UIPanel>();
-            PizzaReferencer pizza = Host.SceneRoots().SelectMany(r => r.GetComponentsInChildren<PizzaReferencer>(true)).FirstOrDefault()
-                ?? PizzaPicture(screen.transform);
+            PizzaReferencer pizza = Host.SceneRoots().SelectMany(r => r.GetComponentsInChildren<PizzaReferencer>(true)).First();
             PizzaAd bullet = Ad(cards.transform, "Bullet", PizzaAd.TYPE.bullet, 4, pizza);
             PizzaAd slash = Ad(cards.transform, "Slash", PizzaAd.TYPE.slashType, 2, pizza);
             PizzaAdHandler menuCard = Make.Object("CardMenu", cards.transform).AddComponent<PizzaAdHandler>();
@@ -356,33 +351,9 @@ public static partial class MenuScene
             view.listOfAds = new[] { ad };
             view.pizzaViewRef = pizza;
             view.panelRef = cards.GetComponent<ShareManager>().panelRef;
-            Tables.FillViewer(view);
-            view.crustLayer = Make.Child<UI2DSprite>(name + "Crust", view.transform);
-            view.sauceLayer = Make.Child<UI2DSprite>(name + "Sauce", view.transform);
-            view.cheeseLayer = Make.Child<UI2DSprite>(name + "Cheese", view.transform);
-            view.twoDLayers = Make.Children<UI2DSprite>(name + "Flat", view.transform, pizza.twoDRef.Length);
-            view.threeDLayers = Make.Children<UI2DSprite>(name + "Piled", view.transform, pizza.threeDRef.Length);
-            // The whole-pizza pictures: one for each extra, and one for the sauce drawn that way (3036).
-            foreach (PizzaToppingViewer.Topping t in view.megas.Concat(view.sauces.Where(s => s.id == 3036)))
-                (t.megaSprite = Make.Child<UI2DSprite>(name + "Whole" + t.id, view.transform)).enabled = false;
-            view.allMegaLayers = view.megas.Select(t => t.megaSprite).ToArray();
-            // Named most telling first: the callout takes the first, then extras, meats, veggies, the odd ones, cheese, sauce, crust.
-            view.namePriorityOrder = view.megas.Concat(view.twoDToppings).Concat(view.threeDToppings).Concat(view.cheeses)
-                .Concat(view.sauces).Concat(view.crusts).Select(t => t.id).ToArray();
+            ViewerLayers(view, name, pizza.twoDRef.Length, pizza.threeDRef.Length);
             ad.gameObject.SetActive(false);
             return ad;
-        }
-
-        /// <summary>The pizza builder's picture, which the share cards copy; made here only when the builder's screen has none.</summary>
-        static PizzaReferencer PizzaPicture(Transform parent)
-        {
-            PizzaReferencer pizza = Make.Object("PizzaPicture", parent).AddComponent<PizzaReferencer>();
-            pizza.crustRef = Make.Child<UI2DSprite>("PictureCrust", pizza.transform);
-            pizza.sauceRef = Make.Child<UI2DSprite>("PictureSauce", pizza.transform);
-            pizza.cheeseRef = Make.Child<UI2DSprite>("PictureCheese", pizza.transform);
-            pizza.twoDRef = Make.Children<UI2DSprite>("PictureFlat", pizza.transform, 6);
-            pizza.threeDRef = Make.Children<UI2DSprite>("PicturePiled", pizza.transform, 4);
-            return pizza;
         }
 
         // ---- options and credits ----

@@ -147,14 +147,30 @@ public static partial class MenuScene
         scroll.speed = 60f;
     }
 
+    /// <summary>A pizza viewer's topping lists and its layers: crust, sauce, cheese, the flat and piled toppings,
+    /// and the whole-pizza pictures, one for each extra and one for the sauce drawn that way (3036). Named most
+    /// telling first: the callout takes the first, then extras, meats, veggies, the odd ones, cheese, sauce, crust.</summary>
+    static void ViewerLayers(PizzaToppingViewer view, string prefix, int flat, int piled)
+    {
+        Tables.FillViewer(view);
+        view.namePriorityOrder = view.megas.Concat(view.twoDToppings).Concat(view.threeDToppings).Concat(view.cheeses)
+            .Concat(view.sauces).Concat(view.crusts).Select(t => t.id).ToArray();
+        view.crustLayer = Make.Child<UI2DSprite>(prefix + "Crust", view.transform);
+        view.sauceLayer = Make.Child<UI2DSprite>(prefix + "Sauce", view.transform);
+        view.cheeseLayer = Make.Child<UI2DSprite>(prefix + "Cheese", view.transform);
+        view.twoDLayers = Make.Children<UI2DSprite>(prefix + "Flat", view.transform, flat);
+        view.threeDLayers = Make.Children<UI2DSprite>(prefix + "Piled", view.transform, piled);
+        foreach (PizzaToppingViewer.Topping t in view.megas.Concat(view.sauces.Where(s => s.id == 3036)))
+            (t.megaSprite = Make.Child<UI2DSprite>(prefix + "Whole" + t.id, view.transform)).enabled = false;
+        view.allMegaLayers = view.megas.Select(t => t.megaSprite).ToArray();
+    }
+
     /// <summary>The pizza's picture, layer on layer, with the beam that plays when it changes; the share cards copy it.</summary>
     static PizzaToppingViewer PizzaPreview(Transform parent)
     {
         PizzaToppingViewer viewer = Make.Object("PizzaPreview", parent, -150f, 220f).AddComponent<PizzaToppingViewer>();
         viewer.panelRef = viewer.gameObject.AddComponent<UIPanel>();
-        Tables.FillViewer(viewer);
-        viewer.namePriorityOrder = viewer.megas.Concat(viewer.twoDToppings).Concat(viewer.threeDToppings).Concat(viewer.cheeses)
-            .Concat(viewer.sauces).Concat(viewer.crusts).Select(t => t.id).ToArray();
+        ViewerLayers(viewer, "Preview", 6, 4);
 
         // The art the picture loads: blank sprites named as the assets were.
         void Art(PizzaToppingViewer.Topping[] kind, string prefix)
@@ -166,14 +182,6 @@ public static partial class MenuScene
         Art(viewer.twoDToppings, "Topping2d_"); Art(viewer.threeDToppings, "Topping3d_");
 
         Transform t0 = viewer.transform;
-        viewer.crustLayer = Make.Child<UI2DSprite>("PreviewCrust", t0);
-        viewer.sauceLayer = Make.Child<UI2DSprite>("PreviewSauce", t0);
-        viewer.cheeseLayer = Make.Child<UI2DSprite>("PreviewCheese", t0);
-        viewer.twoDLayers = Make.Children<UI2DSprite>("PreviewFlat", t0, 6);
-        viewer.threeDLayers = Make.Children<UI2DSprite>("PreviewPiled", t0, 4);
-        foreach (PizzaToppingViewer.Topping t in viewer.megas.Concat(viewer.sauces.Where(s => s.id == 3036)))
-            (t.megaSprite = Make.Child<UI2DSprite>("PreviewWhole" + t.id, t0)).enabled = false;
-        viewer.allMegaLayers = viewer.megas.Select(t => t.megaSprite).ToArray();
         viewer.animFrames = new PizzaToppingViewer.Anims[3];
         for (int i = 0; i < 3; i++)
         {

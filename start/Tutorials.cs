@@ -188,12 +188,9 @@ public static partial class FlightScene
         tutorial.barrelRollTutorialObject = Tip(p.ui, "BarrelRollTip", "BARREL ROLL! TILT HARD AND THE SHIP ROLLS THROUGH ANYTHING IN THE WAY.", 7005);
         tutorial.EMRTutorialObject = Tip(p.ui, "EMRTip", "OUT OF HEAT! HIT THINGS BEFORE THE TIMER RUNS OUT TO RECONSTITUTE THE SHIP.", 7006);
         tutorial.multiChargerTutorialObject = Tip(p.ui, "MultiChargerTip", "HOLD THE BUTTON TO CHARGE UP TO THREE PIZZAS, LET GO TO THROW THEM ALL.", 7007);
-        if (p.ship.shieldUI != null)
-        {
-            TipCheck(p.ship.shieldUI.upToThree.gameObject, 6002, true);
-            TipCheck(p.ship.shieldUI.fourToSix.gameObject, 6002, true);
-        }
-        foreach (Starship.FlightAction action in p.ship.flightActions ?? new Starship.FlightAction[0])
+        TipCheck(p.ship.shieldUI.upToThree.gameObject, 6002, true);
+        TipCheck(p.ship.shieldUI.fourToSix.gameObject, 6002, true);
+        foreach (Starship.FlightAction action in p.ship.flightActions)
             TipCheck(action.power.gameObject, 6003);
         TipCheck(p.common.levelManager.emrOverlayPanel.gameObject, 6006);
 
