@@ -49,6 +49,19 @@ public static class Make
         return b;
     }
 
+    /// <summary>Makes the object a click block: a widget at that depth as large as the screen, centred on the
+    /// screen's centre anchor, with a collider as large; while it is on, a touch stops at it unless something
+    /// lies above it.</summary>
+    public static UIWidget Block(GameObject g, Transform center, int depth)
+    {
+        UIWidget w = g.GetComponent<UIWidget>() ?? g.AddComponent<UIWidget>();
+        w.SetDimensions(Screen.width, Screen.height);
+        w.depth = depth;
+        g.transform.position = center.position;
+        g.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0f);
+        return w;
+    }
+
     /// <summary>A tween that waits to be played (an enabled NGUI tween plays at once).</summary>
     public static T Tween<T>(GameObject g, float duration = 0.3f) where T : UITweener
     {

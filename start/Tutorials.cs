@@ -243,7 +243,8 @@ public static partial class FlightScene
         // The hover zones lie at 30% and 70% across; a full tilt has to reach past them.
         p.ship.GetComponent<TiltControl>().tiltFactor = 600f;
         Transform ui = p.ui;
-        tutorial.clickPrevention = Make.Child<UIWidget>("TutorialClickBlock", ui);
+        // The block over the run's buttons while a lesson must not be tapped away; the heat lesson's OK lies above it.
+        tutorial.clickPrevention = Make.Block(Make.Object("TutorialClickBlock", ui), ui, 10);
         tutorial.clickPrevention.enabled = false;
 
         // The pad's ground starts the first sequence (and the intro); past it no standstill mine is dropped.
@@ -267,6 +268,7 @@ public static partial class FlightScene
         DodgeLesson(ui, tutorial);
         DeliveryLesson(ui, tutorial);
         tutorial.phase4Object = TutorialUI.Panel("HeatLesson", ui, "NICE FLYING! CASH AND TIPS ARE BANKED WHEN THE RUN ENDS. EVERY HIT COSTS HEAT: AT ABSOLUTE ZERO THE RUN IS OVER.", 150f, "HeatOK", 7);
+        tutorial.phase4Object.transform.Find("HeatOK").GetComponent<UIWidget>().depth = 11;
         tutorial.phase4Object.SetActive(false);
 
         // The tutorial's own game over: the banner's button launches the menu tutorial instead of another run,

@@ -1,6 +1,6 @@
 // Replacement of NGUI (UI library): touches and the components that answer them. UICamera (on the UI
 // root with its Camera) delivers the device's touches: OnPress(true), then OnPress(false) and OnClick, sent
-// to the touched object; UIButton, UIToggle and UIPlayTween answer those messages and run
+// to the topmost object under the finger; UIButton, UIToggle and UIPlayTween answer those messages and run
 // their EventDelegates. UIInput holds typed text and shows it in its label.
 using System;
 using System.Collections.Generic;
@@ -9,18 +9,20 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
-    static GameObject mPressed;
+    static GameObject mTouched, mPressed;
 
-    /// <summary>Host entry: a finger goes down on (true) or up from (false) the object. Down reaches only an
-    /// active object whose collider, if it has one, is enabled; it sends OnPress(true) and selects the object's
-    /// UIInput (any other selected input is deselected). Up, after a down on the same object, sends OnPress(false)
-    /// and then, if the object is still active, OnClick.</summary>
+    /// <summary>Host entry: a finger goes down on (true) or up from (false) the point where the object sits.
+    /// Down reaches only an active object whose collider, if it has one, is enabled; the press goes to what
+    /// is topmost there (see TopmostAt): it sends OnPress(true) and selects that object's UIInput (any other
+    /// selected input is deselected). Up, after a down on the same object, sends OnPress(false) to the object
+    /// that took the press and then, if it is still active, OnClick.</summary>
     public static void Press(GameObject go, bool pressed)
     {
         if (pressed)
         {
             if (!CanTouch(go)) return;
-            mPressed = go;
+            mTouched = go;
+            go = mPressed = TopmostAt(go);
             if (UIInput.selection != null && UIInput.selection.gameObject != go) UIInput.selection.isSelected = false;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             UIInput input = go.GetComponent<UIInput>();
@@ -28,15 +30,36 @@ public class UICamera : MonoBehaviour
         }
         else
         {
-            if (go == null || go != mPressed) return;
-            mPressed = null;
-            if (!go.activeInHierarchy) return;
+            if (go == null || go != mTouched) return;
+            go = mPressed;
+            mTouched = mPressed = null;
+            if (go == null || !go.activeInHierarchy) return;
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             if (go.activeInHierarchy) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
     }
 
-    /// <summary>Host entry: touches the object and lets go (OnPress(true), OnPress(false), OnClick).</summary>
+    /// <summary>What a finger on the object's position touches: the active, enabled widget of highest depth
+    /// whose enabled collider covers the point on the screen, or the object itself (at its widget's depth)
+    /// when none lies above it.</summary>
+    static GameObject TopmostAt(GameObject go)
+    {
+        Vector3 p = go.transform.position;
+        UIWidget own = go.GetComponent<UIWidget>();
+        int depth = own != null ? own.depth : 0;
+        foreach (Collider c in FindObjectsOfType<Collider>())
+        {
+            UIWidget w = c.GetComponent<UIWidget>();
+            if (!c.enabled || w == null || !w.enabled || w.depth <= depth) continue;
+            Bounds b = c.WorldBounds();
+            if (p.x < b.min.x || p.x > b.max.x || p.y < b.min.y || p.y > b.max.y) continue;
+            go = c.gameObject;
+            depth = w.depth;
+        }
+        return go;
+    }
+
+    /// <summary>Host entry: touches the point where the object sits and lets go (OnPress(true), OnPress(false), OnClick).</summary>
     public static void Tap(GameObject go)
     {
         if (!CanTouch(go)) return;

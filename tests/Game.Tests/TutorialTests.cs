@@ -76,6 +76,19 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void ForASecondAfterTheThrowLessonShowsItsBlockCatchesTheThrow()
+    {
+        TiltLesson();
+        Do("tilt -0.25");
+        Assert.True(WaitUntil(() => Screen().Contains("ThrowLessonText"), 20f));
+        Do("wait 0.2", "tap FlightActionButton", "wait 1");
+        Assert.Equal(2, Orders());
+        Assert.DoesNotContain("EnergyLessonText", Screen());
+        Do("tap FlightActionButton", "wait 1");
+        Assert.Equal(1, Orders());
+    }
+
+    [Fact]
     public void MenuTutorialSellsThePizzeriaWalksToTheUpgradesAndGivesTheMenuBack()
     {
         Open(4);
