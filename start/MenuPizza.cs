@@ -324,8 +324,10 @@ public static partial class MenuScene
         sign.mottoLabel = Make.Label("ShopMotto", panel.transform, "", 0f, 140f);
         sign.charsRemainingLabel = Make.Label("ShopNameCount", panel.transform, "", 250f, 200f);
         sign.outofCharsColor = Color.red;
-        sign.clickPrevention = Make.Child<UIWidget>("PizzeriaClickBlock", panel.transform);
+        // While the name is edited the block covers the rest of the screen; the sign's own controls lie above it.
+        sign.clickPrevention = Make.Block(Make.Object("PizzeriaClickBlock", panel.transform), m.ui, 10);
         sign.clickPrevention.enabled = false;
+        sign.GetComponent<UIWidget>().depth = 11;
         sign.specialToDisable = new[] { m.menuButtons };
         sign.ads = new PizzaAd[0];
         sign.mottoStrings = new[] { "Hot pies at light speed", "Delivered before it cools", "Out of this world slices", "Every crust a comet" };
@@ -334,6 +336,7 @@ public static partial class MenuScene
         Make.Label("NewMottoLabel", motto.transform, "NEW MOTTO");
         UIButton confirm = Make.OnClick(Make.Sprite("ShopConfirmButton", panel.transform, "ShopConfirmButton", 0f, -40f).gameObject, sign, "FinalConfirm");
         Make.Label("ShopConfirmLabel", confirm.transform, "DONE");
+        motto.GetComponent<UIWidget>().depth = confirm.GetComponent<UIWidget>().depth = 11;
         panel.SetActive(false);
         return panel;
     }

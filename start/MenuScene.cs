@@ -26,6 +26,8 @@ public static partial class MenuScene
         MenuSceneLoadHandler loader = Make.Button<MenuSceneLoadHandler>("LaunchButton", m.ui, 0f, -400f);
         m.loader = loader;
         Make.Fill(loader);
+        // The block over the whole menu while it loads in or out.
+        Make.Block(loader.clickPrevention, m.ui, 20);
         Make.Label("LaunchLabel", loader.transform, "LAUNCH");
         loader.jibberish = new[] { "RECALIBRATING OVEN", "WARMING UP THE CHEESE", "PLOTTING DELIVERY COURSE" };
         loader.transitionOutSprites = new[] { Make.Object("Out0", loader.transform), Make.Object("Out1", loader.transform), Make.Object("Out2", loader.transform), Make.Object("Out3", loader.transform) };
