@@ -4,6 +4,18 @@ using UnityEngine;
 
 public static partial class FlightScene
 {
+    /// <summary>A level button's block over the whole screen while a level loads in or out (off until the button
+    /// turns it on). It rides on the button's slide (tweenPos), played forward off the screen once the level is in
+    /// and back for the load-out.</summary>
+    static void LoadBlock(ChangeLevelButton button, Transform ui)
+    {
+        TweenPosition slide = button.tweenPos;
+        button.clickPrevention.transform.parent = slide.transform;
+        Make.Block(button.clickPrevention.gameObject, ui, 20).enabled = false;
+        slide.from = slide.transform.localPosition;
+        slide.to = slide.from + new Vector3(0f, Screen.height * 2f, 0f);
+    }
+
     static void LaunchPad(Parts p)
     {
         // Title, shown on the first load only (GameManager hides it on later loads).
@@ -48,6 +60,7 @@ public static partial class FlightScene
         menu.jibberish = new[] { "REHEATING THE OVEN", "FOLDING THE BOXES", "COUNTING THE TIPS" };
         menu.transitionSprites = Make.Children<UISprite>("MenuTransition", menu.transform, 3);
         menu.hangOnLabel.text = "HANG ON";
+        LoadBlock(menu, p.ui);
 
         LevelPreLoadHandler preload = Make.Object("LevelPreLoadHandler", p.ui).AddComponent<LevelPreLoadHandler>();
         preload.gameStartHandler = start;
@@ -77,6 +90,7 @@ public static partial class FlightScene
         quit.mainButton = false;
         Make.Fill(quit, "newIngredientCounter");
         quit.jibberish = menu.jibberish;
+        LoadBlock(quit, p.ui);
         pause.elementToActivate = pauseMenuElement;
         pauseMenu.SetActive(false);
 

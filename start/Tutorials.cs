@@ -281,6 +281,7 @@ public static partial class FlightScene
         menu.mainButton = false;
         Make.Fill(menu, "newIngredientCounter");
         menu.jibberish = new[] { "UNLOCKING THE PIZZERIA" };
+        LoadBlock(menu, ui);
         banner.restartButton = menu.gameObject.AddComponent<Button>();
         banner.restartButton.disableThis = false;
         menu.gameObject.SetActive(false);
