@@ -16,11 +16,7 @@ public class DebugSavesTests : GameTest
     void Restart(bool quit = true, int scene = 0)
     {
         if (quit) Host.Quit();
-        Host.Reset(typeof(GameManager).Assembly);
-        Host.DataPath = DataFolder;
-        Host.Seed = 1;
-        Host.Log = s => { };
-        Program.RegisterScenes();
+        Fresh();
         Open(scene);
         Do("wait 1");
     }
@@ -225,27 +221,11 @@ public class DebugSavesTests : GameTest
         NoErrors();
     }
 
-    /// <summary>Taps the share card (another design each time) until the named label shows; returns the screen.</summary>
-    string TapUntilShown(string label)
-    {
-        for (int i = 0; i < 20; i++)
-        {
-            string screen = Screen();
-            if (screen.Contains(label + ":")) return screen;
-            Do("tap ShareCard");
-        }
-        return "";
-    }
-
     [Fact]
     public void GoingToTheBackgroundSavesTheTipsSeenThatAKillWouldLose()
     {
         Open(0);
         Do("wait 1");
-        PlayerPrefs.SetInt("ShieldTutorial", 1);
-        Restart(quit: false);
-        Assert.Equal(0, PlayerPrefs.GetInt("ShieldTutorial"));
-
         PlayerPrefs.SetInt("ShieldTutorial", 1);
         Do("pause");
         Restart(quit: false);

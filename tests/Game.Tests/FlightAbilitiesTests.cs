@@ -59,13 +59,6 @@ public class FlightAbilitiesTests : GameTest
 
     int Speed() => int.Parse(Line("Speed: ").Substring(7));
 
-    /// <summary>Runs the game half a second at a time until the condition holds (or the time is up).</summary>
-    bool WaitUntil(System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0f; t < seconds && !condition(); t += 0.5f) Do("wait 0.5");
-        return condition();
-    }
-
     static bool Lit(int pip) => GameObject.Find("PizzaChargeLit" + pip).GetComponent<UISprite>().enabled;
 
     [Fact]

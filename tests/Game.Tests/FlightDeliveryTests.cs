@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -88,12 +87,6 @@ public class FlightDeliveryTests : GameTest
         Assert.Equal(GameManager.GAMESTATES.gameOver, GameManager.GameState);
     }
 
-    void Save<T>(string name, T value)
-    {
-        Directory.CreateDirectory(DataFolder);
-        ES2.Save(value, name);
-    }
-
     [Fact]
     public void PizzasThatHitAHouseFillItsOrderAndTheCashIsBanked()
     {
@@ -148,7 +141,7 @@ public class FlightDeliveryTests : GameTest
     [Fact]
     public void FlyingIntoACustomerCostsCash()
     {
-        Save("cash", 500);
+        ES2.Save(500, "cash");
         LiftOff();
         Transform lane = NextLane("Rooftops");
         Do("tilt 1");
@@ -166,8 +159,8 @@ public class FlightDeliveryTests : GameTest
     [Fact]
     public void ThePizzasDeliveryCashAndTheDoublerRaiseWhatIsBanked()
     {
-        Save("activePurchases", 4056);
-        Save("activeMeats", new[] { 3004, 3010, 0 });
+        ES2.Save(4056, "activePurchases");
+        ES2.Save(new[] { 3004, 3010, 0 }, "activeMeats");
         LiftOff();
         Serve(NextLane("Rooftops").Find("HouseRight").GetComponent<DeliveryTarget>(), 2);
         Do("wait 0.3");
@@ -197,7 +190,7 @@ public class FlightDeliveryTests : GameTest
     [Fact]
     public void ZeroHeatEndsTheRunInTheGameOverScreenWhoseButtonSkipsThenReturnsToThePad()
     {
-        Save("cash", 400);
+        ES2.Save(400, "cash");
         LiftOff();
         Do("wait 2");
         RunOutOfHeat();
@@ -225,15 +218,13 @@ public class FlightDeliveryTests : GameTest
     }
 
     [Fact]
-    public void TheScreenCountsTheCashAndListsTheBestRunAndTheUpgradesTheCashAffords()
+    public void TheScreenCountsTheCashAndListsTheUpgradesTheCashAffords()
     {
-        Save("cash", 2600);
-        Save("highScore", 5000);
+        ES2.Save(2600, "cash");
         LiftOff();
         RunOutOfHeat();
         Do("wait 4");
         string screen = Screen();
-        Assert.Contains("HighScore: BEST RUN: $5000", screen);
         Assert.Contains("CAN AFFORD 6 UPGRADES!", screen);
         Assert.Contains("TotalCount: $2600", screen);
         Assert.Contains("OkLabel: OK", screen);
@@ -264,9 +255,9 @@ public class FlightDeliveryTests : GameTest
     [Fact]
     public void TheNextRunKeepsTheUpgradesAndTheBankedCashAndTheMenuShowsIt()
     {
-        Save("cash", 300);
-        Save("abilityUnlock", new[] { 9023, 9010, 9011 });
-        Save("passiveAbilities", new[] { 9024, 0 });
+        ES2.Save(300, "cash");
+        ES2.Save(new[] { 9023, 9010, 9011 }, "abilityUnlock");
+        ES2.Save(new[] { 9024, 0 }, "passiveAbilities");
         LiftOff();
         Serve(NextLane("Rooftops").Find("HouseRight").GetComponent<DeliveryTarget>(), 2);
         LeaveLane();

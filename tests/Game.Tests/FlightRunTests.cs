@@ -134,7 +134,7 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
-    public void AZoneBurnsHeatEachSecondAndShowsTheWarningMeter()
+    public void AZoneBurnsHeatEachSecondAndTheWarningMeterWarnsPastTheThreshold()
     {
         Liftoff();
         RadialWarningMeter meter = Object.FindObjectOfType<RadialWarningMeter>();
@@ -145,6 +145,19 @@ public class FlightRunTests : GameTest
         Assert.InRange(Ship.CurrentHeat, 800f, 999f);
         Do("wait 2");
         Assert.False(meter.radialBar.enabled, "the meter fades once the ship is out");
+
+        // The zone counts the share of heat taken since entry; past the threshold the meter warns.
+        float entry = Ship.CurrentHeat;
+        for (int i = 0; i < 60; i++)
+        {
+            Ship.HitShip(entry * 0.9f, 0f, true, "zone", false, 0);
+            Host.Step();
+        }
+        Assert.InRange(Ship.CurrentHeat, entry * 0.1f - 1f, entry * 0.1f + 1f);
+        Assert.Equal(0.9f, Ship.ZoneDamageAmount, 2);
+        Assert.True(meter.warningSprite.enabled && !meter.cautionSprite.enabled, "past the threshold the meter warns");
+        Host.Step();
+        Assert.Equal(0f, Ship.ZoneDamageAmount);
         NoErrors();
     }
 
@@ -225,18 +238,6 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
-    [Fact]
-    public void WhenTheHeatIsGoneTheRunEndsInTheGameOverScreen()
-    {
-        Liftoff();
-        for (int i = 0; i < 8; i++) Ahead("Enemies", "Asteroid", 400f + i * 600f);
-        Do("wait 14");
-        Assert.Equal(0f, Ship.CurrentHeat);
-        Assert.Equal(GameManager.GAMESTATES.gameOver, GameManager.GameState);
-        Assert.Contains("GameOverHeader: GAME OVER", Screen());
-        NoErrors();
-    }
-
     // ---- the ship's rules the run rests on ----
 
     [Fact]
@@ -282,21 +283,4 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
-    [Fact]
-    public void AZoneCountsTheShareOfHeatTakenSinceEntryAndTheMeterTurnsToWarning()
-    {
-        Liftoff();
-        RadialWarningMeter meter = Object.FindObjectOfType<RadialWarningMeter>();
-        for (int i = 0; i < 60; i++)
-        {
-            Ship.HitShip(900f, 0f, true, "zone", false, 0);
-            Host.Step();
-        }
-        Assert.Equal(100f, Ship.CurrentHeat, 0);
-        Assert.Equal(0.9f, Ship.ZoneDamageAmount, 2);
-        Assert.True(meter.warningSprite.enabled && !meter.cautionSprite.enabled, "past the threshold the meter warns");
-        Host.Step();
-        Assert.Equal(0f, Ship.ZoneDamageAmount);
-        NoErrors();
-    }
 }

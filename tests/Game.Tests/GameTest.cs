@@ -15,7 +15,10 @@ public abstract class GameTest : IDisposable
     protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     protected readonly StringWriter Output = new StringWriter();
 
-    protected GameTest()
+    protected GameTest() => Fresh();
+
+    /// <summary>The engine and every static field back to their first values, on this test's data folder.</summary>
+    protected void Fresh()
     {
         Host.Reset(typeof(GameManager).Assembly);
         Host.DataPath = DataFolder;
@@ -40,6 +43,25 @@ public abstract class GameTest : IDisposable
     }
 
     protected string Screen() => Do("screen");
+
+    /// <summary>Runs the game half a second at a time until the condition holds (or the time is up).</summary>
+    protected bool WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0f; t < seconds && !condition(); t += 0.5f) Do("wait 0.5");
+        return condition();
+    }
+
+    /// <summary>Taps the share card (a random other design each time) until the named label shows; returns the screen.</summary>
+    protected string TapUntilShown(string label)
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            string screen = Screen();
+            if (screen.Contains(label + ":")) return screen;
+            Do("tap ShareCard");
+        }
+        return "";
+    }
 
     /// <summary>The one-time tips already seen, so that none holds a job that isn't about them.</summary>
     protected static void TipsSeen()

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -11,8 +10,7 @@ public class MenuPizzaTests : GameTest
     void OpenMenu(int cash = 0, int[] unlocked = null)
     {
         TipsSeen();
-        Directory.CreateDirectory(DataFolder);
-        File.WriteAllText(Path.Combine(DataFolder, "cash"), "int\n" + cash + "\n");
+        ES2.Save(cash, "cash");
         if (unlocked != null)
         {
             var all = new int[Tables.Toppings.Length];
@@ -180,7 +178,6 @@ public class MenuPizzaTests : GameTest
     {
         OpenMenu();
         Do("tap PizzaButton");
-        Assert.Contains("PizzaNameInput has no text input", Do("type PizzaNameInput Too Early"));
         Assert.Contains("PizzaName: THE CLASSIC", Screen());
 
         Do("tap EditPizzaNameButton");

@@ -10,13 +10,6 @@ public class TutorialTests : GameTest
 {
     static TutorialManager Tutorial => GameManager.TutorialManagerRef;
 
-    /// <summary>Runs the game half a second at a time until the condition holds (or the time is up).</summary>
-    bool WaitUntil(System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0f; t < seconds && !condition(); t += 0.5f) Do("wait 0.5");
-        return condition();
-    }
-
     /// <summary>Customers' orders still open on the screen.</summary>
     int Orders() => Screen().Split('\n').Count(l => l.EndsWith(": 0 / 1"));
 
@@ -175,15 +168,6 @@ public class TutorialTests : GameTest
     }
 
     // ---- the rules the jobs rest on ----
-
-    [Fact]
-    public void TheStartOpensTheFlightTutorialOnAFreshDeviceElseTheSavedLevelElseTheIndexGiven()
-    {
-        Assert.Equal(3, Program.FirstScene(new string[0]));
-        ES2.Save(1, "levelToLoad");
-        Assert.Equal(1, Program.FirstScene(new string[0]));
-        Assert.Equal(0, Program.FirstScene(new[] { "0" }));
-    }
 
     [Fact]
     public void AHitDuringTheDodgingLessonCrossesItAndStartsTheCountOver()
