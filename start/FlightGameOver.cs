@@ -203,7 +203,7 @@ public static partial class FlightScene
             Offer("SCREEN-CLEARING SHIELD", 9001, 3000), Offer("FUEL ATTRACTOR", 9002, 2000), Offer("DEMOLITION LICENCE", 9004, 2500),
             Offer("MATTER RECONSTITUTOR", 9005, 5000), Offer("BARREL ROLL MODULE", 9017, 2000), Offer("MULTI-DELIVERY CHARGER", 9024, 4000),
             Offer("PIZZA BLASTER", 9003, 2000),
-            Offer("WARP TO SECTOR TWO", 9006, 3000, -1, 1), Offer("WARP TO SECTOR THREE", 9007, 6000, -1, 2), Offer("WARP TO THE INFINITE SECTOR", 9008, 12000, 9007),
+            Offer("WARP TO SECTOR TWO", 9006, 3000, -1, 1), Offer("WARP TO SECTOR THREE", 9007, 6000, -1, 2),
         };
 
         // The older restart path: the banner's button, shown a moment after the game over; it puts the

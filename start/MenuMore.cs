@@ -149,11 +149,10 @@ public static partial class MenuScene
             UpgradeUpper warp = Deck(decks, Slot("Warp", "WARP", UpgradeSlot.TYPE.warp, 180f), handler, "Warp", UpgradeUpper.TYPE.warp,
                 Item(0, "No Warp", 0, "Every run starts from the ground."),
                 Item(9006, "Warp to Sector Two", 3000, "Runs start in sector two. Needs sector two reached. Cost 3000"),
-                Item(9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000"),
-                Item(9008, "Warp to the Infinite Sector", 12000, "Runs start in the infinite sector. Cost 12000"));
+                Item(9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000"));
             Choice<UpgradeChoiceNoWarp>(warp, "NoWarp", 0, UpgradeChoice.TYPE.warp, "NO WARP");
-            string[] sectors = { "SECTOR TWO", "SECTOR THREE", "INFINITE SECTOR" };
-            for (int i = 0; i < 3; i++)
+            string[] sectors = { "SECTOR TWO", "SECTOR THREE" };
+            for (int i = 0; i < 2; i++)
                 Choice<UpgradeChoice>(warp, "Warp" + (i + 1), 9006 + i, UpgradeChoice.TYPE.warp, sectors[i]);
 
             UpgradeUpper skin = Deck(decks, Slot("Skin", "SKIN", UpgradeSlot.TYPE.skin, 270f), handler, "Skin", UpgradeUpper.TYPE.skin,

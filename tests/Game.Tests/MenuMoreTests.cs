@@ -61,13 +61,15 @@ public class MenuMoreTests : GameTest
         Assert.Contains("WarpName: NO WARP", warp);
         Assert.Contains("Warp1Locked: LOCKED", warp);
 
-        Do("tap Warp3");
-        Assert.Contains("WarpName: WARP TO THE INFINITE SECTOR", Screen());
-        Assert.Contains("WarpTooDearLabel: NOT ENOUGH CASH", Screen());
-        Assert.Equal("no active object named WarpBuy\n", Do("tap WarpBuy"));
+        // No warp goes past sector three: the level has no start for a fourth sector.
+        Assert.Equal("no active object named Warp3\n", Do("tap Warp3"));
+
+        Do("tap PassiveASlot", "tap ReconstitutorA");
+        Assert.Contains("PassiveATooDearLabel: NOT ENOUGH CASH", Screen());
+        Assert.Equal("no active object named PassiveABuy\n", Do("tap PassiveABuy"));
 
         // A passive fitted in one slot cannot be chosen in the other.
-        Do("tap PassiveASlot", "tap BarrelRollA", "tap PassiveABuy", "tap PassiveBSlot", "tap BarrelRollB");
+        Do("tap BarrelRollA", "tap PassiveABuy", "tap PassiveBSlot", "tap BarrelRollB");
         string passiveB = Screen();
         Assert.Contains("BarrelRollBOtherSlot: A", passiveB);
         Assert.DoesNotContain("PassiveBName: BARREL ROLL MODULE", passiveB);
