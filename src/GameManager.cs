@@ -1475,6 +1475,23 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     public static void CheckForPizzaComboBonus()
     {
+        // The pizza's combo is the first one whose toppings (its non-zero ids) are all on the pizza; 0 when none is.
+        List<int> onPizza = new List<int> { activeSauce, activeCheese, activeCrust, activeExtra };
+        onPizza.AddRange(activeMeats);
+        onPizza.AddRange(activeVeggies);
+        onPizza.AddRange(activeQuestionables);
+        activeComboBonus = 0;
+        foreach (PizzaToppingCombos.Combos c in pizzaToppingCombos.combos)
+        {
+            int[] ids = { c.id1, c.id2, c.id3, c.id4, c.id5, c.id6 };
+            if (System.Array.TrueForAll(ids, id => id == 0 || onPizza.Contains(id)))
+            {
+                activeComboBonus = c.comboId;
+                break;
+            }
+        }
+        ES2.Save(activeComboBonus, ExtensionsClass.ToFile("activeComboBonus", gravy));
+
         pizzaBoost_fuelBoost = 0;
         pizzaBoost_deliveryPower = 0;
         pizzaBoost_startingSpeed = 0;

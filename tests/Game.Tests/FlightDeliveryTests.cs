@@ -167,11 +167,11 @@ public class FlightDeliveryTests : GameTest
     public void ThePizzasDeliveryCashAndTheDoublerRaiseWhatIsBanked()
     {
         Save("activePurchases", 4056);
-        Save("activeMeats", new[] { 3004, 3010, 0 });
+        Save("activeMeats", new[] { 3001, 3004, 3010 });
         LiftOff();
         Serve(NextLane("Rooftops").Find("HouseRight").GetComponent<DeliveryTarget>(), 2);
         Do("wait 0.3");
-        // Ham and salami add 5% each to the Classic's 5%: 115 a pizza, doubled when banked.
+        // Ham and salami add 5% each to the Classic's 5% (the pepperoni stays on): 115 a pizza, doubled when banked.
         Assert.Contains("MoneyLabel: +$230", Screen());
         Do("wait 4");
         Assert.Equal(460, GameManager.UserMoney);

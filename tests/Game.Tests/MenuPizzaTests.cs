@@ -30,7 +30,7 @@ public class MenuPizzaTests : GameTest
     [Fact]
     public void TappedTilesGoIntoTheRecipeAndOutAgainWhileCountersTickerPreviewAndInfoFollow()
     {
-        OpenMenu(unlocked: Unlock(3018, 3051));
+        OpenMenu(unlocked: Unlock(3018, 3051, 3005));
         Do("tap PizzaButton");
         string before = Screen();
         Assert.Contains("MeatCount: 1 / 3", before);
@@ -42,7 +42,10 @@ public class MenuPizzaTests : GameTest
         Assert.Contains("VeggieCount: 1 / 3", after);
         Assert.Contains("SauceCount: 0 / 1", after);
         Assert.Contains("CheeseCount: 1 / 1", after);
-        Assert.Contains("BonusTicker: CHEDDAR +5% DELIVERY CASH   RED ONIONS +5% DELIVERY CASH   THE CLASSIC +5% DELIVERY CASH", after);
+        // Without its sauce and cheese the pizza makes no combo any more.
+        Assert.Contains("BonusTicker: CHEDDAR +5% DELIVERY CASH   RED ONIONS +5% DELIVERY CASH\n", after);
+        Assert.Equal(0.1f, GameManager.PizzaBoost_DeliveryCash, 3);
+        Assert.Equal(0, ES2.Load<int>("activeComboBonus"));
         Assert.Contains("InfoName: Tomato Sauce", after);
         Assert.Contains("InfoDescription: The red base every pizza in the galaxy starts from.", after);
         Assert.Equal(new[] { 3001, 3002, 0 }, ES2.LoadArray<int>("activeMeats"));
@@ -59,6 +62,10 @@ public class MenuPizzaTests : GameTest
         Assert.Contains("MeatCount: 1 / 3", Screen());
         Assert.Contains("VeggieCount: 0 / 3", Screen());
         Assert.Equal(new[] { 0, 3002, 0 }, ES2.LoadArray<int>("activeMeats"));
+
+        Do("tap Tile_3001", "tap Tile_3005");
+        Assert.Contains("MEAT LOVER'S +10% EXTRA FUEL", Screen());
+        Assert.Equal(403, ES2.Load<int>("activeComboBonus"));
         NoErrors();
     }
 
