@@ -187,7 +187,11 @@ public class UIInput : MonoBehaviour
             UILabel[] labels = GetComponentsInChildren<UILabel>(true);
             if (labels.Length > 0) label = labels[0];
         }
-        // The text the label was given in the editor is the placeholder.
+    }
+
+    void Start()
+    {
+        // The text the label holds when the input first starts is the placeholder.
         if (mDefaultText.Length == 0 && label != null) mDefaultText = label.text;
     }
 

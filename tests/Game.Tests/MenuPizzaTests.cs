@@ -264,6 +264,10 @@ public class MenuPizzaTests : GameTest
         Do("type ShopBoxField !!!", "wait 0.1");
         Assert.Contains("ShopBoxNoLetters: USE SOME LETTERS OR NUMBERS", Screen());
         Assert.DoesNotContain("ShopBoxTooShort", Screen());
+        // An empty name falls back to the one offered.
+        Do("type ShopBoxField", "wait 0.1");
+        Assert.Contains("ShopBoxName: " + offered + "\n", Screen());
+        Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
 
         Do("type ShopBoxField Orbit Slice", "wait 0.1");
         Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
