@@ -119,6 +119,7 @@ public static partial class MenuScene
         typed.enabled = false;
         edit.editInput = typed.gameObject.AddComponent<UIInput>();
         edit.editInput.label = typed;
+        edit.editInput.characterLimit = edit.maxStringLength;
         edit.editInput.enabled = false;
         edit.bgSprite = Make.Sprite("PizzaNameBG", edit.transform, "inputBG");
         edit.bgSprite.enabled = false;
@@ -319,6 +320,7 @@ public static partial class MenuScene
         sign.editInput = Make.Child<UIInput>("ShopNameInput", sign.transform);
         sign.mainLabel = Make.Label("ShopName", sign.editInput.transform, "");
         sign.editInput.label = sign.mainLabel;
+        sign.editInput.characterLimit = sign.maxStringLength;
         sign.editInput.enabled = false;
         sign.editInput.onSubmit.Add(new EventDelegate(sign, "MakeReselectable"));
         sign.mottoLabel = Make.Label("ShopMotto", panel.transform, "", 0f, 140f);
@@ -349,6 +351,8 @@ public static partial class MenuScene
         UIInput field = Make.Button<UIInput>("ShopBoxField", panel.transform, 0f, 60f);
         UILabel name = Make.Label("ShopBoxName", field.transform, "");
         field.label = name;
+        // The box names the shop, as the sign does.
+        field.characterLimit = m.ui.GetComponentsInChildren<EditPizzeriaNameNew>(true)[0].maxStringLength;
         PizzariaNameHandler handler = field.gameObject.AddComponent<PizzariaNameHandler>();
         handler.pizzaBoxLabel = name;
         handler.pizzaBoxTaglineLabel = Make.Label("ShopBoxTagline", panel.transform, "", 0f, 20f);

@@ -211,8 +211,9 @@ public class MenuPizzaTests : GameTest
     {
         OpenMenu();
         Do("tap PizzaButton", "tap EditPizzaNameButton");
-        GameObject.Find("PizzaNameInput").GetComponent<UIInput>().value = new string('x', 30);
+        GameObject.Find("PizzaNameInput").GetComponent<UIInput>().value = new string('x', 36);
         Do("wait 0.1");
+        Assert.Contains("PizzaNameCount: 30 / 30", Screen());
         Assert.Equal(Color.red, GameObject.Find("PizzaNameCount").GetComponent<UILabel>().color);
 
         Do("type PizzaNameInput");
@@ -232,9 +233,9 @@ public class MenuPizzaTests : GameTest
         string motto = GameManager.ShopTagline;
         Assert.Contains("ShopMotto: \"" + motto.ToUpper() + "\"", open);
 
-        Do("type ShopNameInput Luigis Launchpad", "wait 0.1");
-        Assert.Contains("ShopName: LUIGIS LAUNCHPAD", Screen());
-        Assert.Equal("LUIGIS LAUNCHPAD", ES2.Load<string>("shopName"));
+        Do("type ShopNameInput Luigis Launchpad Pizza Emporium", "wait 0.1");
+        Assert.Contains("ShopName: LUIGIS LAUNCHPAD PIZZA EM\n", Screen());
+        Assert.Equal("LUIGIS LAUNCHPAD PIZZA EM", ES2.Load<string>("shopName"));
 
         Do("tap ShopNameEdit", "type ShopNameInput Orbit Oven", "tap NewMottoButton", "wait 0.1");
         Assert.Equal("ORBIT OVEN", ES2.Load<string>("shopName"));
@@ -269,11 +270,11 @@ public class MenuPizzaTests : GameTest
         Assert.Contains("ShopBoxName: " + offered + "\n", Screen());
         Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
 
-        Do("type ShopBoxField Orbit Slice", "wait 0.1");
+        Do("type ShopBoxField Orbit Slice Intergalactic Express", "wait 0.1");
         Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
         Do("tap ShopBoxSubmit", "wait 0.1");
         Assert.DoesNotContain("ShopBoxName", Screen());
-        Assert.Equal("Orbit Slice", ES2.Load<string>("shopName"));
+        Assert.Equal("Orbit Slice Intergalactic", ES2.Load<string>("shopName"));
         Assert.Contains(ES2.Load<string>("shopTagline"), handler.tagLineList);
         NoErrors();
     }
