@@ -1,8 +1,8 @@
 // The menu's other screens, opened from the main menu's buttons: the upgrades (seven slots, each opening
 // its deck of choices, and the ship preview), the store (three offers bought through the billing stand-in,
 // its overlays and dialog), the share screen (ship cards cycled on a tap, the screenshot into the gallery),
-// and the options behind the gear with the credits. The flight's pause menu gets the screen-clearing
-// shield option (it reads the ship, so it can only sit in the flight scene).
+// and the options behind the gear (sound and music kept in PlayerPrefs) with the credits. The flight's
+// pause menu gets the screen-clearing shield option (it reads the ship, so it can only sit in the flight scene).
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -420,6 +420,14 @@ public static partial class MenuScene
             devMode.activeSprite = Make.Sprite("DevModeCheck", devMode.transform, "check");
             devMode.onChange.Add(new EventDelegate(devMode.gameObject.AddComponent<DevModeToggle>(), "Switch"));
             Make.Label("GameCenterLabel", Make.Button<ToggleGameCenterButton>("GameCenterButton", screen.transform, 0f, 50f).transform, "GAME CENTER");
+            // Sound and music: a checked toggle saves 1 under its key, which the game reads as muted.
+            foreach (var (name, text, key, y) in new[] { ("MuteSound", "MUTE SOUND", "sfx", -150f), ("MuteMusic", "MUTE MUSIC", "music", -250f) })
+            {
+                UIToggle mute = Make.Button<UIToggle>(name + "Toggle", screen.transform, 0f, y);
+                Make.Label(name + "Label", mute.transform, text, 120f, 0f);
+                mute.activeSprite = Make.Label(name + "Check", mute.transform, "ON", -60f, 0f);
+                mute.gameObject.AddComponent<UISavedOption>().keyName = key;
+            }
 
             Credits credits = Make.Object("CreditsPanel", screen.transform).AddComponent<Credits>();
             credits.gameObject.AddComponent<UIPanel>();

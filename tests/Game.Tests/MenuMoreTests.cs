@@ -265,6 +265,24 @@ public class MenuMoreTests : GameTest
     }
 
     [Fact]
+    public void SoundAndMusicMutedInTheOptionsAreSavedAndMutedAtTheNextSceneLoad()
+    {
+        // Music was muted on an earlier start.
+        PlayerPrefs.SetInt("music", 1);
+        Open(0);
+        Do("wait 2", "tap OptionsGear", "wait 0.5");
+        Assert.Contains("MuteMusicCheck: ON", Screen());
+        Assert.DoesNotContain("MuteSoundCheck", Screen());
+
+        Do("tap MuteSoundToggle", "tap OptionsBack", "wait 0.5");
+        Assert.Equal(1, PlayerPrefs.GetInt("sfx"));
+        Launch();
+        Assert.All(new[] { "sfx", "UI", "proj", "destroy" }, bus => Assert.True(MasterAudio.GrabBusByName(bus).isMuted));
+        Assert.True(MasterAudio.PlaylistsMuted);
+        NoErrors();
+    }
+
+    [Fact]
     public void PauseMenuSwitchesTheScreenClearingShieldAndSavesIt()
     {
         Open(1);
