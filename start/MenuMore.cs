@@ -1,8 +1,8 @@
 // The menu's other screens, opened from the main menu's buttons: the upgrades (seven slots, each opening
 // its deck of choices, and the ship preview), the store (three offers bought through the billing stand-in,
 // its overlays and dialog), the share screen (ship cards cycled on a tap, the screenshot into the gallery),
-// and the options behind the gear with the credits. The flight's pause menu gets the screen-clearing
-// shield option (it reads the ship, so it can only sit in the flight scene).
+// and the options behind the gear (sound and music kept in PlayerPrefs) with the credits. The flight's
+// pause menu gets the screen-clearing shield option (it reads the ship, so it can only sit in the flight scene).
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -145,11 +145,10 @@ public static partial class MenuScene
             UpgradeUpper warp = Deck(decks, Slot("Warp", "WARP", UpgradeSlot.TYPE.warp, 180f), handler, "Warp", UpgradeUpper.TYPE.warp,
                 Item(0, "No Warp", 0, "Every run starts from the ground."),
                 Item(9006, "Warp to Sector Two", 3000, "Runs start in sector two. Needs sector two reached. Cost 3000"),
-                Item(9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000"),
-                Item(9008, "Warp to the Infinite Sector", 12000, "Runs start in the infinite sector. Cost 12000"));
+                Item(9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000"));
             Choice<UpgradeChoiceNoWarp>(warp, "NoWarp", 0, UpgradeChoice.TYPE.warp, "NO WARP");
-            string[] sectors = { "SECTOR TWO", "SECTOR THREE", "INFINITE SECTOR" };
-            for (int i = 0; i < 3; i++)
+            string[] sectors = { "SECTOR TWO", "SECTOR THREE" };
+            for (int i = 0; i < 2; i++)
                 Choice<UpgradeChoice>(warp, "Warp" + (i + 1), 9006 + i, UpgradeChoice.TYPE.warp, sectors[i]);
 
             UpgradeUpper skin = Deck(decks, Slot("Skin", "SKIN", UpgradeSlot.TYPE.skin, 270f), handler, "Skin", UpgradeUpper.TYPE.skin,
@@ -392,6 +391,14 @@ public static partial class MenuScene
             devMode.activeSprite = Make.Sprite("DevModeCheck", devMode.transform, "check");
             devMode.onChange.Add(new EventDelegate(devMode.gameObject.AddComponent<DevModeToggle>(), "Switch"));
             Make.Label("GameCenterLabel", Make.Button<ToggleGameCenterButton>("GameCenterButton", screen.transform, 0f, 50f).transform, "GAME CENTER");
+            // Sound and music: a checked toggle saves 1 under its key, which the game reads as muted.
+            foreach (var (name, text, key, y) in new[] { ("MuteSound", "MUTE SOUND", "sfx", -150f), ("MuteMusic", "MUTE MUSIC", "music", -250f) })
+            {
+                UIToggle mute = Make.Button<UIToggle>(name + "Toggle", screen.transform, 0f, y);
+                Make.Label(name + "Label", mute.transform, text, 120f, 0f);
+                mute.activeSprite = Make.Label(name + "Check", mute.transform, "ON", -60f, 0f);
+                mute.gameObject.AddComponent<UISavedOption>().keyName = key;
+            }
 
             Credits credits = Make.Object("CreditsPanel", screen.transform).AddComponent<Credits>();
             credits.gameObject.AddComponent<UIPanel>();

@@ -160,11 +160,11 @@ public class FlightDeliveryTests : GameTest
     public void ThePizzasDeliveryCashAndTheDoublerRaiseWhatIsBanked()
     {
         ES2.Save(4056, "activePurchases");
-        ES2.Save(new[] { 3004, 3010, 0 }, "activeMeats");
+        ES2.Save(new[] { 3001, 3004, 3010 }, "activeMeats");
         LiftOff();
         Serve(NextLane("Rooftops").Find("HouseRight").GetComponent<DeliveryTarget>(), 2);
         Do("wait 0.3");
-        // Ham and salami add 5% each to the Classic's 5%: 115 a pizza, doubled when banked.
+        // Ham and salami add 5% each to the Classic's 5% (the pepperoni stays on): 115 a pizza, doubled when banked.
         Assert.Contains("MoneyLabel: +$230", Screen());
         Do("wait 4");
         Assert.Equal(460, GameManager.UserMoney);

@@ -28,7 +28,7 @@ public class MenuPizzaTests : GameTest
     [Fact]
     public void TappedTilesGoIntoTheRecipeAndOutAgainWhileCountersTickerPreviewAndInfoFollow()
     {
-        OpenMenu(unlocked: Unlock(3018, 3051));
+        OpenMenu(unlocked: Unlock(3018, 3051, 3005));
         Do("tap PizzaButton");
         string before = Screen();
         Assert.Contains("MeatCount: 1 / 3", before);
@@ -40,7 +40,10 @@ public class MenuPizzaTests : GameTest
         Assert.Contains("VeggieCount: 1 / 3", after);
         Assert.Contains("SauceCount: 0 / 1", after);
         Assert.Contains("CheeseCount: 1 / 1", after);
-        Assert.Contains("BonusTicker: CHEDDAR +5% DELIVERY CASH   RED ONIONS +5% DELIVERY CASH   THE CLASSIC +5% DELIVERY CASH", after);
+        // Without its sauce and cheese the pizza makes no combo any more.
+        Assert.Contains("BonusTicker: CHEDDAR +5% DELIVERY CASH   RED ONIONS +5% DELIVERY CASH\n", after);
+        Assert.Equal(0.1f, GameManager.PizzaBoost_DeliveryCash, 3);
+        Assert.Equal(0, ES2.Load<int>("activeComboBonus"));
         Assert.Contains("InfoName: Tomato Sauce", after);
         Assert.Contains("InfoDescription: The red base every pizza in the galaxy starts from.", after);
         Assert.Equal(new[] { 3001, 3002, 0 }, ES2.LoadArray<int>("activeMeats"));
@@ -57,6 +60,10 @@ public class MenuPizzaTests : GameTest
         Assert.Contains("MeatCount: 1 / 3", Screen());
         Assert.Contains("VeggieCount: 0 / 3", Screen());
         Assert.Equal(new[] { 0, 3002, 0 }, ES2.LoadArray<int>("activeMeats"));
+
+        Do("tap Tile_3001", "tap Tile_3005");
+        Assert.Contains("MEAT LOVER'S +10% EXTRA FUEL", Screen());
+        Assert.Equal(403, ES2.Load<int>("activeComboBonus"));
         NoErrors();
     }
 
@@ -201,8 +208,9 @@ public class MenuPizzaTests : GameTest
     {
         OpenMenu();
         Do("tap PizzaButton", "tap EditPizzaNameButton");
-        GameObject.Find("PizzaNameInput").GetComponent<UIInput>().value = new string('x', 30);
+        GameObject.Find("PizzaNameInput").GetComponent<UIInput>().value = new string('x', 36);
         Do("wait 0.1");
+        Assert.Contains("PizzaNameCount: 30 / 30", Screen());
         Assert.Equal(Color.red, GameObject.Find("PizzaNameCount").GetComponent<UILabel>().color);
 
         Do("type PizzaNameInput");
@@ -222,9 +230,9 @@ public class MenuPizzaTests : GameTest
         string motto = GameManager.ShopTagline;
         Assert.Contains("ShopMotto: \"" + motto.ToUpper() + "\"", open);
 
-        Do("type ShopNameInput Luigis Launchpad", "wait 0.1");
-        Assert.Contains("ShopName: LUIGIS LAUNCHPAD", Screen());
-        Assert.Equal("LUIGIS LAUNCHPAD", ES2.Load<string>("shopName"));
+        Do("type ShopNameInput Luigis Launchpad Pizza Emporium", "wait 0.1");
+        Assert.Contains("ShopName: LUIGIS LAUNCHPAD PIZZA EM\n", Screen());
+        Assert.Equal("LUIGIS LAUNCHPAD PIZZA EM", ES2.Load<string>("shopName"));
 
         Do("tap ShopNameEdit", "type ShopNameInput Orbit Oven", "tap NewMottoButton", "wait 0.1");
         Assert.Equal("ORBIT OVEN", ES2.Load<string>("shopName"));
@@ -254,12 +262,16 @@ public class MenuPizzaTests : GameTest
         Do("type ShopBoxField !!!", "wait 0.1");
         Assert.Contains("ShopBoxNoLetters: USE SOME LETTERS OR NUMBERS", Screen());
         Assert.DoesNotContain("ShopBoxTooShort", Screen());
+        // An empty name falls back to the one offered.
+        Do("type ShopBoxField", "wait 0.1");
+        Assert.Contains("ShopBoxName: " + offered + "\n", Screen());
+        Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
 
-        Do("type ShopBoxField Orbit Slice", "wait 0.1");
+        Do("type ShopBoxField Orbit Slice Intergalactic Express", "wait 0.1");
         Assert.Contains("ShopBoxOK: LOOKS DELICIOUS!", Screen());
         Do("tap ShopBoxSubmit", "wait 0.1");
         Assert.DoesNotContain("ShopBoxName", Screen());
-        Assert.Equal("Orbit Slice", ES2.Load<string>("shopName"));
+        Assert.Equal("Orbit Slice Intergalactic", ES2.Load<string>("shopName"));
         Assert.Contains(ES2.Load<string>("shopTagline"), handler.tagLineList);
         NoErrors();
     }
