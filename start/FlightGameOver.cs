@@ -94,9 +94,6 @@ public static partial class FlightScene
         return count;
     }
 
-    static GameOverManager.Upgrades Offer(string label, int id, int cost, int dependency = -1, int sector = -1) =>
-        new GameOverManager.Upgrades { label = label, id = id, cost = cost, dependency = dependency, sectorUnlockDependency = sector };
-
     static void GameOver(Parts p)
     {
         LevelManager level = p.common.levelManager;
@@ -195,16 +192,8 @@ public static partial class FlightScene
         total.consoleTextRef = console;
         gameOver.consoleRef = console;
 
-        gameOver.upgrades = new[]
-        {
-            Offer("SHIELD MK I", 9010, 1000), Offer("SHIELD MK II", 9011, 2500, 9010), Offer("SHIELD MK III", 9012, 5000, 9011),
-            Offer("SHIELD MK IV", 9013, 10000, 9012), Offer("SHIELD MK V", 9014, 20000, 9013),
-            Offer("LONG RANGE TANK", 9015, 1500), Offer("DEEP SPACE TANK", 9016, 4000, 9015),
-            Offer("SCREEN-CLEARING SHIELD", 9001, 3000), Offer("FUEL ATTRACTOR", 9002, 2000), Offer("DEMOLITION LICENCE", 9004, 2500),
-            Offer("MATTER RECONSTITUTOR", 9005, 5000), Offer("BARREL ROLL MODULE", 9017, 2000), Offer("MULTI-DELIVERY CHARGER", 9024, 4000),
-            Offer("PIZZA BLASTER", 9003, 2000),
-            Offer("WARP TO SECTOR TWO", 9006, 3000, -1, 1), Offer("WARP TO SECTOR THREE", 9007, 6000, -1, 2),
-        };
+        gameOver.upgrades = System.Array.ConvertAll(MenuScene.UpgradesForSale, u => new GameOverManager.Upgrades
+            { label = u.name.ToUpper(), id = u.id, cost = u.cost, dependency = u.dependency, sectorUnlockDependency = u.sector });
 
         // The older restart path: the banner's button, shown a moment after the game over; it puts the
         // screen back as the OK does.

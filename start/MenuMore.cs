@@ -11,6 +11,29 @@ public static partial class MenuScene
 {
     static partial void MoreScreens(Parts m) => MoreBuilder.Build(m);
 
+    /// <summary>The upgrades for sale, with what each needs first (an upgrade, a sector reached); the flight's
+    /// game over counts the ones the cash affords.</summary>
+    public static readonly (int id, string name, int cost, string description, int dependency, int sector)[] UpgradesForSale =
+    {
+        (9010, "Shield Mk I", 1000, "One shield takes one hit for you. Cost 1000", -1, -1),
+        (9011, "Shield Mk II", 2500, "Two shields. Cost 2500", 9010, -1),
+        (9012, "Shield Mk III", 5000, "Three shields. Cost 5000", 9011, -1),
+        (9013, "Shield Mk IV", 10000, "Four shields. Cost 10000", 9012, -1),
+        (9014, "Shield Mk V", 20000, "Five shields. Cost 20000", 9013, -1),
+        (9015, "Long Range Tank", 1500, "Starts every run with 200 fuel. Cost 1500", -1, -1),
+        (9016, "Deep Space Tank", 4000, "Starts every run with 300 fuel. Cost 4000", 9015, -1),
+        (9001, "Screen-Clearing Shield", 3000, "A lost shield clears the screen. Cost 3000", -1, -1),
+        (9002, "Fuel Attractor", 2000, "Fuel pickups home in on the ship. Cost 2000", -1, -1),
+        (9004, "Demolition Licence", 2500, "Cash for every obstacle blown up. Cost 2500", -1, -1),
+        (9005, "Emergency Matter Reconstitutor", 5000, "A second chance when the heat runs out. Cost 5000", -1, -1),
+        (9017, "Barrel Roll Module", 2000, "A hard tilt rolls the ship out of harm's way. Cost 2000", -1, -1),
+        (9024, "Multi-Delivery Charger", 4000, "Hold to throw a volley of pizzas. Cost 4000", -1, -1),
+        (9003, "Pizza Blaster", 2000, "Fires at what is ahead while the fuel lasts. Cost 2000", -1, -1),
+        (9018, "Phase Shifter", 3000, "The ship shrinks and slips through obstacles while the fuel lasts. Cost 3000", -1, -1),
+        (9006, "Warp to Sector Two", 3000, "Runs start in sector two. Needs sector two reached. Cost 3000", -1, 1),
+        (9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000", -1, 2),
+    };
+
     /// <summary>The helpers of these screens, kept apart from the other parts' helpers of the menu builder.</summary>
     static class MoreBuilder
     {
@@ -46,6 +69,10 @@ public static partial class MenuScene
 
         static UpgradeUpper.CategoryChoices Item(int id, string name, int cost, string description, string sprite = "") =>
             new UpgradeUpper.CategoryChoices { id = id, name = name, cost = cost, description = description, newSpriteName = sprite };
+
+        /// <summary>The deck's choices of the upgrades for sale, by id.</summary>
+        static UpgradeUpper.CategoryChoices[] Items(int first, int count) =>
+            UpgradesForSale.SkipWhile(u => u.id != first).Take(count).Select(u => Item(u.id, u.name, u.cost, u.description)).ToArray();
 
         // ---- upgrades ----
 
@@ -84,12 +111,7 @@ public static partial class MenuScene
                 return s;
             }
 
-            UpgradeUpper shields = Deck(decks, Slot("Shields", "SHIELDS", UpgradeSlot.TYPE.shields, -270f), handler, "Shields", UpgradeUpper.TYPE.shields,
-                Item(9010, "Shield Mk I", 1000, "One shield takes one hit for you. Cost 1000"),
-                Item(9011, "Shield Mk II", 2500, "Two shields. Cost 2500"),
-                Item(9012, "Shield Mk III", 5000, "Three shields. Cost 5000"),
-                Item(9013, "Shield Mk IV", 10000, "Four shields. Cost 10000"),
-                Item(9014, "Shield Mk V", 20000, "Five shields. Cost 20000"));
+            UpgradeUpper shields = Deck(decks, Slot("Shields", "SHIELDS", UpgradeSlot.TYPE.shields, -270f), handler, "Shields", UpgradeUpper.TYPE.shields, Items(9010, 5));
             for (int i = 0; i < 5; i++)
             {
                 var tier = Choice<UpgradeChoiceSequential>(shields, "Shield" + (i + 1), 9010 + i, UpgradeChoice.TYPE.shields, "MK " + (i + 1), i == 0 ? -1 : 9009 + i);
@@ -98,9 +120,7 @@ public static partial class MenuScene
                 tier.buttonUnselectedUpgraded = State(tier, "Shield" + (i + 1) + "Upgraded", "UPGRADED");
             }
 
-            UpgradeUpper fuel = Deck(decks, Slot("Fuel", "FUEL", UpgradeSlot.TYPE.fuel, -180f), handler, "Fuel", UpgradeUpper.TYPE.fuel,
-                Item(9015, "Long Range Tank", 1500, "Starts every run with 200 fuel. Cost 1500"),
-                Item(9016, "Deep Space Tank", 4000, "Starts every run with 300 fuel. Cost 4000"));
+            UpgradeUpper fuel = Deck(decks, Slot("Fuel", "FUEL", UpgradeSlot.TYPE.fuel, -180f), handler, "Fuel", UpgradeUpper.TYPE.fuel, Items(9015, 2));
             for (int i = 0; i < 2; i++)
             {
                 var tank = Choice<UpgradeChoiceSequential>(fuel, "Tank" + (i + 1), 9015 + i, UpgradeChoice.TYPE.fuel, i == 0 ? "LONG RANGE" : "DEEP SPACE", i == 0 ? -1 : 9015);
@@ -109,15 +129,7 @@ public static partial class MenuScene
                 tank.buttonUnselectedUpgraded = State(tank, "Tank" + (i + 1) + "Upgraded", "UPGRADED");
             }
 
-            var passives = new[]
-            {
-                Item(9001, "Screen-Clearing Shield", 3000, "A lost shield clears the screen. Cost 3000"),
-                Item(9002, "Fuel Attractor", 2000, "Fuel pickups home in on the ship. Cost 2000"),
-                Item(9004, "Demolition Licence", 2500, "Cash for every obstacle blown up. Cost 2500"),
-                Item(9005, "Emergency Matter Reconstitutor", 5000, "A second chance when the heat runs out. Cost 5000"),
-                Item(9017, "Barrel Roll Module", 2000, "A hard tilt rolls the ship out of harm's way. Cost 2000"),
-                Item(9024, "Multi-Delivery Charger", 4000, "Hold to throw a volley of pizzas. Cost 4000"),
-            };
+            var passives = Items(9001, 6);
             string[] passiveNames = { "ClearShield", "Attractor", "Demolition", "Reconstitutor", "BarrelRoll", "Charger" };
             foreach (var (name, text, slotType, type, kind, x) in new[]
             {
@@ -136,16 +148,12 @@ public static partial class MenuScene
                 deck.backupDefault = deck.upgradeOptions[1];
             }
 
-            UpgradeUpper active = Deck(decks, Slot("Active", "ACTIVE", UpgradeSlot.TYPE.active, 90f), handler, "Active", UpgradeUpper.TYPE.active,
-                Item(9003, "Pizza Blaster", 2000, "Fires at what is ahead while the fuel lasts. Cost 2000"),
-                Item(9018, "Phase Shifter", 3000, "The ship shrinks and slips through obstacles while the fuel lasts. Cost 3000"));
+            UpgradeUpper active = Deck(decks, Slot("Active", "ACTIVE", UpgradeSlot.TYPE.active, 90f), handler, "Active", UpgradeUpper.TYPE.active, Items(9003, 2));
             Choice<UpgradeChoice>(active, "Blaster", 9003, UpgradeChoice.TYPE.active, "PIZZA BLASTER");
             Choice<UpgradeChoice>(active, "PhaseShifter", 9018, UpgradeChoice.TYPE.active, "PHASE SHIFTER");
 
             UpgradeUpper warp = Deck(decks, Slot("Warp", "WARP", UpgradeSlot.TYPE.warp, 180f), handler, "Warp", UpgradeUpper.TYPE.warp,
-                Item(0, "No Warp", 0, "Every run starts from the ground."),
-                Item(9006, "Warp to Sector Two", 3000, "Runs start in sector two. Needs sector two reached. Cost 3000"),
-                Item(9007, "Warp to Sector Three", 6000, "Runs start in sector three. Needs sector three reached. Cost 6000"));
+                Items(9006, 2).Prepend(Item(0, "No Warp", 0, "Every run starts from the ground.")).ToArray());
             Choice<UpgradeChoiceNoWarp>(warp, "NoWarp", 0, UpgradeChoice.TYPE.warp, "NO WARP");
             string[] sectors = { "SECTOR TWO", "SECTOR THREE" };
             for (int i = 0; i < 2; i++)
