@@ -205,7 +205,6 @@ public static partial class FlightScene
         Chunk chunk = ChunkPrefab("Freeway", CommonScene.Height * 3f);
         Transform t = chunk.transform;
         float mid = CommonScene.Width / 2f, top = CommonScene.Height * 3f;
-        Sprite("FreewayLanes", t, "FreewayLanes", 300f, top, mid, top / 2f);
         Make.Child<StandstillPreventionBlocker>("StandstillBlocker", t, mid, 0f);
         StandstillOverrideTrigger rest = Make.Child<StandstillOverrideTrigger>("StandstillRest", t, mid, 40f);
         Trigger(rest.gameObject, CommonScene.Width * 2f, 20f);
@@ -285,7 +284,6 @@ public static partial class FlightScene
         GameObject end = Make.Object("LevelEnd");
         Chunk endChunk = end.AddComponent<Chunk>();
         Make.Child<ChunkTop>("ChunkTop", end.transform, 0f, h * 2f);
-        Sprite("CosmoSuit", end.transform, "CosmoSuit", 80f, 120f, mid, 800f);
         LevelCompleteTrigger complete = Make.Child<LevelCompleteTrigger>("LevelCompleteTrigger", end.transform, mid, 100f);
         Trigger(complete.gameObject, CommonScene.Width * 2f, 20f);
         complete.starshipResetDelay = 4f;

@@ -158,7 +158,6 @@ public static partial class FlightScene
 
         // Bottom: the cash panel that rises and counts, the console, the skip/OK button and the restart button.
         GameObject mid = Make.Object("SmallMidPanel", b, 0f, -400f);
-        Make.Sprite("SmallMidPanelBG", mid.transform, "panel");
         gameOver.smallMidPanelTween = Make.Move(mid, new Vector3(0f, -400f), new Vector3(0f, 20f), 0.4f);
         // The cash panel rises once the reason has come in (a skip stops the reason, and so this, too).
         OnTweenEnd(reason.initialMoveTween, gameOver.smallMidPanelTween, "PlayForward");
