@@ -12,8 +12,8 @@ public class MasterAudio : MonoBehaviour
     /// <summary>The scene's MasterAudio object (the one last woken that is not destroyed).</summary>
     static MasterAudio current;
 
-    public List<GroupBus> groupBuses = new List<GroupBus>();
-    public bool playlistsMuted;
+    List<GroupBus> groupBuses = new List<GroupBus>();
+    bool playlistsMuted;
 
     void Awake() { current = this; }
     void OnDestroy() { if (ReferenceEquals(current, this)) current = null; }

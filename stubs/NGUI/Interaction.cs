@@ -68,7 +68,7 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>Whether a touch reaches the object: active, and its collider (if any) enabled.</summary>
-    public static bool CanTouch(GameObject go)
+    static bool CanTouch(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
         Collider c = go.GetComponent<Collider>();

@@ -94,7 +94,7 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>Applies the value at factor f (eased by `method`).</summary>
-    public void Sample(float f) => OnUpdate(Ease(Mathf.Clamp01(f)));
+    void Sample(float f) => OnUpdate(Ease(Mathf.Clamp01(f)));
 
     float Ease(float f)
     {

@@ -58,7 +58,7 @@ public class UIWidget : UIRect
         }
     }
     /// <summary>Where the pivot is in the rectangle: (0,0) bottom left to (1,1) top right.</summary>
-    public Vector2 pivotOffset
+    Vector2 pivotOffset
     {
         get
         {
@@ -71,7 +71,7 @@ public class UIWidget : UIRect
     public bool isVisible => enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f;
 
     /// <summary>The corners in the widget's own space: bottom left, top left, top right, bottom right.</summary>
-    public Vector3[] localCorners
+    Vector3[] localCorners
     {
         get
         {

@@ -29,14 +29,14 @@ namespace UnityEngine
             set => m_LocalRotation = parentInternal == null ? value : Quaternion.Inverse(parentInternal.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentInternal == null ? m_LocalScale : Vector3.Scale(parentInternal.lossyScale, m_LocalScale);
+        Vector3 lossyScale => parentInternal == null ? m_LocalScale : Vector3.Scale(parentInternal.lossyScale, m_LocalScale);
 
         public Transform parent
         {
             get => parentInternal;
             set => SetParent(value, true);
         }
-        public void SetParent(Transform p, bool worldPositionStays)
+        void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == this || p == parentInternal) return;
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -75,7 +75,7 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (w - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(Vector3 t, Space space) { position += space == Space.Self ? TransformDirection(t) : t; }
