@@ -1159,10 +1159,10 @@ public class GameManager : Singleton<GameManager> {
             topLevelObjects = null;
         }
 
+        yield return null;
+
         //set our references to active level items to null
         NullifyReferences();
-
-        yield return null;
 
         UIDrawCall.ReleaseInactive();
 

@@ -288,7 +288,6 @@ public class FlightDeliveryTests : GameTest
         Assert.Equal(0, Application.loadedLevel);
         Assert.Equal(510, GameManager.UserMoney);
         Assert.Equal(510, ES2.Load<int>("cash"));
-        // The one error the device gives: the camera's last frame as the flight is torn down.
-        Assert.All(Host.Errors, e => Assert.StartsWith("QuickFollow.LateUpdate", e));
+        NoErrors();
     }
 }

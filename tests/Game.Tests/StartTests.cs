@@ -35,5 +35,6 @@ public class StartTests : GameTest
         Assert.True(first == null, "the old menu manager is destroyed with its scene");
         Assert.NotNull(MenuManager.Instance);
         Assert.Contains("LaunchLabel: LAUNCH", Screen());
+        NoErrors();
     }
 }

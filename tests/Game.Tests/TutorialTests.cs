@@ -71,8 +71,7 @@ public class TutorialTests : GameTest
         Do("tap MenuTutorialButton", "wait 3");
         Assert.Equal(4, Application.loadedLevel);
         Assert.Contains("BuyPizzeriaButtonLabel: BUY IT", Screen());
-        // The camera's one slip on the frame the flight scene is torn down, as on the device.
-        Assert.All(Host.Errors, e => Assert.StartsWith("QuickFollow.LateUpdate", e));
+        NoErrors();
     }
 
     [Fact]
