@@ -222,6 +222,10 @@ public class FlightRunTests : GameTest
         Do("tap ResumeButton");
         Assert.Equal(GameManager.GAMESTATES.flyingDelivery, GameManager.GameState);
         Assert.Equal(1f, Time.timeScale);
+
+        // Quitting from the pause menu leaves a menu that launches the next flight.
+        Do("tap PauseButtonFinal", "tap QuitButton", "wait 3", "tap LaunchButton", "wait 6");
+        Assert.Equal(1, Application.loadedLevel);
         NoErrors();
     }
 
