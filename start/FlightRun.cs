@@ -398,6 +398,8 @@ public static partial class FlightScene
         o.minLeftoverHeat = minHeat;
         o.maxLeftoverHeat = maxHeat;
         o.leftoverHeatOnSpecialOnly = false;
+        // An ability shot blows up what explodes with heat to leave behind.
+        o.blowUpOnSpecial = maxHeat > 0;
         return o;
     }
 

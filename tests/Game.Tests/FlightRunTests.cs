@@ -134,6 +134,19 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void TheBlasterBlowsUpAnAsteroidBeforeItHits()
+    {
+        GameManager.ActiveStarshipAbility = FlightScene.BlasterAbility;
+        Liftoff(quietSky: true);
+        Transform rock = Ahead("Enemies", "Asteroid", 400f);
+        Do("hold FlightActionButton 0.5");
+        Assert.False(rock.gameObject.activeSelf);
+        Assert.Contains("Explosion", Spawned("Particles"));
+        Assert.Contains("Temperature: 1000 K", Screen());
+        NoErrors();
+    }
+
+    [Fact]
     public void AZoneBurnsHeatEachSecondAndShowsTheWarningMeter()
     {
         Liftoff();
