@@ -347,7 +347,10 @@ public static partial class FlightScene
     {
         tk2dSprite heat = Sprite("LeftoverHeat", null, "scrap", 14f, 14f);
         RunSphere(heat.gameObject, 10f);
-        heat.gameObject.AddComponent<LeftoverHeat>().defaultAttractorRange = 80f;
+        LeftoverHeat scrap = heat.gameObject.AddComponent<LeftoverHeat>();
+        scrap.defaultAttractorRange = 80f;
+        // Homing from its range, it catches the ship at the top speed the level steps up to (750 u/s).
+        scrap.accelRate = 1500f;
         // Destroyed obstacles spawn it by name.
         p.helpers.prefabs.Add(Make.Prefab(heat.gameObject).transform);
 

@@ -184,7 +184,8 @@ public class FlightRunTests : GameTest
     {
         Liftoff();
         GameObject magnet = Ship.GetComponentsInChildren<FuelMagnetEffect>(true)[0].gameObject;
-        Transform heat = Ahead("Helpers", "LeftoverHeat", 150f, 40f);
+        // Left just behind the climbing ship, it still catches up.
+        Transform heat = Ahead("Helpers", "LeftoverHeat", -60f, 40f);
         bool magnetShown = false;
         for (int i = 0; i < 60 && heat.gameObject.activeSelf; i++) { Host.Step(); magnetShown |= magnet.activeSelf; }
         Assert.True(magnetShown, "the magnet shows while the heat homes in");
