@@ -48,11 +48,11 @@ namespace StandIn
         /// <summary>The root objects of the scene being built or run.</summary>
         public static GameObject[] SceneRoots() => Engine.SceneObjects().Where(g => g.transform.parent == null).ToArray();
 
-        /// <summary>What the screen shows: each active, enabled, visible UILabel with text, in hierarchy order.</summary>
+        /// <summary>What the screen shows: each active, enabled, visible UILabel with text, not scaled to nothing, in hierarchy order.</summary>
         public static IEnumerable<UILabel> VisibleLabels() =>
             Engine.SceneObjects().Where(g => g.transform.parent == null)
                 .SelectMany(root => root.GetComponentsInChildren<UILabel>())
-                .Where(l => l.enabled && !string.IsNullOrEmpty(NGUIText.StripSymbols(l.text)) && l.finalAlpha > 0.001f);
+                .Where(l => l.enabled && !string.IsNullOrEmpty(NGUIText.StripSymbols(l.text)) && l.finalAlpha > 0.001f && l.transform.lossyScale.x != 0f);
 
         /// <summary>Makes the object a prefab (an asset): out of the scene, no callbacks, found by nothing but its references.</summary>
         public static GameObject Prefab(GameObject g) { Engine.MakeAsset(g); return g; }
