@@ -20,11 +20,11 @@ public static partial class FlightScene
 
         GameObject cash = Make.Object("CashEarned", alert.transform);
         alert.cashEarnedObject = cash;
-        alert.finalMoveTweenPos = Make.Move(cash, Vector3.zero, Vector3.zero, 0.4f);
-        alert.finalMoveTweenScale = Make.Scale(cash, Vector3.one, Vector3.zero, 0.4f);
+        GameObject pop = Make.Object("CashPop", cash.transform);
+        alert.finalMoveTweenPos = Make.Move(pop, Vector3.zero, Vector3.zero, 0.4f);
+        alert.finalMoveTweenScale = Make.Scale(pop, Vector3.one, Vector3.zero, 0.4f);
         // Once it has reached the run's cash the pop-up is put away (the next amount shows it again).
         OnTweenEnd(alert.finalMoveTweenPos, cash.AddComponent<InterfaceElement>(), "Deactivate");
-        GameObject pop = Make.Object("CashPop", cash.transform);
         alert.initialMoneyTween = Make.Scale(pop, small, Vector3.one, 0.2f);
         alert.moneyLabel = Make.Label("MoneyLabel", pop.transform, "");
         alert.moneyRefreshTween = Make.Scale(alert.moneyLabel.gameObject, new Vector3(1.3f, 1.3f, 1f), Vector3.one, 0.2f);

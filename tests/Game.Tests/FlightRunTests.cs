@@ -164,11 +164,18 @@ public class FlightRunTests : GameTest
     [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
+        // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
+        GameManager.SetPassive(9004, 0);
         Liftoff();
+        Ahead("Enemies", "Asteroid", 250f);
+        Do("wait 0.8");
+        Assert.Contains("MoneyLabel: +$20", Screen());
+        Do("wait 4");
         Ahead("Helpers", "Crate", 200f);
         Do("wait 0.8");
         string screen = Screen();
         Assert.Contains("BonusLabel: NEW TOPPING!", screen);
+        Assert.DoesNotContain("MoneyLabel", screen);
         Assert.Contains("NewToppingPopUpText: NEW TOPPING", screen);
         Do("wait 4");
         Assert.DoesNotContain("NewToppingPopUpText", Screen());
