@@ -134,6 +134,19 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void TheBlasterBlowsUpAnAsteroidBeforeItHits()
+    {
+        GameManager.ActiveStarshipAbility = FlightScene.BlasterAbility;
+        Liftoff(quietSky: true);
+        Transform rock = Ahead("Enemies", "Asteroid", 400f);
+        Do("hold FlightActionButton 0.5");
+        Assert.False(rock.gameObject.activeSelf);
+        Assert.Contains("Explosion", Spawned("Particles"));
+        Assert.Contains("Temperature: 1000 K", Screen());
+        NoErrors();
+    }
+
+    [Fact]
     public void AZoneBurnsHeatEachSecondAndTheWarningMeterWarnsPastTheThreshold()
     {
         Liftoff();
@@ -164,11 +177,18 @@ public class FlightRunTests : GameTest
     [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
+        // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
+        GameManager.SetPassive(9004, 0);
         Liftoff();
+        Ahead("Enemies", "Asteroid", 250f);
+        Do("wait 0.8");
+        Assert.Contains("MoneyLabel: +$20", Screen());
+        Do("wait 4");
         Ahead("Helpers", "Crate", 200f);
         Do("wait 0.8");
         string screen = Screen();
         Assert.Contains("BonusLabel: NEW TOPPING!", screen);
+        Assert.DoesNotContain("MoneyLabel", screen);
         Assert.Contains("NewToppingPopUpText: NEW TOPPING", screen);
         Do("wait 4");
         Assert.DoesNotContain("NewToppingPopUpText", Screen());
@@ -184,7 +204,8 @@ public class FlightRunTests : GameTest
     {
         Liftoff();
         GameObject magnet = Ship.GetComponentsInChildren<FuelMagnetEffect>(true)[0].gameObject;
-        Transform heat = Ahead("Helpers", "LeftoverHeat", 150f, 40f);
+        // Left just behind the climbing ship, it still catches up.
+        Transform heat = Ahead("Helpers", "LeftoverHeat", -60f, 40f);
         bool magnetShown = false;
         for (int i = 0; i < 60 && heat.gameObject.activeSelf; i++) { Host.Step(); magnetShown |= magnet.activeSelf; }
         Assert.True(magnetShown, "the magnet shows while the heat homes in");
@@ -235,6 +256,10 @@ public class FlightRunTests : GameTest
         Do("tap ResumeButton");
         Assert.Equal(GameManager.GAMESTATES.flyingDelivery, GameManager.GameState);
         Assert.Equal(1f, Time.timeScale);
+
+        // Quitting from the pause menu leaves a menu that launches the next flight.
+        Do("tap PauseButtonFinal", "tap QuitButton", "wait 3", "tap LaunchButton", "wait 6");
+        Assert.Equal(1, Application.loadedLevel);
         NoErrors();
     }
 
