@@ -128,15 +128,11 @@ public static partial class FlightScene
     {
         tk2dSprite mine = Sprite("StandstillMine", null, "StandstillMine", 60f, 60f);
         Trigger(mine.gameObject, 50f, 50f);
-        BasicShipObstacle obstacle = mine.gameObject.AddComponent<BasicShipObstacle>();
+        BasicShipObstacle obstacle = RunObstacle<BasicShipObstacle>(mine.gameObject, 300f, 0.2f, "", 2, 4);
         obstacle.moverType = BasicShipObstacle.MOVERTYPE.constant;
         obstacle.speed = 0f;
-        obstacle.heatLoss = 300f;
-        obstacle.slowDown = 0.2f;
-        obstacle.blowUpOnSpecial = true;
         obstacle.cashOnDemolish = 20;
-        obstacle.minLeftoverHeat = 2;
-        obstacle.maxLeftoverHeat = 4;
+        obstacle.leftoverHeatOnSpecialOnly = true;
         Make.Prefab(mine.gameObject);
         p.common.levelManager.standstillEnemies = new[] { mine.transform };
     }
