@@ -60,8 +60,8 @@ public class GameOverConsoleText : MonoBehaviour
   {
     int          index = 0;
     bool         modified = false;
-    // Loops until the label matches; tutorial colour tags would keep it from matching exactly.
-    while(_label.text != fullString)
+    // Loops until every character is written; tutorial colour tags keep the label from matching.
+    while(index < fullString.Length)
     {
       // Characters per frame rounds up, so at least one is written every frame: 10 per second at
       // 0.016 s gives 1.

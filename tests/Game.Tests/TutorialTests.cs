@@ -55,6 +55,7 @@ public class TutorialTests : GameTest
         Assert.Contains("YOUR HOUR HAS COME AT LAST, GRASSHOPPER. TAP THE BUTTON BELOW TO LAUNCH THE MENU AND ACCEPT YOUR DESTINY.", over);
         Assert.Contains("HighScore: $$$$$$$$$", over);
         Assert.Contains("MenuTutorialLabel: LAUNCH MENU", over);
+        Assert.True(Object.FindObjectOfType<GameOverConsoleText>().Complete);
         Assert.DoesNotContain("RESTART", over);
         Assert.Equal(4, ES2.Load<int>("levelToLoad"));
         Assert.Equal(0, GameManager.HighScore);
