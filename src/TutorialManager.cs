@@ -701,8 +701,8 @@ public class TutorialManager : MonoBehaviour
 		if(ts != null)
 		{
 			ts.PlayReverse();
-			// After the shrink tween, event 9000 resumes play; the tween runs in scaled time, so
-			// this relies on NGUI tweens ignoring time scale by default.
+			// After the shrink tween, which ignores time scale as NGUI tweens do by default, event
+			// 9000 resumes play.
 			StartCoroutine(GenericDisableDelay(targetObject, ts.duration, 9000));
 		}
 		else
@@ -843,11 +843,12 @@ public class TutorialManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Disables the object after the delay, then optionally fires an event code; -1 fires none.
+	/// Disables the object after the delay in real seconds, so a tip that stopped time still goes,
+	/// then optionally fires an event code; -1 fires none.
 	/// </summary>
 	IEnumerator GenericDisableDelay(GameObject objectToDisable, float timeToDisable, int eventAtEnd = -1)
 	{
-		yield return new WaitForSeconds(timeToDisable);
+		yield return StartCoroutine(ExtensionsClass.CoroutineUtil.WaitForRealSeconds(timeToDisable));
 		objectToDisable.SetActive(false);
 		
 		if(eventAtEnd > -1)

@@ -160,10 +160,12 @@ public static partial class MenuScene
 
 public static partial class FlightScene
 {
-    /// <summary>A tip over the run: its text and the OK that dismisses it (the run stays paused until then).</summary>
+    /// <summary>A tip over the run: its text and the OK that dismisses it (the run stays paused until then), and the
+    /// grow it shrinks away by.</summary>
     static GameObject Tip(Transform ui, string name, string text, int dismiss)
     {
         GameObject tip = TutorialUI.Panel(name, ui, text, 100f, name + "OK", dismiss);
+        TutorialUI.Grow(tip);
         tip.SetActive(false);
         return tip;
     }
