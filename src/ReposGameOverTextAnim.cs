@@ -62,10 +62,10 @@ public class ReposGameOverTextAnim : MonoBehaviour
 			_shrinkScale.to = bottomLabelPos.height;
 		}
 
-        // Converts the right screen edge at pixel x = pixelWidth into this transform's local
-        // space, so that screenPt.x is the half-width used for both off-screen positions.
+        // Converts the right screen edge at pixel x = pixelWidth into the parent's space, where
+        // localPosition lies, so that screenPt.x is the half-width used for both off-screen positions.
         Vector3 screenPt = GameManager.UICamera.ScreenToWorldPoint(new Vector3(GameManager.UICamera.pixelWidth, 0f, 0f));
-        screenPt = transform.InverseTransformPoint(screenPt);
+        screenPt = transform.parent.InverseTransformPoint(screenPt);
         // Whatever position the label has in the scene when Start runs becomes its on-screen
         // resting place.
         _onScreenPos = transform.localPosition;
@@ -233,9 +233,10 @@ public class ReposGameOverTextAnim : MonoBehaviour
             foreach (TweenAlpha alpha in labelsToFadeOnLower)
             {
                 // PlayForward before ResetToBeginning makes the reset return the tween to its
-                // "from" value.
+                // "from" value; turned off, it stays there until the next lower.
                 alpha.PlayForward();
                 alpha.ResetToBeginning();
+                alpha.enabled = false;
             }
 			if (_shrinkScale != null)
 			{
