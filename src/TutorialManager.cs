@@ -142,8 +142,8 @@ public class TutorialManager : MonoBehaviour
 	{
 		// Left and right hover zones sit at 30% and 70% across, both offset by the bounds origin;
 		// with origin 0 and 20 units on screen they fall at x 6 and 14.
-		leftRange = GameManager.RealBoundsOrigin.x + ((GameManager.RealBoundsOrigin.x + GameManager.UnitsOnScreen) * 0.3f);
-		rightRange = GameManager.RealBoundsOrigin.x + ((GameManager.RealBoundsOrigin.x + GameManager.UnitsOnScreen) * 0.7f);
+		leftRange = GameManager.RealBoundsOrigin.x + (GameManager.UnitsOnScreen * 0.3f);
+		rightRange = GameManager.RealBoundsOrigin.x + (GameManager.UnitsOnScreen * 0.7f);
 		
 		if(phase1Overlays != null && phase1Overlays.Length > 0)
 		{
