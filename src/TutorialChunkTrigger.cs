@@ -20,7 +20,7 @@ public class TutorialChunkTrigger : NewChunkTrigger
     {
         // && binds tighter than ||, so the tag and name exclusions apply only to child colliders
         // of the ship, not to the ship object itself.
-        if (other.gameObject == GameManager.StarShipObject || other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
+        if (other.gameObject == GameManager.StarShipObject || other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
         {
             if (GameManager.TutorialManagerRef.tutorialScene)
             {
