@@ -6,10 +6,10 @@ public class FreewayTrigger : BaseTrigger{
 	public float rampTime = 0.5f;
 	
 	void OnTriggerEnter(Collider other){
-		// && binds tighter than ||, so the tag and name checks apply only to the child-collider
-		// case, not to the ship itself.
+		// && binds tighter than ||, so the parent, tag and name checks apply only to the
+		// child-collider case, not to the ship itself.
 		if(other.gameObject == GameManager.StarShipObject || 
-			other.transform.parent.gameObject == GameManager.StarShipObject &&
+			other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject &&
 			other.gameObject.tag != "UserWeapon" && 
 			other.gameObject.name != "PlayerCollisionTrigger"){
 			GameManager.StarShip.ActivateFreeway(isStart, modifier, rampTime);

@@ -31,9 +31,9 @@ public class MegaResetTrigger : BaseTrigger
     void OnTriggerEnter(Collider other)
     {
         // && binds tighter than ||, so a direct hit by the ship object always counts, while the
-        // tag and name filters only apply to children of the ship.
+        // parent, tag and name filters only apply to children of the ship.
         if (other.gameObject == GameManager.StarShipObject ||
-            other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
+            other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
         {
             _run = true;
         }

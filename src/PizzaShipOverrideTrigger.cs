@@ -24,9 +24,9 @@ public class PizzaShipOverrideTrigger : BaseTrigger
 
     void OnTriggerEnter(Collider other)
     {
-        // && binds tighter than ||, so the tag and name filters apply only to children of the
-        // ship. The parent is read even when the collider has none.
-        if(other.gameObject == GameManager.StarShipObject || other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
+        // && binds tighter than ||, so the parent, tag and name filters apply only to children of
+        // the ship.
+        if(other.gameObject == GameManager.StarShipObject || other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
         {
             if (isStart)
             {
