@@ -318,7 +318,7 @@ public class SpawnerNew : MonoBehaviour {
 			
 			case POSITIONTYPE.randChoice:
 			
-			if(_spawnPoints != null)
+			if(_spawnPoints != null && _spawnPoints.Length > 0)
 			{
 				List<SpawnPoint> tempSpawnList = new List<SpawnPoint>();
 				foreach(SpawnPoint _sp in _spawnPoints)
@@ -356,6 +356,10 @@ public class SpawnerNew : MonoBehaviour {
 						{
 							tempSpawnList.Remove(rl);
 						}
+						
+						// With every point too close, any point may be taken.
+						if(tempSpawnList.Count == 0)
+							tempSpawnList.AddRange(_spawnPoints);
 						
 						r = Random.Range(0, tempSpawnList.Count);
 					}
@@ -500,32 +504,32 @@ public class SpawnerNew : MonoBehaviour {
 					_tempTileSprite.anchor = spriteAnchor;
 				}
 			}
+		}
+		
+		//Find Collider on _instance, set according to overriden collider
+		if(hasCollider == true && colliderType != COLLIDERTYPE.none)
+		{
+			// Assumes the spawned copy has a collider whenever this spawner stored one.
+			Collider _instanceCollider = _instance.GetComponent<Collider>();
+			_instanceCollider.isTrigger = colliderIsTrigger;
 			
-			//Find Collider on _instance, set according to overriden collider
-			if(hasCollider == true)
+			if(_instanceCollider.GetType() == typeof(BoxCollider))
 			{
-				// Assumes the spawned copy has a collider whenever this spawner stored one.
-				Collider _instanceCollider = _instance.GetComponent<Collider>();
-				_instanceCollider.isTrigger = colliderIsTrigger;
-				
-				if(_instanceCollider.GetType() == typeof(BoxCollider))
-				{
-					BoxCollider _instanceBoxCollider = _instance.GetComponent<BoxCollider>();
-					_instanceBoxCollider.center = colliderCenter;
-					_instanceBoxCollider.size = colliderBoxSize;
-				}else if(_instanceCollider.GetType() == typeof(SphereCollider))
-				{
-					SphereCollider _instanceSphereCollider = _instance.GetComponent<SphereCollider>();
-					_instanceSphereCollider.center = colliderCenter;
-					_instanceSphereCollider.radius = colliderRadius;
-				}else if(_instanceCollider.GetType() == typeof(CapsuleCollider))
-				{
-					CapsuleCollider _instanceCapsuleCollider = _instance.GetComponent<CapsuleCollider>();
-					_instanceCapsuleCollider.center = colliderCenter;
-					_instanceCapsuleCollider.radius = colliderRadius;
-					_instanceCapsuleCollider.height = colliderCapsuleHeight;
-					_instanceCapsuleCollider.direction = colliderCapsuleDirection;
-				}
+				BoxCollider _instanceBoxCollider = _instance.GetComponent<BoxCollider>();
+				_instanceBoxCollider.center = colliderCenter;
+				_instanceBoxCollider.size = colliderBoxSize;
+			}else if(_instanceCollider.GetType() == typeof(SphereCollider))
+			{
+				SphereCollider _instanceSphereCollider = _instance.GetComponent<SphereCollider>();
+				_instanceSphereCollider.center = colliderCenter;
+				_instanceSphereCollider.radius = colliderRadius;
+			}else if(_instanceCollider.GetType() == typeof(CapsuleCollider))
+			{
+				CapsuleCollider _instanceCapsuleCollider = _instance.GetComponent<CapsuleCollider>();
+				_instanceCapsuleCollider.center = colliderCenter;
+				_instanceCapsuleCollider.radius = colliderRadius;
+				_instanceCapsuleCollider.height = colliderCapsuleHeight;
+				_instanceCapsuleCollider.direction = colliderCapsuleDirection;
 			}
 		}
 		
@@ -548,10 +552,10 @@ public class SpawnerNew : MonoBehaviour {
 		{
 			// Without a template controller, an existing controller on the copy is pointed at
 			// bezierSplineTarget instead.
-			_foundController = _instance.GetComponent<BezierController>();
-			if(_foundController != null)
+			BezierController _instanceController = _instance.GetComponent<BezierController>();
+			if(_instanceController != null)
 			{
-				_foundController.Setup(bezierSplineTarget);
+				_instanceController.Setup(bezierSplineTarget);
 			}
 		}
 	}

@@ -263,6 +263,47 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
+    /// <summary>The sector's chunk prefab of that name.</summary>
+    static Chunk ChunkNamed(string name) => GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.name == name).chunk;
+
+    /// <summary>A copy of the chunk spawned far above the pad; its spawners run.</summary>
+    static Transform SpawnChunk(string name) =>
+        PoolManager.Pools["Chunks"].Spawn(ChunkNamed(name).transform, new Vector3(0f, 6000f, 0f), Quaternion.identity);
+
+    [Fact]
+    public void SpawnersKeepTheirSplineTheirStoredColliderAndTakeAPointEvenWhenNoneIsClear()
+    {
+        Open(1);
+        Do("wait 1");
+        // The zone spawner keeps a box collider for its copies and has no spawn points to choose from.
+        SpawnerNew zone = ChunkNamed("RadiationBelt").transform.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "ZoneSpawner");
+        zone.hasCollider = true;
+        zone.colliderType = SpawnerNew.COLLIDERTYPE.box;
+        zone.colliderIsTrigger = true;
+        zone.colliderBoxSize = new Vector3(100f, 100f, 50f);
+        zone.positionType = SpawnerNew.POSITIONTYPE.randChoice;
+        // Every lane point lies near the lane spawner's own last point.
+        SpawnerNew lane = ChunkNamed("ShippingLane").transform.GetComponentInChildren<SpawnerNew>();
+        lane.avoidSamePointAsPrev = true;
+        lane.previousSpawners = new[] { lane };
+        lane.previousVariance = 1000f;
+
+        Transform path = SpawnChunk("SwoopPath");
+        SpawnChunk("RadiationBelt");
+        SpawnChunk("ShippingLane");
+        Do("wait 0.1");
+        path.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "SwoopSpawner").Create();
+        Do("wait 0.1");
+
+        Transform[] swoopers = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name == "Swooper").ToArray();
+        Assert.Equal(2, swoopers.Length);
+        Assert.All(swoopers, s => Assert.Same(path.GetComponentInChildren<BezierSplineComponent>(), Assert.Single(s.GetComponents<BezierController>()).spline));
+        Transform cloud = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Single(t => t.gameObject.activeSelf && t.name == "RadiationZone");
+        Assert.Equal(new Vector3(100f, 100f, 50f), cloud.GetComponent<BoxCollider>().size);
+        Assert.Contains(Spawned("Enemies"), n => n == "CargoShip" || n == "TowShip");
+        NoErrors();
+    }
+
     // ---- the ship's rules the run rests on ----
 
     [Fact]
