@@ -12,8 +12,8 @@ public class AnimationTrigger : MonoBehaviour
         // the player collision trigger.
         if (other.gameObject == GameManager.StarShipObject || (other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger"))
         {
-            // When the array is assigned it takes priority and the single animator is ignored.
-            if (animators != null)
+            // When the array holds animators it takes priority and the single animator is ignored.
+            if (animators != null && animators.Length > 0)
             {
                 foreach (tk2dSpriteAnimator ta in animators)
                 {
@@ -33,7 +33,7 @@ public class AnimationTrigger : MonoBehaviour
 
     void OnSpawned()
     {
-        if (animators != null)
+        if (animators != null && animators.Length > 0)
         {
             foreach (tk2dSpriteAnimator ta in animators)
             {

@@ -543,10 +543,9 @@ public class LevelManager : MonoBehaviour {
 			onEndRun = false;
 		} else if(availableChunks != null && overallRate > 0) {
 			// Random.Range(int,int) excludes the upper bound, so the roll runs from 1 to
-			// overallRate - 1 and the last ticket of the final chunk is never drawn. With rates 3
-			// and 2, overallRate is 5 and the rolls are 1 to 4: the first chunk owns 1 to 3 and
-			// the second only 4.
-			int randInt = UnityEngine.Random.Range(1, overallRate);
+			// overallRate. With rates 3 and 2, overallRate is 5: the first chunk owns 1 to 3 and
+			// the second 4 and 5.
+			int randInt = UnityEngine.Random.Range(1, overallRate + 1);
 			ChunkHandler nextChunkHandler = null;
 			foreach (ChunkHandler c in availableChunks) {
 				if(randInt >= c.__rateCalcLow && randInt <= c.__rateCalcHigh) {

@@ -271,6 +271,24 @@ public class FlightRunTests : GameTest
         PoolManager.Pools["Chunks"].Spawn(ChunkNamed(name).transform, new Vector3(0f, 6000f, 0f), Quaternion.identity);
 
     [Fact]
+    public void TheLevelSendsTheLastChunkByItsRateAndItsBeaconWithOneAnimatorLightsAtATouch()
+    {
+        Liftoff(quietSky: true);
+        GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "props").rate = 1;
+        AnimationTrigger beacon = ChunkNamed("Scrapyard").transform.GetComponentInChildren<AnimationTrigger>();
+        beacon.animator = beacon.animators[0];
+        beacon.animators = new tk2dSpriteAnimator[0];
+        Assert.True(WaitUntil(() => PlayerPrefs.GetInt("Sector0props") > 0, 30f), "the scrapyard, last in the list, comes");
+
+        Transform yard = PoolManager.Pools["Chunks"].transform.Cast<Transform>().First(t => t.gameObject.activeSelf && t.name.StartsWith("Scrapyard"));
+        tk2dSpriteAnimator light = yard.GetComponentInChildren<AnimationTrigger>().animator;
+        bool lit = false;
+        for (int frame = 0; frame < 60 * 10 && Ship.YHeight < light.transform.position.y + 100f; frame++) { Host.Step(); lit |= light.Playing; }
+        Assert.True(lit, "the beacon's light plays as the ship touches it");
+        NoErrors();
+    }
+
+    [Fact]
     public void SpawnersKeepTheirSplineTheirStoredColliderAndTakeAPointEvenWhenNoneIsClear()
     {
         Open(1);
