@@ -71,9 +71,9 @@ public class Spawner : MonoBehaviour
 			variant = variantList[0];
 		else
 		{
-			// Random.Range with ints excludes the maximum, so the last variant is never picked
-			// when there are several.
-			int randVar = Random.Range(0, variantList.Length - 1);
+			// Random.Range with ints excludes the maximum, so any variant up to the last can be
+			// picked.
+			int randVar = Random.Range(0, variantList.Length);
 			variant = variantList[randVar];
 		}
 		

@@ -36,9 +36,8 @@ public class SpawnerChoice : MonoBehaviour
 	{
 		if (choices != null)
 		{
-			// The draw runs from 0 to the total, and 0 matches no range, so sometimes every choice
-			// is disabled.
-			int rand = Random.Range(0, _fullRate + 1);
+			// The draw runs from 1 to the total, the span that the choices' ranges cover.
+			int rand = Random.Range(1, _fullRate + 1);
 			
 			foreach (CHOICES choice in choices)
 			{

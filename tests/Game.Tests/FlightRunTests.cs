@@ -289,6 +289,31 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void TheLegacySpawnerPicksEveryVariantAndAChoiceEnablesOneOfItsSpawnersEachTime()
+    {
+        Open(1);
+        Do("wait 1");
+        // The debris spawner with a second variant, an asteroid (the names given whole).
+        PoolManager.Pools["Enemies"].prefabs.Add(Prefab("Asteroid"));
+        Spawner legacy = SpawnChunk("ShippingLane").GetComponentInChildren<Spawner>();
+        legacy.spawnEditorViews[0].spawnPrefix = "";
+        legacy.variantList = new[] { "DebrisSmall", "Asteroid" };
+        for (int i = 0; i < 10; i++) legacy.Create();
+        Assert.Contains("DebrisSmall", Spawned("Enemies"));
+        Assert.Contains("Asteroid", Spawned("Enemies"));
+
+        // Crates or mines: each spawn of the chunk enables one of the two.
+        for (int i = 0; i < 6; i++)
+        {
+            Transform swoop = SpawnChunk("SwoopPath");
+            SpawnerChoice choice = swoop.GetComponentInChildren<SpawnerChoice>();
+            Assert.Single(choice.choices, c => c.spawner != null ? c.spawner.enabled : c.spawnArea.enabled);
+            PoolManager.Pools["Chunks"].Despawn(swoop);
+        }
+        NoErrors();
+    }
+
+    [Fact]
     public void SpawnersKeepTheirSplineTheirStoredColliderAndTakeAPointEvenWhenNoneIsClear()
     {
         Open(1);
