@@ -167,7 +167,7 @@ public class SpawnerNew : MonoBehaviour {
 		{
 			// Only spawners present at scene start create on their own; ones enabled later depend
 			// on an explicit Create call, for example from their trigger.
-			if(Time.time == 0f)
+			if(Time.timeSinceLevelLoad == 0f)
 			{
 				Create();
 			}

@@ -181,6 +181,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Resources.Clear();
             Application.loadedLevel = index;
+            Time.LevelLoaded();
             loading = true;
             try { build(); }
             catch (Exception e) { Error(e, "scene " + index); }

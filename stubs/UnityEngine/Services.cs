@@ -10,11 +10,12 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double gameTime, realtime;
+        static double gameTime, realtime, levelTime;
         static float scale = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)gameTime;
+        public static float timeSinceLevelLoad => (float)Math.Max(0, gameTime - levelTime);
         public static float realtimeSinceStartup => (float)realtime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
@@ -26,7 +27,9 @@ namespace UnityEngine
             unscaledDeltaTime = Engine.FrameTime;
             deltaTime = Engine.FrameTime * scale;
         }
-        internal static void Reset() { gameTime = 0; realtime = 0; scale = 1f; frameCount = 0; deltaTime = 0; }
+        /// <summary>A level has loaded: the frame after it starts at time 0 since the load.</summary>
+        internal static void LevelLoaded() => levelTime = frameCount > 0 ? gameTime + deltaTime : 0;
+        internal static void Reset() { gameTime = 0; realtime = 0; levelTime = 0; scale = 1f; frameCount = 0; deltaTime = 0; }
     }
 
     public static class Input

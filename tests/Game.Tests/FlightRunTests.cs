@@ -347,6 +347,23 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void ASpawnerPlacedInTheFlightSceneCreatesWhenTheMenuLaunchesIt()
+    {
+        Host.RegisterScene(1, () =>
+        {
+            FlightScene.Build(false);
+            SpawnerNew placed = Make.Child<SpawnerNew>("PadSpawner", null, 100f, 400f);
+            placed.prefabList = new[] { Make.Prefab(new GameObject("PadLamp")).transform };
+            placed.poolName = "Ambient";
+        });
+        Open(0);
+        Do("wait 2", "tap LaunchButton", "wait 5");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Contains("PadLamp", Spawned("Ambient"));
+        NoErrors();
+    }
+
     // ---- the ship's rules the run rests on ----
 
     [Fact]
