@@ -87,6 +87,7 @@ public class LevelManager : MonoBehaviour {
 	public void ActivateEMRMode(float time) {
 		emrModeActive = true;
 		emrTime = time;
+		emrElapsed = 0f;
         emrOverlayPanel.gameObject.SetActive( true ); // shows the EMR overlay panel.
         emrHandler.Trigger(time);
 		sfxEMR = GameManager.PlaySoundAndSave("EMRAlarm", null, true);

@@ -157,6 +157,15 @@ public class FlightAbilitiesTests : GameTest
         Assert.Equal(1, Ship.CurrentShields);
         Assert.DoesNotContain("HEAT LOST", Screen());
         Assert.Equal(GameManager.GAMESTATES.flyingNormal, GameManager.GameState);
+
+        // Losing the shield and the heat again starts a new EMR with its whole time.
+        Ship.HitShip(100f, 0f, false, "rock", false, 0);
+        Do("wait 1.1");
+        Ship.HitShip(100f, 0f, false, "rock", false, 0);
+        Assert.True(Level.EmrModeActive);
+        Do("wait 4.5");
+        Assert.True(Level.EmrModeActive);
+        Assert.Equal(GameManager.GAMESTATES.flyingNormal, GameManager.GameState);
         NoErrors();
     }
 
