@@ -37,7 +37,7 @@ public class InitialNewChunkTrigger : NewChunkTrigger
 	
 	protected override void Start()
 	{
-		StartCoroutine(CheckForMusicChange());
+		StartCoroutine("CheckForMusicChange");
 		base.Start();
 	}
 	
@@ -47,13 +47,13 @@ public class InitialNewChunkTrigger : NewChunkTrigger
 		if(other.gameObject == GameManager.StarShipObject || (other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger"))
 		{
 			StartCoroutine(InitialWaitFrame());
-			StopCoroutine(CheckForMusicChange());
+			StopCoroutine("CheckForMusicChange");
 		}
 	}
 	
 	void OnSpawned()
 	{
-		StartCoroutine(CheckForMusicChange());
+		StartCoroutine("CheckForMusicChange");
 	}
 	
 	private IEnumerator CheckForMusicChange()
