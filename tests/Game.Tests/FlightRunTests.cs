@@ -263,6 +263,107 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
+    /// <summary>The sector's chunk prefab of that name.</summary>
+    static Chunk ChunkNamed(string name) => GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.name == name).chunk;
+
+    /// <summary>A copy of the chunk spawned far above the pad; its spawners run.</summary>
+    static Transform SpawnChunk(string name) =>
+        PoolManager.Pools["Chunks"].Spawn(ChunkNamed(name).transform, new Vector3(0f, 6000f, 0f), Quaternion.identity);
+
+    [Fact]
+    public void TheLevelSendsTheLastChunkByItsRateAndItsBeaconWithOneAnimatorLightsAtATouch()
+    {
+        Liftoff(quietSky: true);
+        GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "props").rate = 1;
+        AnimationTrigger beacon = ChunkNamed("Scrapyard").transform.GetComponentInChildren<AnimationTrigger>();
+        beacon.animator = beacon.animators[0];
+        beacon.animators = new tk2dSpriteAnimator[0];
+        Assert.True(WaitUntil(() => PlayerPrefs.GetInt("Sector0props") > 0, 30f), "the scrapyard, last in the list, comes");
+
+        Transform yard = PoolManager.Pools["Chunks"].transform.Cast<Transform>().First(t => t.gameObject.activeSelf && t.name.StartsWith("Scrapyard"));
+        tk2dSpriteAnimator light = yard.GetComponentInChildren<AnimationTrigger>().animator;
+        bool lit = false;
+        for (int frame = 0; frame < 60 * 10 && Ship.YHeight < light.transform.position.y + 100f; frame++) { Host.Step(); lit |= light.Playing; }
+        Assert.True(lit, "the beacon's light plays as the ship touches it");
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheLegacySpawnerPicksEveryVariantAndAChoiceEnablesOneOfItsSpawnersEachTime()
+    {
+        Open(1);
+        Do("wait 1");
+        // The debris spawner with a second variant, an asteroid (the names given whole).
+        PoolManager.Pools["Enemies"].prefabs.Add(Prefab("Asteroid"));
+        Spawner legacy = SpawnChunk("ShippingLane").GetComponentInChildren<Spawner>();
+        legacy.spawnEditorViews[0].spawnPrefix = "";
+        legacy.variantList = new[] { "DebrisSmall", "Asteroid" };
+        for (int i = 0; i < 10; i++) legacy.Create();
+        Assert.Contains("DebrisSmall", Spawned("Enemies"));
+        Assert.Contains("Asteroid", Spawned("Enemies"));
+
+        // Crates or mines: each spawn of the chunk enables one of the two.
+        for (int i = 0; i < 6; i++)
+        {
+            Transform swoop = SpawnChunk("SwoopPath");
+            SpawnerChoice choice = swoop.GetComponentInChildren<SpawnerChoice>();
+            Assert.Single(choice.choices, c => c.spawner != null ? c.spawner.enabled : c.spawnArea.enabled);
+            PoolManager.Pools["Chunks"].Despawn(swoop);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void SpawnersKeepTheirSplineTheirStoredColliderAndTakeAPointEvenWhenNoneIsClear()
+    {
+        Open(1);
+        Do("wait 1");
+        // The zone spawner keeps a box collider for its copies and has no spawn points to choose from.
+        SpawnerNew zone = ChunkNamed("RadiationBelt").transform.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "ZoneSpawner");
+        zone.hasCollider = true;
+        zone.colliderType = SpawnerNew.COLLIDERTYPE.box;
+        zone.colliderIsTrigger = true;
+        zone.colliderBoxSize = new Vector3(100f, 100f, 50f);
+        zone.positionType = SpawnerNew.POSITIONTYPE.randChoice;
+        // Every lane point lies near the lane spawner's own last point.
+        SpawnerNew lane = ChunkNamed("ShippingLane").transform.GetComponentInChildren<SpawnerNew>();
+        lane.avoidSamePointAsPrev = true;
+        lane.previousSpawners = new[] { lane };
+        lane.previousVariance = 1000f;
+
+        Transform path = SpawnChunk("SwoopPath");
+        SpawnChunk("RadiationBelt");
+        SpawnChunk("ShippingLane");
+        Do("wait 0.1");
+        path.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "SwoopSpawner").Create();
+        Do("wait 0.1");
+
+        Transform[] swoopers = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name == "Swooper").ToArray();
+        Assert.Equal(2, swoopers.Length);
+        Assert.All(swoopers, s => Assert.Same(path.GetComponentInChildren<BezierSplineComponent>(), Assert.Single(s.GetComponents<BezierController>()).spline));
+        Transform cloud = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Single(t => t.gameObject.activeSelf && t.name == "RadiationZone");
+        Assert.Equal(new Vector3(100f, 100f, 50f), cloud.GetComponent<BoxCollider>().size);
+        Assert.Contains(Spawned("Enemies"), n => n == "CargoShip" || n == "TowShip");
+        NoErrors();
+    }
+
+    [Fact]
+    public void ASpawnerPlacedInTheFlightSceneCreatesWhenTheMenuLaunchesIt()
+    {
+        Host.RegisterScene(1, () =>
+        {
+            FlightScene.Build(false);
+            SpawnerNew placed = Make.Child<SpawnerNew>("PadSpawner", null, 100f, 400f);
+            placed.prefabList = new[] { Make.Prefab(new GameObject("PadLamp")).transform };
+            placed.poolName = "Ambient";
+        });
+        Open(0);
+        Do("wait 2", "tap LaunchButton", "wait 5");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Contains("PadLamp", Spawned("Ambient"));
+        NoErrors();
+    }
+
     // ---- the ship's rules the run rests on ----
 
     [Fact]
