@@ -232,6 +232,7 @@ public class Obstacle : MonoBehaviour{
     /// </summary>
     public virtual void OnDespawned() {
         isVisible = false;
+        isInCollider = false;
         if (_spawnedFollowTarget != null)
         {
             DestroyUIAfterSeconds despawnUI = _spawnedFollowTarget.GetComponent<DestroyUIAfterSeconds>();
@@ -367,9 +368,8 @@ public class Obstacle : MonoBehaviour{
 		
         if (_shrinkageAnim != null)
         {
-            // When a shrink animation exists, despawn waits for its overallTime so it can play;
-            // this path always passes noMoney as false.
-            StartCoroutine(FinalBlowUpDelay(isSpecial, _shrinkageAnim.overallTime, false));
+            // When a shrink animation exists, despawn waits for its overallTime so it can play.
+            StartCoroutine(FinalBlowUpDelay(isSpecial, _shrinkageAnim.overallTime, noMoney));
             if (_allSprites != null)
             {
                 ShrinkageAnim shrink = null;

@@ -80,8 +80,7 @@ public class ParentedObstacle : Obstacle {
 
         if (_shrinkageAnim != null)
         {
-            // This path always passes noMoney as false, even when the caller asked for no money.
-            StartCoroutine(FinalBlowUpDelay(isSpecial, _shrinkageAnim.overallTime, false));
+            StartCoroutine(FinalBlowUpDelay(isSpecial, _shrinkageAnim.overallTime, noMoney));
             if (_allSprites != null)
             {
                 ShrinkageAnim shrink = null;
@@ -101,7 +100,7 @@ public class ParentedObstacle : Obstacle {
         }
         else
         {
-            FinalBlowUp(isSpecial, false);
+            FinalBlowUp(isSpecial, noMoney);
         }
         return null;
     }

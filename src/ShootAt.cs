@@ -39,8 +39,8 @@ public class ShootAt : MonoBehaviour {
 
         timer += Time.deltaTime;
 
-        // Fires only while both this turret and its target are visible.
-        if (timer > newRate && renderer.enabled && destinationPoint.renderer.enabled)
+        // Fires only while this turret is visible and its target, if it has one, is visible too.
+        if (timer > newRate && renderer.enabled && (destinationPoint == null || destinationPoint.renderer.enabled))
         {
             newRate = -1;
             timer = 0;

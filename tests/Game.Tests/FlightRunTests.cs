@@ -175,6 +175,32 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void AZoneBlownUpWithTheShipInsideBurnsNothingOnceReused()
+    {
+        Liftoff(quietSky: true);
+        Prefab("RadiationZone").GetComponent<Obstacle>().blowUpOnCollide = true;
+        Transform zone = Ahead("Enemies", "RadiationZone", 250f);
+        Do("wait 0.6");
+        Assert.False(zone.gameObject.activeSelf);
+        float heat = Ship.CurrentHeat;
+        Assert.Same(zone, Ahead("Enemies", "RadiationZone", 1500f));
+        Do("wait 0.5");
+        Assert.Equal(heat, Ship.CurrentHeat);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ATurretWithNoTargetFiresAlongItsFacing()
+    {
+        Liftoff(quietSky: true);
+        Prefab("Turret").GetComponent<ShootAt>().destinationIsPlayer = false;
+        Ahead("Enemies", "Turret", 1400f, 150f);
+        Do("wait 3.2");
+        Assert.Contains(PoolManager.Pools["Projectiles"].transform.Cast<Transform>(), t => t.name == "EnemyBullet");
+        NoErrors();
+    }
+
+    [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
         // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
