@@ -73,7 +73,8 @@ public class Crate : HelperObject {
 		
 		float r = Random.value;
 		
-		bool goodForIngredient = true;
+		// With no topping left to unlock, the crate gives cash.
+		bool goodForIngredient = GameManager.possibleCrateUnlocks != null && GameManager.possibleCrateUnlocks.Length > 0;
 		
 		//ingredient rewarded, if not -> cash
 		if (r > cashRate && GameManager.possibleCrateUnlocks != null && GameManager.possibleCrateUnlocks.Length > 0) {

@@ -34,6 +34,7 @@ public class PizzaBlock : HelperObject
 
     private int _remainingHitsRequired;
     private tk2dSprite _sprite;
+    private int _undamagedSpriteId;
     private bool isDestroyed = false;
     private Renderer[] childRenderers;
     private DeliveryTracker _deliveryTracker;
@@ -47,6 +48,8 @@ public class PizzaBlock : HelperObject
     void Awake()
     {
         _sprite = GetComponent<tk2dSprite>();
+        if (_sprite != null)
+            _undamagedSpriteId = _sprite.spriteId;
 
         // Child renderers are cached only for non-pooled blocks, which are hidden rather than
         // despawned.
@@ -168,6 +171,10 @@ public class PizzaBlock : HelperObject
         }
 
         isDestroyed = false;
+        // A reused block takes its full hits again, on its undamaged sprite.
+        _remainingHitsRequired = hitsRequired;
+        if (_sprite != null)
+            _sprite.spriteId = _undamagedSpriteId;
 
         if(!inAPool && childRenderers != null)
         {

@@ -54,6 +54,12 @@ public class FlightRunTests : GameTest
     static Transform Ahead(string pool, string prefab, float distance, float dx = 0f) =>
         PoolManager.Pools[pool].Spawn(Prefab(prefab), Ship.transform.position + new Vector3(dx, distance, 0f), Quaternion.identity);
 
+    /// <summary>Puts a copy of the sector's chunk the given distance ahead of the ship.</summary>
+    static Transform ChunkAhead(string name, float distance) => PoolManager.Pools["Chunks"].Spawn(
+        ChunkPrefab(name), new Vector3(0f, Ship.transform.position.y + distance, 0f), Quaternion.identity);
+
+    static Transform ChunkPrefab(string name) => GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.name == name).chunk.transform;
+
     static string[] Spawned(string pool) =>
         PoolManager.Pools[pool].transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
 
@@ -226,6 +232,20 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void OnceEveryToppingIsUnlockedACrateGivesCash()
+    {
+        Open(1);
+        while (GameManager.PurchaseTopping(0) != null) { }
+        Liftoff();
+        Ahead("Helpers", "Crate", 200f);
+        Do("wait 0.8");
+        string screen = Screen();
+        Assert.DoesNotContain("NEW TOPPING", screen);
+        Assert.Matches(@"MoneyLabel: \+\$(1\d|2[0-5])\b", screen);
+        NoErrors();
+    }
+
+    [Fact]
     public void LeftoverHeatHomesInFromWithinItsRangeOnlyEvenWhenReused()
     {
         Liftoff();
@@ -254,6 +274,24 @@ public class FlightRunTests : GameTest
         Do("wait 0.2");
         Assert.True(left.GetComponentInChildren<Crate>().transform.position.x > left.position.x + 60f, "moving left, the crate trails on the right");
         Assert.True(right.GetComponentInChildren<Crate>().transform.position.x < right.position.x - 60f, "moving right, the crate trails on the left");
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABlockTheShipCrackedTakesItsFullHitsAgainWhenItsChunkIsReused()
+    {
+        Liftoff(quietSky: true);
+        Transform chunk = ChunkAhead("RadiationBelt", 200f);
+        tk2dSprite block = chunk.Find("PizzaBlock").GetComponent<tk2dSprite>();
+        Do("wait 3.5");
+        Assert.Equal("block_cracked", block.CurrentSprite.name);
+        Assert.True(WaitUntil(() => !chunk.gameObject.activeSelf, 8f));
+
+        Assert.Same(chunk, ChunkAhead("RadiationBelt", 200f));
+        Assert.Equal("block", block.CurrentSprite.name);
+        Do("wait 3.5");
+        Assert.Equal("block_cracked", block.CurrentSprite.name);
+        Assert.True(block.renderer.enabled, "one hit cracks it again, and it stands");
         NoErrors();
     }
 
