@@ -18,6 +18,7 @@ public class BezierController : MonoBehaviour
 	
 	private float _speed;
 	private float _savedSpeed;
+	private float _startPercent;
 	private BaseSpline.SplineIterator _splineIter;
 	private Vector3 _tangent;
 	private bool _visibleVerified;
@@ -26,6 +27,12 @@ public class BezierController : MonoBehaviour
 	public SpeedChanges[] speedChanges;
 	private SpeedChanges _nextSpeedChange;
 	private int speedChangeIterator;
+
+	void Awake()
+	{
+		// The authored percentage, which the speed changes overwrite as the object travels.
+		_startPercent = percentOfStarshipSpeed;
+	}
 
 	void Start()
 	{
@@ -60,8 +67,8 @@ public class BezierController : MonoBehaviour
 			_tangent = _splineIter.GetTangent();
 			// Scales path speed so the vertical component matches _speed: speed = |tangent.xy| *
 			// _speed / tangent.y. Example: tangent (3,4), _speed 100 gives 5 / (4/100) = 125. A
-			// zero tangent.y would divide by zero.
-			if (_tangent.x != 0 && maintainVertSpeed) {
+			// horizontal tangent (zero tangent.y) keeps _speed as it is.
+			if (_tangent.y != 0 && maintainVertSpeed) {
 				// Recomputed only when the tangent or the target speed changed since last frame,
 				// otherwise last frame's value is kept.
 				if (_tangent != _savedTangent || _speed != _savedSpeed) {
@@ -144,6 +151,7 @@ public class BezierController : MonoBehaviour
 			_speed = overrideSpeed;
 		}
 		
+		percentOfStarshipSpeed = _startPercent;
 		// Throws if speedChanges is null; an empty array leaves no pending change.
 		if (speedChanges.Length > 0)
 		{

@@ -15,6 +15,7 @@ public class TestBezierFollow : MonoBehaviour
 	private BaseSpline.SplineIterator _splineIter;
 	private Vector3 _tangent;
 	private Vector3 _savedTangent = Vector3.zero;
+	private float _savedSpeed;
 
 	private void Awake () 
 	{
@@ -41,11 +42,10 @@ public class TestBezierFollow : MonoBehaviour
 		_tangent = _splineIter.GetTangent();
 		
 		// Rescales the speed so the vertical rate matches the ship. Only recomputed when the
-		// tangent changes, and skipped when tangent.x is zero. Tangent (3,4) at speed 8 gives
-		// 5/(4/8) = 10.
-		if(_tangent.x != 0f && maintainVertSpeed && _tangent != _savedTangent)
+		// tangent or the speed differs from last frame's, and skipped when tangent.y is zero.
+		// Tangent (3,4) at speed 8 gives 5/(4/8) = 10.
+		if(_tangent.y != 0f && maintainVertSpeed && (_tangent != _savedTangent || _speed != _savedSpeed))
 		{
-			// Divides by tangent.y, so a horizontal tangent divides by zero.
 			_speed = new Vector2(_tangent.x, _tangent.y).magnitude / (_tangent.y / _speed);
 		}
 		
@@ -56,6 +56,7 @@ public class TestBezierFollow : MonoBehaviour
 		{
 			_savedTangent = _tangent;
 		}
+		_savedSpeed = _speed;
 		
 		// Wraps to the spline start once the offset reaches 100 percent.
 		if(_splineIter.GetOffsetPercent() >= 1f)

@@ -122,6 +122,30 @@ public class DebugSavesTests : GameTest
     }
 
     [Fact]
+    public void TheTestFollowerClimbsAtTheShipsPaceAlongAStraightPathAndRunsOnAlongALevelOne()
+    {
+        Transform follower = FollowerOn(new Vector3(150f, 0f), new Vector3(750f, 1200f));
+        float y = follower.position.y, shipY = Ship.transform.position.y;
+        Do("wait 0.5");
+        Assert.InRange(follower.position.y - y, Ship.transform.position.y - shipY - 1f, Ship.transform.position.y - shipY + 1f);
+
+        Fresh();
+        follower = FollowerOn(new Vector3(150f, 0f), new Vector3(750f, 0f));
+        Assert.InRange(follower.position.x, 151f, 749f);
+        Assert.Equal(FlightScene.PadHeight, follower.position.y, 1);
+        NoErrors();
+    }
+
+    /// <summary>The flight's test follower on a path through the given points, half a second after liftoff.</summary>
+    Transform FollowerOn(params Vector3[] points)
+    {
+        Open(1);
+        Host.FindAny("TestSpline").GetComponent<BezierSplineComponent>().SetControlPoints(points);
+        Do("wait 1", "tap Title", "wait 1", "tap DebugButton", "tap DebugConfirm", "wait 1", "tap LiftoffButton", "wait 0.5");
+        return Host.Find("TestFollower").transform;
+    }
+
+    [Fact]
     public void ReloadComesThreeSecondsAfterItsTapAndTheDirectLoadOpensTheMenu()
     {
         Open(1);

@@ -278,6 +278,34 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ASwooperKeepsToALevelPathAndStartsAtItsFirstPaceWhenReused()
+    {
+        Liftoff(quietSky: true);
+        ChunkPrefab("SwoopPath").GetComponentInChildren<BezierSplineComponent>().SetControlPoints(new Vector3(-40f, 300f), new Vector3(700f, 300f));
+        // Along the level path it runs at half the ship's pace at first.
+        Transform swooper = SwoopFor(0.5f, 0.5f);
+        Do("wait 1.5");
+        Assert.True(swooper.position.x > 280f, "past 300 along, it speeds up");
+
+        // Reused, it starts at half the ship's pace again.
+        Assert.True(WaitUntil(() => !swooper.gameObject.activeSelf, 5f));
+        Assert.Same(swooper, SwoopFor(0.5f, 0.5f));
+        NoErrors();
+    }
+
+    /// <summary>Spawns the swoop path ahead; its swooper covers the given share of the ship's pace in the given time.</summary>
+    Transform SwoopFor(float seconds, float share)
+    {
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        Transform swooper = PoolManager.Pools["Enemies"].transform.Cast<Transform>().First(t => t.name == "Swooper" && t.gameObject.activeSelf);
+        float x = swooper.position.x, run = Ship.FullVertSpeed * share * seconds;
+        Do("wait " + seconds);
+        Assert.InRange(swooper.position.x - x, run - 3f, run + 3f);
+        return swooper;
+    }
+
+    [Fact]
     public void ABlockTheShipCrackedTakesItsFullHitsAgainWhenItsChunkIsReused()
     {
         Liftoff(quietSky: true);
