@@ -149,6 +149,7 @@ public class BasicShipObstacle : Obstacle
     /// When re-setting some modes, the obstacle will restore its original settings
     /// </summary>
     private bool _savedSpeedUp;
+    private BasicShipObstacle.EDGETYPE _savedEdgeType;
     private bool _maxPause;
     /// <summary>
     /// Pause at maximum speed.
@@ -275,9 +276,11 @@ public class BasicShipObstacle : Obstacle
         }
 
         // Keep the authored speed and direction so that slowFastSlow restarts from them on each
-        // spawn, instead of from whatever value the last run left behind.
+        // spawn, and the edge type that an avoidShip flight changes, instead of from whatever
+        // value the last run left behind.
         _savedSpeed = speed;
         _savedSpeedUp = speedingUp;
+        _savedEdgeType = edgeType;
 
         if (moveDirection == MOVEDIR.auto) { moveAuto = true; }
         else if (moveDirection == MOVEDIR.random) { moveRandom = true; }
@@ -507,7 +510,7 @@ public class BasicShipObstacle : Obstacle
                 {
                     foreach (tk2dBaseSprite _sprite1 in _childSprites)
                     {
-                        if (_sprite1.FlipX == true && _sprite1 != _sprite)
+                        if (_sprite1.FlipX == false && _sprite1 != _sprite)
                         { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
                         _sprite1.FlipX = true;
                     }
@@ -538,7 +541,7 @@ public class BasicShipObstacle : Obstacle
                 {
                     foreach (tk2dBaseSprite _sprite1 in _childSprites)
                     {
-                        if (_sprite1.FlipX == true && _sprite1 != _sprite)
+                        if (_sprite1.FlipX == false && _sprite1 != _sprite)
                         { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
                         _sprite1.FlipX = true;
                     }
@@ -783,6 +786,7 @@ public class BasicShipObstacle : Obstacle
                 break;
             case MOVERTYPE.avoidShip:
                 _fleeing = false;
+                edgeType = _savedEdgeType;
                 break;
             }
         }

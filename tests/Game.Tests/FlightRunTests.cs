@@ -306,6 +306,58 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ASwooperTurningLeftAndBackCarriesItsFinOnTheSideItFaces()
+    {
+        Liftoff(quietSky: true);
+        Transform swoop = Prefab("Swooper");
+        BasicShipObstacle mover = swoop.GetComponent<BasicShipObstacle>();
+        mover.flipSprite = true;
+        FlightScene.Sprite("SwooperFin", swoop, "fin", 10f, 10f, 20f);
+        // Right, back left, then right again.
+        ChunkPrefab("SwoopPath").GetComponentInChildren<BezierSplineComponent>().SetControlPoints(
+            new Vector3(-40f, 300f), new Vector3(400f, 600f), new Vector3(100f, 900f), new Vector3(500f, 1200f));
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        mover.spriteIsDefaultRight = false;
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        Transform[] swoopers = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Where(t => t.name == "Swooper" && t.gameObject.activeSelf).ToArray();
+        Assert.Equal(2, swoopers.Length);
+        Do("wait 4");
+        // Heading right at the end, a sprite drawn facing right is as drawn, one drawn facing left is mirrored, its fin too.
+        foreach (Transform s in swoopers)
+        {
+            bool drawnRight = s.GetComponent<BasicShipObstacle>().spriteIsDefaultRight;
+            tk2dSprite fin = s.Find("SwooperFin").GetComponent<tk2dSprite>();
+            Assert.Equal(!drawnRight, s.GetComponent<tk2dSprite>().FlipX);
+            Assert.Equal(!drawnRight, fin.FlipX);
+            Assert.Equal(drawnRight ? 20f : -20f, fin.transform.localPosition.x, 1);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void AShipThatFledTheStarshipTurnsAtTheEdgeAgainWhenReused()
+    {
+        Liftoff(quietSky: true);
+        BasicShipObstacle shy = Prefab("CargoShip").GetComponent<BasicShipObstacle>();
+        shy.moverType = BasicShipObstacle.MOVERTYPE.avoidShip;
+        shy.moveDirection = BasicShipObstacle.MOVEDIR.left;
+        shy.avoidanceRange = 300f;
+        shy.minSpeed = 100f; shy.maxSpeed = 200f;
+        // Spawned near the starship, it flees to the edge and stops there; left behind, it goes back to the pool.
+        Transform fled = Ahead("Enemies", "CargoShip", 150f, -200f);
+        Assert.True(WaitUntil(() => !fled.gameObject.activeSelf, 5f));
+
+        // Reused far from the starship, it creeps to the edge and turns there.
+        Transform reused = Ahead("Enemies", "CargoShip", 600f, 90f - Ship.transform.position.x);
+        Assert.Same(fled, reused);
+        Do("wait 0.5");
+        Assert.True(reused.position.x > 75f, "it turned at the edge");
+        NoErrors();
+    }
+
+    [Fact]
     public void ABlockTheShipCrackedTakesItsFullHitsAgainWhenItsChunkIsReused()
     {
         Liftoff(quietSky: true);
