@@ -45,8 +45,8 @@ public class BasicOrbit : MonoBehaviour
 
     void Update ()
     {
-        // Rotating about Vector3.back always turns the same way, whatever direction holds.
-        transform.RotateAround(center.position, Vector3.back, moveSpeed * Time.deltaTime);
+        // Rotating about Vector3.back turns clockwise on screen, about Vector3.forward counter-clockwise.
+        transform.RotateAround(center.position, direction == DIR.counterClockwise ? Vector3.forward : Vector3.back, moveSpeed * Time.deltaTime);
         if (maintainUp)
         {
             // Resets any tilt from RotateAround so the object stays upright while orbiting.

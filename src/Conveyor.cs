@@ -72,6 +72,7 @@ public class Conveyor : MonoBehaviour {
 				FlipSprites(false);
 				transform.position = new Vector3(transform.position.x + flipDistance, transform.position.y, transform.position.z);			
 			}
+			flipped = !flipped;
 		}	
 	}
 	

@@ -456,6 +456,8 @@ public class HoverEnemy : Obstacle {
 
 		if (!isMineSpitter) {
 			headSprite.spriteId = headSprite.GetSpriteIdByName (headSpriteNames [0]);
+		} else {
+			headSprite.scale = defaultHeadScale;
 		}
 
 		StartCoroutine ("Flap");

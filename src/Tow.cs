@@ -56,12 +56,13 @@ public class Tow : MonoBehaviour
     {
         // Waits a frame so the obstacle's moveDirection is set before it is read.
         yield return 1;
-        // Moving left uses the right spawn point and moving right the left one.
+        // Moving left uses the right spawn point and moving right the left one; any other
+        // direction keeps the spawner where it is.
         if (this._obstacle.moveDirection != BasicShipObstacle.MOVEDIR.left)
         {
             if (this._obstacle.moveDirection != BasicShipObstacle.MOVEDIR.right)
             {
-                this.spawner.transform.position = this._selectedSpawnPos;
+                this._selectedSpawnPos = this.spawner.transform.position;
             }
             else
             {

@@ -376,6 +376,37 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void AFlippingConveyorStepsEveryOtherFlipAndACounterClockwiseSatelliteOrbitsThatWay()
+    {
+        Liftoff(quietSky: true);
+        Transform yard = ChunkPrefab("Scrapyard");
+        yard.GetComponentInChildren<Conveyor>().useFlipMovement = true;
+        yard.GetComponentInChildren<BasicOrbit>().direction = BasicOrbit.DIR.counterClockwise;
+        yard = ChunkAhead("Scrapyard", -150f);
+        Transform belt = yard.GetComponentInChildren<Conveyor>().transform, satellite = yard.GetComponentInChildren<BasicOrbit>().transform;
+        ConveyorBeltPiece piece = belt.GetComponentInChildren<ConveyorBeltPiece>();
+
+        float x = belt.position.x;
+        int steps = 0, flips = 0;
+        bool flipped = false;
+        for (int i = 0; i < 60; i++)
+        {
+            Host.Step();
+            if (belt.position.x != x) { steps++; x = belt.position.x; }
+            if (piece.mySprite.FlipX != flipped) { flips++; flipped = !flipped; }
+        }
+        Assert.InRange(flips, 4, 7);
+        Assert.InRange(steps, (flips - 1) / 2, (flips + 1) / 2);
+
+        // At 50 degrees a second, a fifth of a second turns it 10 degrees counter-clockwise about its hub.
+        Vector3 hub = satellite.parent.position;
+        float angle = Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg;
+        Do("wait 0.2");
+        Assert.Equal(angle + 10f, Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg, 0);
+        NoErrors();
+    }
+
+    [Fact]
     public void PauseStopsTheRunAndResumeBringsBackTheSameState()
     {
         Liftoff();
