@@ -54,6 +54,12 @@ public class FlightRunTests : GameTest
     static Transform Ahead(string pool, string prefab, float distance, float dx = 0f) =>
         PoolManager.Pools[pool].Spawn(Prefab(prefab), Ship.transform.position + new Vector3(dx, distance, 0f), Quaternion.identity);
 
+    /// <summary>Puts a copy of the sector's chunk the given distance ahead of the ship.</summary>
+    static Transform ChunkAhead(string name, float distance) => PoolManager.Pools["Chunks"].Spawn(
+        ChunkPrefab(name), new Vector3(0f, Ship.transform.position.y + distance, 0f), Quaternion.identity);
+
+    static Transform ChunkPrefab(string name) => GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.name == name).chunk.transform;
+
     static string[] Spawned(string pool) =>
         PoolManager.Pools[pool].transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
 
@@ -175,6 +181,32 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void AZoneBlownUpWithTheShipInsideBurnsNothingOnceReused()
+    {
+        Liftoff(quietSky: true);
+        Prefab("RadiationZone").GetComponent<Obstacle>().blowUpOnCollide = true;
+        Transform zone = Ahead("Enemies", "RadiationZone", 250f);
+        Do("wait 0.6");
+        Assert.False(zone.gameObject.activeSelf);
+        float heat = Ship.CurrentHeat;
+        Assert.Same(zone, Ahead("Enemies", "RadiationZone", 1500f));
+        Do("wait 0.5");
+        Assert.Equal(heat, Ship.CurrentHeat);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ATurretWithNoTargetFiresAlongItsFacing()
+    {
+        Liftoff(quietSky: true);
+        Prefab("Turret").GetComponent<ShootAt>().destinationIsPlayer = false;
+        Ahead("Enemies", "Turret", 1400f, 150f);
+        Do("wait 3.2");
+        Assert.Contains(PoolManager.Pools["Projectiles"].transform.Cast<Transform>(), t => t.name == "EnemyBullet");
+        NoErrors();
+    }
+
+    [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
         // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
@@ -196,6 +228,20 @@ public class FlightRunTests : GameTest
         Ship.HitShip(5000f, 0f, false, "test", false, 0);
         Do("wait 2", "tap RestartButton", "wait 2");
         Assert.Contains("NewIngredientNumber: 1", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void OnceEveryToppingIsUnlockedACrateGivesCash()
+    {
+        Open(1);
+        while (GameManager.PurchaseTopping(0) != null) { }
+        Liftoff();
+        Ahead("Helpers", "Crate", 200f);
+        Do("wait 0.8");
+        string screen = Screen();
+        Assert.DoesNotContain("NEW TOPPING", screen);
+        Assert.Matches(@"MoneyLabel: \+\$(1\d|2[0-5])\b", screen);
         NoErrors();
     }
 
@@ -228,6 +274,135 @@ public class FlightRunTests : GameTest
         Do("wait 0.2");
         Assert.True(left.GetComponentInChildren<Crate>().transform.position.x > left.position.x + 60f, "moving left, the crate trails on the right");
         Assert.True(right.GetComponentInChildren<Crate>().transform.position.x < right.position.x - 60f, "moving right, the crate trails on the left");
+        NoErrors();
+    }
+
+    [Fact]
+    public void ASwooperKeepsToALevelPathAndStartsAtItsFirstPaceWhenReused()
+    {
+        Liftoff(quietSky: true);
+        ChunkPrefab("SwoopPath").GetComponentInChildren<BezierSplineComponent>().SetControlPoints(new Vector3(-40f, 300f), new Vector3(700f, 300f));
+        // Along the level path it runs at half the ship's pace at first.
+        Transform swooper = SwoopFor(0.5f, 0.5f);
+        Do("wait 1.5");
+        Assert.True(swooper.position.x > 280f, "past 300 along, it speeds up");
+
+        // Reused, it starts at half the ship's pace again.
+        Assert.True(WaitUntil(() => !swooper.gameObject.activeSelf, 5f));
+        Assert.Same(swooper, SwoopFor(0.5f, 0.5f));
+        NoErrors();
+    }
+
+    /// <summary>Spawns the swoop path ahead; its swooper covers the given share of the ship's pace in the given time.</summary>
+    Transform SwoopFor(float seconds, float share)
+    {
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        Transform swooper = PoolManager.Pools["Enemies"].transform.Cast<Transform>().First(t => t.name == "Swooper" && t.gameObject.activeSelf);
+        float x = swooper.position.x, run = Ship.FullVertSpeed * share * seconds;
+        Do("wait " + seconds);
+        Assert.InRange(swooper.position.x - x, run - 3f, run + 3f);
+        return swooper;
+    }
+
+    [Fact]
+    public void ASwooperTurningLeftAndBackCarriesItsFinOnTheSideItFaces()
+    {
+        Liftoff(quietSky: true);
+        Transform swoop = Prefab("Swooper");
+        BasicShipObstacle mover = swoop.GetComponent<BasicShipObstacle>();
+        mover.flipSprite = true;
+        FlightScene.Sprite("SwooperFin", swoop, "fin", 10f, 10f, 20f);
+        // Right, back left, then right again.
+        ChunkPrefab("SwoopPath").GetComponentInChildren<BezierSplineComponent>().SetControlPoints(
+            new Vector3(-40f, 300f), new Vector3(400f, 600f), new Vector3(100f, 900f), new Vector3(500f, 1200f));
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        mover.spriteIsDefaultRight = false;
+        ChunkAhead("SwoopPath", 300f);
+        Host.Step();
+        Transform[] swoopers = PoolManager.Pools["Enemies"].transform.Cast<Transform>().Where(t => t.name == "Swooper" && t.gameObject.activeSelf).ToArray();
+        Assert.Equal(2, swoopers.Length);
+        Do("wait 4");
+        // Heading right at the end, a sprite drawn facing right is as drawn, one drawn facing left is mirrored, its fin too.
+        foreach (Transform s in swoopers)
+        {
+            bool drawnRight = s.GetComponent<BasicShipObstacle>().spriteIsDefaultRight;
+            tk2dSprite fin = s.Find("SwooperFin").GetComponent<tk2dSprite>();
+            Assert.Equal(!drawnRight, s.GetComponent<tk2dSprite>().FlipX);
+            Assert.Equal(!drawnRight, fin.FlipX);
+            Assert.Equal(drawnRight ? 20f : -20f, fin.transform.localPosition.x, 1);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void AShipThatFledTheStarshipTurnsAtTheEdgeAgainWhenReused()
+    {
+        Liftoff(quietSky: true);
+        BasicShipObstacle shy = Prefab("CargoShip").GetComponent<BasicShipObstacle>();
+        shy.moverType = BasicShipObstacle.MOVERTYPE.avoidShip;
+        shy.moveDirection = BasicShipObstacle.MOVEDIR.left;
+        shy.avoidanceRange = 300f;
+        shy.minSpeed = 100f; shy.maxSpeed = 200f;
+        // Spawned near the starship, it flees to the edge and stops there; left behind, it goes back to the pool.
+        Transform fled = Ahead("Enemies", "CargoShip", 150f, -200f);
+        Assert.True(WaitUntil(() => !fled.gameObject.activeSelf, 5f));
+
+        // Reused far from the starship, it creeps to the edge and turns there.
+        Transform reused = Ahead("Enemies", "CargoShip", 600f, 90f - Ship.transform.position.x);
+        Assert.Same(fled, reused);
+        Do("wait 0.5");
+        Assert.True(reused.position.x > 75f, "it turned at the edge");
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABlockTheShipCrackedTakesItsFullHitsAgainWhenItsChunkIsReused()
+    {
+        Liftoff(quietSky: true);
+        Transform chunk = ChunkAhead("RadiationBelt", 200f);
+        tk2dSprite block = chunk.Find("PizzaBlock").GetComponent<tk2dSprite>();
+        Do("wait 3.5");
+        Assert.Equal("block_cracked", block.CurrentSprite.name);
+        Assert.True(WaitUntil(() => !chunk.gameObject.activeSelf, 8f));
+
+        Assert.Same(chunk, ChunkAhead("RadiationBelt", 200f));
+        Assert.Equal("block", block.CurrentSprite.name);
+        Do("wait 3.5");
+        Assert.Equal("block_cracked", block.CurrentSprite.name);
+        Assert.True(block.renderer.enabled, "one hit cracks it again, and it stands");
+        NoErrors();
+    }
+
+    [Fact]
+    public void AFlippingConveyorStepsEveryOtherFlipAndACounterClockwiseSatelliteOrbitsThatWay()
+    {
+        Liftoff(quietSky: true);
+        Transform yard = ChunkPrefab("Scrapyard");
+        yard.GetComponentInChildren<Conveyor>().useFlipMovement = true;
+        yard.GetComponentInChildren<BasicOrbit>().direction = BasicOrbit.DIR.counterClockwise;
+        yard = ChunkAhead("Scrapyard", -150f);
+        Transform belt = yard.GetComponentInChildren<Conveyor>().transform, satellite = yard.GetComponentInChildren<BasicOrbit>().transform;
+        ConveyorBeltPiece piece = belt.GetComponentInChildren<ConveyorBeltPiece>();
+
+        float x = belt.position.x;
+        int steps = 0, flips = 0;
+        bool flipped = false;
+        for (int i = 0; i < 60; i++)
+        {
+            Host.Step();
+            if (belt.position.x != x) { steps++; x = belt.position.x; }
+            if (piece.mySprite.FlipX != flipped) { flips++; flipped = !flipped; }
+        }
+        Assert.InRange(flips, 4, 7);
+        Assert.InRange(steps, (flips - 1) / 2, (flips + 1) / 2);
+
+        // At 50 degrees a second, a fifth of a second turns it 10 degrees counter-clockwise about its hub.
+        Vector3 hub = satellite.parent.position;
+        float angle = Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg;
+        Do("wait 0.2");
+        Assert.Equal(angle + 10f, Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg, 0);
         NoErrors();
     }
 
