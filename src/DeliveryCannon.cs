@@ -102,14 +102,18 @@ public class DeliveryCannon : MonoBehaviour {
 			if (isDown) {
 				downState = true;
 			}
-			else {
-				// A release before holdThreshold counts as a tap and fires a single box; this path
-				// checks neither energy nor PizzaAnimReady.
+			else if (downState) {
+				// A release before holdThreshold counts as a tap and fires a single box when energy
+				// and PizzaAnimReady allow; a release after Autolaunch ended the hold does nothing.
 				if (holdTime >= holdThreshold)
 					EndHoldLogic();
-				else {
+				else if (currentEnergy >= activeDeliveryAction.energyUsePerShot && GameManager.StarShip.PizzaAnimReady) {
 					SpawnSmoke();
 					LaunchAction();
+				}
+				else {
+					holdTime = 0;
+					downState = false;
 				}
 			}
 		}

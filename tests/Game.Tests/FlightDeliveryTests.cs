@@ -1,4 +1,5 @@
 using System.Linq;
+using PathologicalGames;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -184,6 +185,19 @@ public class FlightDeliveryTests : GameTest
         Do("tap FlightActionButton", "wait 0.03", "tap FlightActionButton", "wait 0.3");
         Assert.False(lane.Find("PizzaBlock").GetComponent<Renderer>().enabled);
         Assert.Contains("MoneyLabel: +$105", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void WithTheChargerEachTapSpendsAShotsEnergyAndAnEmptyCannonThrowsNothing()
+    {
+        ES2.Save(new[] { 9024, 0 }, "passiveAbilities");
+        LiftOff();
+        NextLane("Rooftops");
+        for (int i = 0; i < 8; i++) Do("tap FlightActionButton");
+        // 100 energy pays for four boxes at 25 each.
+        Assert.Equal(4, PoolManager.Pools["Projectiles"].transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.False(GameManager.Cannon.DownState);
         NoErrors();
     }
 
