@@ -490,15 +490,12 @@ public class Person : MonoBehaviour
                     hat.enabled = true;
                     hat.sprite = temp.hatSprite;
                     hat.transform.localPosition = temp.localHatPosition;
-                } else
-                {
-                    hat.enabled = false;
                 }
-            } else
+            } else if(hat != null)
             {
                 hat.enabled = false;
             }
-        } else
+        } else if(hat != null)
         {
             hat.enabled = false;
         }
@@ -513,16 +510,13 @@ public class Person : MonoBehaviour
                     accessory.enabled = true;
                     accessory.sprite = temp.accessorySprite;
                     accessory.transform.localPosition = temp.localAccessoryPosition;
-                } else
-                {
-                    accessory.enabled = false;
                 }
-            } else
+            } else if(accessory != null)
             {
                 accessory.enabled = false;
             }
         }
-        else
+        else if(accessory != null)
         {
             accessory.enabled = false;
         }
