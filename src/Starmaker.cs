@@ -106,9 +106,9 @@ public class Starmaker : MonoBehaviour {
 
     void SpawnStar() {
         int quad = Random.Range(0, quadrantEnds.Length);
-        // Repeating the last column is avoided: an edge jumps by 1 to quadrants-1 columns, and a
-        // middle column moves one step either way.
-        if (quad == _previousQuadrant) {
+        // Repeating the last column is avoided when there is more than one: an edge jumps by 1 to
+        // quadrants-1 columns, and a middle column moves one step either way.
+        if (quad == _previousQuadrant && quadrantEnds.Length > 1) {
             int number = 0;
             if (quad == quadrantEnds.Length - 1) {
                 number = Random.Range(1, quadrantEnds.Length);
