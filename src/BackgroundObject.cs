@@ -46,15 +46,15 @@ public class BackgroundObject : MonoBehaviour
 
     void Update()
     {
-        // _isChanging is never set to true, so a new Fade coroutine starts every frame during
-        // delivery states.
+        // One fade runs at a time, and only while the alpha is not yet at the delivery state's
+        // target.
         if (fadeOnDelivery && !_isChanging)
         {
-            if (GameManager.StarShip.speedState == Starship.SPEEDSTATE.moveToPizza)
+            if (GameManager.StarShip.speedState == Starship.SPEEDSTATE.moveToPizza && _mainSprite.color.a != minAlpha)
             {
                 StartCoroutine(Fade(true));
             }
-            else if (GameManager.StarShip.speedState == Starship.SPEEDSTATE.moveFromPizza)
+            else if (GameManager.StarShip.speedState == Starship.SPEEDSTATE.moveFromPizza && _mainSprite.color.a != _alpha)
             {
                 StartCoroutine(Fade(false));
             }
@@ -63,6 +63,7 @@ public class BackgroundObject : MonoBehaviour
 
     IEnumerator Fade(bool start)
     {
+        _isChanging = true;
         float elapsed = 0;
         while (elapsed < fadeOnDeliveryTime)
         {

@@ -202,6 +202,26 @@ public class FlightDeliveryTests : GameTest
     }
 
     [Fact]
+    public void ABackdropThatFadesOnDeliveryStaysFadedThroughTheLaneAndComesBackAfter()
+    {
+        LiftOff();
+        Transform planet = GameManager.LevelManagerRef.sectors[0].bgObjectList[0];
+        BackgroundObject fading = planet.GetComponent<BackgroundObject>();
+        fading.fadeOnDelivery = true;
+        fading.minAlpha = 0.3f;
+        NextLane("Rooftops");
+        tk2dBaseSprite sprite = PoolManager.Pools["Ambient"].Spawn(planet, Ship.transform.position + new Vector3(0f, 600f, 0f), Quaternion.identity).GetComponent<tk2dBaseSprite>();
+        Do("wait 1.5");
+        Assert.Equal(0.3f, sprite.color.a);
+        Do("wait 1");
+        Assert.Equal(0.3f, sprite.color.a);
+        LeaveLane();
+        Do("wait 1.5");
+        Assert.Equal(1f, sprite.color.a);
+        NoErrors();
+    }
+
+    [Fact]
     public void ZeroHeatEndsTheRunInTheGameOverScreenWhoseButtonSkipsThenReturnsToThePad()
     {
         ES2.Save(400, "cash");
