@@ -12,6 +12,7 @@ public class PhotoFilterDistance : MonoBehaviour
     public float outerDistance = 500f;
     public float innerDistance;
     private CC_PhotoFilter filterRef;
+    private bool inRange;
 
     // Use this for initialization
     void Start()
@@ -24,16 +25,18 @@ public class PhotoFilterDistance : MonoBehaviour
     {
 		float origin = transform.position.y;
 
-        // Outside the outer band the shared filter is switched off.
+        // Leaving the outer band switches the shared filter off; another marker's band may hold it.
         if (GameManager.StarShipHeight < origin - outerDistance || GameManager.StarShipHeight > origin + outerDistance)
         {
-            if(filterRef.enabled)
+            if(inRange)
             {
                 filterRef.enabled = false;
+                inRange = false;
             }
         }
         else
         {
+            inRange = true;
             if (innerDistance > 0f && GameManager.StarShipHeight > origin - innerDistance && GameManager.StarShipHeight < origin + innerDistance)
             {
                 if (!filterRef.enabled)
@@ -85,11 +88,15 @@ public class PhotoFilterDistance : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns off the shared filter on despawn so the tint does not stay behind.
+    /// Turns off the shared filter on despawn inside the band so the tint does not stay behind.
     /// </summary>
     void OnDespawned()
     {
-        filterRef.enabled = false;
+        if(inRange)
+        {
+            filterRef.enabled = false;
+            inRange = false;
+        }
     }
 
     void OnDrawGizmosSelected()

@@ -175,6 +175,21 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ARadiationTintHoldsTheCameraFilterWhileAnotherTintIsOutOfRange()
+    {
+        Liftoff(quietSky: true);
+        Chunk belt = GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "zone").chunk;
+        GameObject tint = belt.GetComponentsInChildren<PhotoFilterDistance>(true)[0].gameObject;
+        Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 100f, 0f), Quaternion.identity);
+        Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 20000f, 0f), Quaternion.identity);
+        Do("wait 0.5");
+        CC_PhotoFilter filter = GameManager.FollowCam.photoFilterRef;
+        Assert.True(filter.enabled, "the tint the ship is in keeps the filter on");
+        Assert.Equal(0.5f, filter.density);
+        NoErrors();
+    }
+
+    [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
         // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
