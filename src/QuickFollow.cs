@@ -35,6 +35,7 @@ public class QuickFollow : MonoBehaviour
 		// The offset is set once at start, so later changes in height between ship and camera are
 		// kept out.
 		yOffset = follower.position.y - transform.position.y;
+		defaultPos = transform.position;
     }
 
     void LateUpdate()
@@ -100,6 +101,7 @@ public class QuickFollow : MonoBehaviour
     public void Reset()
     {
         StopAllCoroutines();
+        shaking = false;
     }
 
 	private IEnumerator GameOverMove()
@@ -143,9 +145,8 @@ public class QuickFollow : MonoBehaviour
 			x *= shakeMagnitude * damper;
 			y *= shakeMagnitude * damper;
 
-			// X and Y are set directly from the random offset, not added to the starting position,
-			// so shaking happens around the origin.
-			transform.position = new Vector3(x, y, originalCamPos.z);
+			// The random offset is added to the position the shake started from.
+			transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 		
 			yield return null;
 		}
