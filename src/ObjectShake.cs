@@ -10,6 +10,7 @@ public class ObjectShake : MonoBehaviour
     private float elapsed;
     private float z;
     private float elapsedBetween;
+    private Vector3 offset;
     /// <summary>
     /// Vector3.one marks "not yet captured"; the first spawn records the local position and later
     /// spawns restore it.
@@ -27,6 +28,7 @@ public class ObjectShake : MonoBehaviour
         if (resetLocalPosOnSpawn && defaultLocalPos != Vector3.one)
         {
             transform.localPosition = defaultLocalPos;
+            offset = Vector3.zero;
         }
         else if(resetLocalPosOnSpawn && defaultLocalPos == Vector3.one)
         {
@@ -64,9 +66,10 @@ public class ObjectShake : MonoBehaviour
                 sinX *= magnitude * damper;
                 sinY *= magnitude * damper;
 
-                // Offsets add to the current position without returning, so the object drifts
-                // rather than shaking about a fixed point.
-                transform.position = new Vector3(transform.position.x + sinX, transform.position.y + sinY, z);
+                // The last offset is taken back before the new one is added, so the object shakes
+                // about its own place.
+                transform.position = new Vector3(transform.position.x - offset.x + sinX, transform.position.y - offset.y + sinY, z);
+                offset = new Vector3(sinX, sinY, 0f);
             }
             elapsedBetween = 0.0f;
         }

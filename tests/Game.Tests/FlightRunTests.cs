@@ -247,6 +247,21 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ACargoShipsAntennaRattlesInItsPlace()
+    {
+        Liftoff(quietSky: true);
+        Transform antenna = Ahead("Enemies", "CargoShip", 2000f).Find("CargoAntenna");
+        Vector3 place = antenna.localPosition;
+        for (int i = 0; i < 180; i++)
+        {
+            Host.Step();
+            Assert.InRange(antenna.localPosition.x, place.x - 1.01f, place.x + 1.01f);
+            Assert.InRange(antenna.localPosition.y, place.y - 1.01f, place.y + 1.01f);
+        }
+        NoErrors();
+    }
+
+    [Fact]
     public void PauseStopsTheRunAndResumeBringsBackTheSameState()
     {
         Liftoff();
