@@ -99,8 +99,8 @@ public class Starglow : MonoBehaviour {
             float t = (GameManager.TimeTime - startTime) / blinkTime;
             if (_blinkOut) {
                 _sprite.color = _sprite.color.WithAlpha(Mathf.Lerp(_currentAlpha, minBlinkAlpha, t));
-                // Exact equality works because Lerp returns the end value once t reaches 1.
-                if (_sprite.color.a == minBlinkAlpha) {
+                // The fade ends once t reaches 1, where Lerp has clamped to the end value.
+                if (t >= 1f) {
                     if (blink == BLINK.flicker) {
                         // Flicker rerolls its duration every half cycle; pulse keeps the duration
                         // rolled at spawn.
@@ -112,7 +112,7 @@ public class Starglow : MonoBehaviour {
                 }
             } else {
                 _sprite.color = _sprite.color.WithAlpha(Mathf.Lerp(_currentAlpha, maxBlinkAlpha, t));
-                if (_sprite.color.a == maxBlinkAlpha) {
+                if (t >= 1f) {
                     if (blink == BLINK.flicker) {
                         blinkTime = Random.Range(flickerMin, flickerMax);
                     }

@@ -262,6 +262,23 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void APulsingGlowFadesOutAndBackInAgain()
+    {
+        Open(1);
+        Starglow prefab = Prefab("Starglow").GetComponent<Starglow>();
+        prefab.randomDist = prefab.randomMovement = prefab.randomBlink = false;
+        prefab.movePattern = Starglow.MOVEPATTERN.unmoving;
+        prefab.blink = Starglow.BLINK.pulse;
+        tk2dSprite glow = PoolManager.Pools["Ambient"].Spawn(prefab.transform, new Vector3(300f, 600f, 0f), Quaternion.identity).GetComponent<tk2dSprite>();
+        // From 0.8 it pulses down to 0.2 and up to 1, each way within 5 s, and goes on pulsing.
+        Do("wait 10");
+        float alpha = glow.color.a;
+        Do("wait 0.5");
+        Assert.NotEqual(alpha, glow.color.a);
+        NoErrors();
+    }
+
+    [Fact]
     public void PauseStopsTheRunAndResumeBringsBackTheSameState()
     {
         Liftoff();
