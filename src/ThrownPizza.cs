@@ -22,8 +22,6 @@ public class ThrownPizza : MonoBehaviour
 	/// </summary>
 	public void Remove(bool hit = true)
 	{
-		PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(transform);
-		
 		if(hit)
 		{
 			Transform spawned = PathologicalGames.PoolManager.Pools["Particles"].Spawn(destroyParticle, transform.position, Quaternion.identity);
@@ -40,6 +38,8 @@ public class ThrownPizza : MonoBehaviour
 				GameManager.LevelManagerRef.DeliveryTrackerRef.CancelFlawless();
 			}
 		}
+
+		PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(transform);
 	}
 
 	private void OnSpawned()

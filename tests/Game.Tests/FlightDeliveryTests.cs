@@ -140,6 +140,22 @@ public class FlightDeliveryTests : GameTest
     }
 
     [Fact]
+    public void APizzaThrownLeftSplatsMirrored()
+    {
+        LiftOff();
+        Serve(NextLane("Rooftops").Find("HouseLeft").GetComponent<DeliveryTarget>(), 1);
+        Transform splat = null;
+        for (int i = 0; i < 60 && splat == null; i++)
+        {
+            Host.Step();
+            splat = PoolManager.Pools["Particles"].transform.Cast<Transform>().FirstOrDefault(t => t.name == "PizzaSplat" && t.gameObject.activeSelf);
+        }
+        Assert.NotNull(splat);
+        Assert.True(splat.localScale.x < 0f, "the splat of a pizza flying left faces left");
+        NoErrors();
+    }
+
+    [Fact]
     public void FlyingIntoACustomerCostsCash()
     {
         ES2.Save(500, "cash");
