@@ -134,11 +134,11 @@ public class QuickFloat : MonoBehaviour {
                 float scale = 0;
                 if (movementType == TYPE.lerp)
                 {
-                    scale = Mathf.Lerp(maxScale, minScale, (elapsed / time));
+                    scale = Mathf.Lerp(minScale, maxScale, (elapsed / time));
                 }
                 else
                 {
-                    scale = Mathf.SmoothStep(maxScale, minScale, (elapsed / time));
+                    scale = Mathf.SmoothStep(minScale, maxScale, (elapsed / time));
                 }
                 shadowObject.localScale = new Vector3(scale, scale, 1);
             }

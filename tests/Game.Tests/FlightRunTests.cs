@@ -279,6 +279,25 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ABobbingBalloonsShadowShrinksAsItRisesAndGrowsBackAsItFalls()
+    {
+        Open(1);
+        Do("wait 1");
+        Transform balloon = PoolManager.Pools["Ambient"].Spawn(Prefab("Balloon"), new Vector3(300f, 600f, 0f), Quaternion.identity);
+        Transform shadow = balloon.Find("BalloonShadow");
+        float last = shadow.localScale.x, least = last;
+        for (int i = 0; i < 60 * 4; i++)
+        {
+            Host.Step();
+            Assert.InRange(shadow.localScale.x - last, -0.05f, 0.05f);
+            last = shadow.localScale.x;
+            least = Mathf.Min(least, last);
+        }
+        Assert.Equal(0.7f, least, 2);
+        NoErrors();
+    }
+
+    [Fact]
     public void PauseStopsTheRunAndResumeBringsBackTheSameState()
     {
         Liftoff();
