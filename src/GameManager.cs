@@ -965,11 +965,10 @@ public class GameManager : Singleton<GameManager> {
         // Midpoint of the left and right world edges. Example: edges at -300 and 326.6 give 13.3.
         exactMidPoint = (realBoundsTopRight.x / 2) + (realBoundsOrigin.x / 2);
 
-        // When the origin is left of zero, this adds the two edges instead of taking the span.
-        // Example: -300 and 326.6 give 26.6, not 626.6.
+        // The visible width is the span between the two edges, e.g. -300 and 326.6 give 626.6.
         if (realBoundsOrigin.x < 0)
         {
-            unitsOnScreen = realBoundsTopRight.x + realBoundsOrigin.x;
+            unitsOnScreen = realBoundsTopRight.x - realBoundsOrigin.x;
         }
         else
         {
