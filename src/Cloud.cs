@@ -23,10 +23,10 @@ public class Cloud : MonoBehaviour {
 	void Update() {
 		if (visible) {
 			if (moveRight) {
-				transform.position = new Vector3(transform.position.x + speed * Time.deltaTime, myY, transform.position.z);
+				transform.position = new Vector3(transform.position.x + speed * Time.deltaTime, transform.position.y, transform.position.z);
 			}
 			else {
-				transform.position = new Vector3(transform.position.x - speed * Time.deltaTime, myY, transform.position.z);
+				transform.position = new Vector3(transform.position.x - speed * Time.deltaTime, transform.position.y, transform.position.z);
 			}
 
 			// Only the right edge is checked, so clouds moving left never wrap.
