@@ -502,7 +502,7 @@ public class TiltControl : MonoBehaviour
 			{
 				if(far)
 				{
-					if(!executingTurn || (executingTurn && (targetFrame != FRAME.farLeft || targetFrame != FRAME.midLeft)))
+					if(!executingTurn || (executingTurn && (targetFrame != FRAME.farLeft && targetFrame != FRAME.midLeft)))
 					{
 						if(executingTurn)
 						{
@@ -538,7 +538,7 @@ public class TiltControl : MonoBehaviour
 			{
 				if(far)
 				{
-					if(!executingTurn || (executingTurn && (targetFrame != FRAME.farRight || targetFrame != FRAME.midRight)))
+					if(!executingTurn || (executingTurn && (targetFrame != FRAME.farRight && targetFrame != FRAME.midRight)))
 					{
 						if(executingTurn)
 						{
