@@ -1,4 +1,5 @@
 using System.Linq;
+using PathologicalGames;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -139,6 +140,22 @@ public class FlightDeliveryTests : GameTest
     }
 
     [Fact]
+    public void APizzaThrownLeftSplatsMirrored()
+    {
+        LiftOff();
+        Serve(NextLane("Rooftops").Find("HouseLeft").GetComponent<DeliveryTarget>(), 1);
+        Transform splat = null;
+        for (int i = 0; i < 60 && splat == null; i++)
+        {
+            Host.Step();
+            splat = PoolManager.Pools["Particles"].transform.Cast<Transform>().FirstOrDefault(t => t.name == "PizzaSplat" && t.gameObject.activeSelf);
+        }
+        Assert.NotNull(splat);
+        Assert.True(splat.localScale.x < 0f, "the splat of a pizza flying left faces left");
+        NoErrors();
+    }
+
+    [Fact]
     public void FlyingIntoACustomerCostsCash()
     {
         ES2.Save(500, "cash");
@@ -184,6 +201,39 @@ public class FlightDeliveryTests : GameTest
         Do("tap FlightActionButton", "wait 0.03", "tap FlightActionButton", "wait 0.3");
         Assert.False(lane.Find("PizzaBlock").GetComponent<Renderer>().enabled);
         Assert.Contains("MoneyLabel: +$105", Screen());
+        NoErrors();
+    }
+
+    [Fact]
+    public void WithTheChargerEachTapSpendsAShotsEnergyAndAnEmptyCannonThrowsNothing()
+    {
+        ES2.Save(new[] { 9024, 0 }, "passiveAbilities");
+        LiftOff();
+        NextLane("Rooftops");
+        for (int i = 0; i < 8; i++) Do("tap FlightActionButton");
+        // 100 energy pays for four boxes at 25 each.
+        Assert.Equal(4, PoolManager.Pools["Projectiles"].transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.False(GameManager.Cannon.DownState);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABackdropThatFadesOnDeliveryStaysFadedThroughTheLaneAndComesBackAfter()
+    {
+        LiftOff();
+        Transform planet = GameManager.LevelManagerRef.sectors[0].bgObjectList[0];
+        BackgroundObject fading = planet.GetComponent<BackgroundObject>();
+        fading.fadeOnDelivery = true;
+        fading.minAlpha = 0.3f;
+        NextLane("Rooftops");
+        tk2dBaseSprite sprite = PoolManager.Pools["Ambient"].Spawn(planet, Ship.transform.position + new Vector3(0f, 600f, 0f), Quaternion.identity).GetComponent<tk2dBaseSprite>();
+        Do("wait 1.5");
+        Assert.Equal(0.3f, sprite.color.a);
+        Do("wait 1");
+        Assert.Equal(0.3f, sprite.color.a);
+        LeaveLane();
+        Do("wait 1.5");
+        Assert.Equal(1f, sprite.color.a);
         NoErrors();
     }
 

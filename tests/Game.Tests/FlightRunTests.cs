@@ -207,6 +207,21 @@ public class FlightRunTests : GameTest
     }
 
     [Fact]
+    public void ARadiationTintHoldsTheCameraFilterWhileAnotherTintIsOutOfRange()
+    {
+        Liftoff(quietSky: true);
+        Chunk belt = GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "zone").chunk;
+        GameObject tint = belt.GetComponentsInChildren<PhotoFilterDistance>(true)[0].gameObject;
+        Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 100f, 0f), Quaternion.identity);
+        Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 20000f, 0f), Quaternion.identity);
+        Do("wait 0.5");
+        CC_PhotoFilter filter = GameManager.FollowCam.photoFilterRef;
+        Assert.True(filter.enabled, "the tint the ship is in keeps the filter on");
+        Assert.Equal(0.5f, filter.density);
+        NoErrors();
+    }
+
+    [Fact]
     public void ACrateGivesANewToppingAndTheMenuButtonCountsItAfterTheRun()
     {
         // The demolition licence pays for an asteroid first; its pop-up is banked before the crate.
@@ -403,6 +418,57 @@ public class FlightRunTests : GameTest
         float angle = Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg;
         Do("wait 0.2");
         Assert.Equal(angle + 10f, Mathf.Atan2(satellite.position.y - hub.y, satellite.position.x - hub.x) * Mathf.Rad2Deg, 0);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ACargoShipsAntennaRattlesInItsPlace()
+    {
+        Liftoff(quietSky: true);
+        Transform antenna = Ahead("Enemies", "CargoShip", 2000f).Find("CargoAntenna");
+        Vector3 place = antenna.localPosition;
+        for (int i = 0; i < 180; i++)
+        {
+            Host.Step();
+            Assert.InRange(antenna.localPosition.x, place.x - 1.01f, place.x + 1.01f);
+            Assert.InRange(antenna.localPosition.y, place.y - 1.01f, place.y + 1.01f);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void APulsingGlowFadesOutAndBackInAgain()
+    {
+        Open(1);
+        Starglow prefab = Prefab("Starglow").GetComponent<Starglow>();
+        prefab.randomDist = prefab.randomMovement = prefab.randomBlink = false;
+        prefab.movePattern = Starglow.MOVEPATTERN.unmoving;
+        prefab.blink = Starglow.BLINK.pulse;
+        tk2dSprite glow = PoolManager.Pools["Ambient"].Spawn(prefab.transform, new Vector3(300f, 600f, 0f), Quaternion.identity).GetComponent<tk2dSprite>();
+        // From 0.8 it pulses down to 0.2 and up to 1, each way within 5 s, and goes on pulsing.
+        Do("wait 10");
+        float alpha = glow.color.a;
+        Do("wait 0.5");
+        Assert.NotEqual(alpha, glow.color.a);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABobbingBalloonsShadowShrinksAsItRisesAndGrowsBackAsItFalls()
+    {
+        Open(1);
+        Do("wait 1");
+        Transform balloon = PoolManager.Pools["Ambient"].Spawn(Prefab("Balloon"), new Vector3(300f, 600f, 0f), Quaternion.identity);
+        Transform shadow = balloon.Find("BalloonShadow");
+        float last = shadow.localScale.x, least = last;
+        for (int i = 0; i < 60 * 4; i++)
+        {
+            Host.Step();
+            Assert.InRange(shadow.localScale.x - last, -0.05f, 0.05f);
+            last = shadow.localScale.x;
+            least = Mathf.Min(least, last);
+        }
+        Assert.Equal(0.7f, least, 2);
         NoErrors();
     }
 
