@@ -114,6 +114,7 @@ public class ChangeLevelButton : MonoBehaviour
         loadingLabel.enabled = false;
         jibberishLabel.enabled = false;
         hangOnLabel.enabled = false;
+        clickPrevention.enabled = false;
         _forceBegin = false;
         _elapsedMax = 0;
 	}

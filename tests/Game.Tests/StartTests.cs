@@ -25,7 +25,9 @@ public class StartTests : GameTest
     public void FlightMenuButtonBringsTheMenuBackAndItsSingletonIsTheNewOne()
     {
         Open(1);
-        Do("wait 1", "tap MenuButton", "wait 2");
+        Do("wait 1");
+        Assert.False(GameObject.Find("MenuButton").GetComponent<ChangeLevelButton>().clickPrevention.enabled, "the first load-in lifts the click block");
+        Do("tap MenuButton", "wait 2");
         Assert.Equal(0, Application.loadedLevel);
         MenuManager first = MenuManager.Instance;
         Assert.NotNull(first);
