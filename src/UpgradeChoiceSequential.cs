@@ -21,7 +21,7 @@ public class UpgradeChoiceSequential : UpgradeChoice
             {
                 LastRefresh();
             }
-            else if (type == TYPE.shields && GameManager.ShieldLevel == 4)
+            else if (type == TYPE.shields && GameManager.ShieldLevel == 5)
             {
                 LastRefresh();
             }

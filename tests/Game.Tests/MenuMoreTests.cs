@@ -52,6 +52,22 @@ public class MenuMoreTests : GameTest
     }
 
     [Fact]
+    public void TheLastShieldTierOnceBoughtIsShownEquippedWhenTheMenuComesBack()
+    {
+        OpenMenuWithCash(38500);
+        Do("tap UpgradesButton", "tap ShieldsSlot", "wait 1");
+        Do("tap ShieldsBuy", "tap ShieldsBuy", "tap ShieldsBuy", "tap ShieldsBuy", "tap ShieldsBuy", "tap UpgradesBack");
+        Assert.Equal(5, GameManager.ShieldLevel);
+
+        Launch();
+        Do("tap MenuButton", "wait 3", "tap UpgradesButton", "tap ShieldsSlot", "wait 1");
+        string shields = Screen();
+        Assert.Contains("ShieldsName: SHIELD MK V", shields);
+        Assert.Contains("ShieldsEquipped: EQUIPPED", shields);
+        NoErrors();
+    }
+
+    [Fact]
     public void ChoicesTheCashOrThePrerequisiteDoNotCoverAreNotSold()
     {
         OpenMenuWithCash(2500);
