@@ -26,6 +26,8 @@ public class BuyIngredientButton : MonoBehaviour
         _allRects = GetComponentsInChildren<UIRect>();
         _playTween = GetComponent<UIPlayTween>();
         _allSelections = ingredientSelectionContainer.GetComponentsInChildren<IngredientSelection>();
+        // The label's colour as it first stands is used to undo the cannot-afford tint.
+        _defaultColor = label.color;
     }
 
     private void OnEnable()
@@ -33,10 +35,6 @@ public class BuyIngredientButton : MonoBehaviour
         // If no locked ingredients remain, the button is hidden and disabled before any price is
         // shown.
         CheckList();
-
-        // The colour is taken from the label as it stands when enabled and is used to undo the
-        // cannot-afford tint.
-        _defaultColor = label.color;
 
         cost = GameManager.IngredientCost;
         if (cost < initialCost)

@@ -135,6 +135,20 @@ public class MenuPizzaTests : GameTest
     }
 
     [Fact]
+    public void TheBuyLabelGreyedForWantOfCashTakesItsColourBackOnceTheCashCovers()
+    {
+        OpenMenu(cash: 0);
+        Do("tap PizzaButton");
+        UILabel label = GameObject.Find("BuyIngredientLabel").GetComponent<UILabel>();
+        Assert.Equal(Color.gray, label.color);
+        Do("tap PizzaBack", "tap PadUp", "tap PadUp", "tap PadDown", "tap PadDown", "tap PadLeft", "tap PadRight", "tap PadLeft", "tap PadRight", "tap PadB", "tap PadA");
+        Do("tap FreeMoney", "tap PizzaButton");
+        Assert.Equal(1000, GameManager.UserMoney);
+        Assert.Equal(Color.white, label.color);
+        NoErrors();
+    }
+
+    [Fact]
     public void ANewToppingIsRevealedOnItsFirstTapAndJoinsThePizza()
     {
         OpenMenu(cash: 500, unlocked: Unlock(Tables.Toppings.Select(t => t.toppingID).Where(id => id != 3030 && !Defaults.Contains(id)).ToArray()));
