@@ -2475,12 +2475,13 @@ public class GameManager : Singleton<GameManager> {
 
     public static void ResetIngredientsToDefault()
     {
-        // All slots are cleared so that the default list starts from an empty array before
-        // defaults and random ingredients are added.
+        // All slots, and the locked list, are cleared so that the default list starts from an
+        // empty array before defaults and random ingredients are added.
         for (int i = 0; i < ingredientUnlock.Length; i++)
         {
             ingredientUnlock[i] = 0;
         }
+        System.Array.Clear(lockedIngredients, 0, lockedIngredients.Length);
 
         Instance.UnlockDefaultIngredients();
     }
