@@ -58,8 +58,8 @@ public class ShareManager : MonoBehaviour
         // entries is enough; from the middle, draws repeat until one differs.
         if (num == 0)
         {
-            // With only one ad this range is empty and returns 1, which is outside the array.
-            num = Random.Range(1, ads.Length);
+            // With only one ad this range is empty and returns 1, which wraps back to that ad.
+            num = Random.Range(1, ads.Length) % ads.Length;
         }
         else if (num == ads.Length - 1)
         {
