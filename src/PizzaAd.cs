@@ -266,7 +266,8 @@ public class PizzaAd : MonoBehaviour
 		
 		// From here on the count stands for the last usable label index plus one. The callout slot
 		// taken at labelCounter 0 does not advance labelCounter.
-		tempAvailableSlots --;
+		if(hasCallout)
+			tempAvailableSlots --;
 
         if (type == TYPE.triples) {
             // Names are gathered in priority order. Any slots left unmatched stay null.
