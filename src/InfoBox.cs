@@ -16,6 +16,9 @@ public class InfoBox : MonoBehaviour {
 	private float currentTimeBetweenAmbient;
 	private InfoBoxContent currentBox;
 	private InfoBoxContent[] queue;
+	// The value and time flag each queued message was triggered with, slot for slot.
+	private int[] queueValues;
+	private bool[] queueTimes;
 	private const int inQueueBeforeSpeedup = 1;
 	
 	private float duration;
@@ -28,6 +31,8 @@ public class InfoBox : MonoBehaviour {
 		GameManager.InfoBoxRef = this;
 		// Fixed capacity; messages arriving when all 20 slots are full are dropped.
 		queue = new InfoBoxContent[20];
+		queueValues = new int[20];
+		queueTimes = new bool[20];
 		currentBox = defaultContent;
 		currentTimeBetweenAmbient = Random.Range(minTimeBetweenAmbient, maxTimeBetweenAmbient);
 		parent = gameObject;
@@ -49,6 +54,7 @@ public class InfoBox : MonoBehaviour {
 		{
 			if(queue[0] != null)
 			{
+				queue[0].AssignValues(queueValues[0], queueTimes[0]);
 				DisplayNewCurrent(queue[0]);		// reset duration, setup layout, and change back/texts
 				BumpQueue();					// make a new slot for some other incoming info
 
@@ -78,6 +84,8 @@ public class InfoBox : MonoBehaviour {
 		for(int i = 0; i < newQueue.Length - 1; i++)
 		{
 			newQueue[i] = queue[i+1];
+			queueValues[i] = queueValues[i+1];
+			queueTimes[i] = queueTimes[i+1];
 		}
 		
 		newQueue[newQueue.Length - 1] = null;
@@ -130,7 +138,8 @@ public class InfoBox : MonoBehaviour {
 			return;
 		}
 
-		// This writes the value onto the shared prefab, which DisplayNewCurrent then copies.
+		// This writes the value onto the shared prefab, which DisplayNewCurrent then copies; a
+		// queued message keeps its own value and flag in queueValues and queueTimes.
 		contentToShow.AssignValues(value, convertToTime);
 		
 		// do comparisons aginst label and overwrite if necessary
@@ -179,6 +188,8 @@ public class InfoBox : MonoBehaviour {
 			if(queue[0] == null)
 			{
 				queue[0] = contentToShow;
+				queueValues[0] = value;
+				queueTimes[0] = convertToTime;
 				
 				// The first queued message shortens the current one to overwriteTime if it allows
 				// being overwritten.
@@ -206,6 +217,8 @@ public class InfoBox : MonoBehaviour {
 				else
 				{
 					queue[availableIndex] = contentToShow;
+					queueValues[availableIndex] = value;
+					queueTimes[availableIndex] = convertToTime;
 					
 					// Two or more waiting messages hurry the current box to fastTime.
 					if(availableIndex >= 1)
