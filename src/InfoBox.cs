@@ -19,6 +19,8 @@ public class InfoBox : MonoBehaviour {
 	// The value and time flag each queued message was triggered with, slot for slot.
 	private int[] queueValues;
 	private bool[] queueTimes;
+	// The part of the next shown value that the box it replaces already paid on display.
+	private int paidValue;
 	private const int inQueueBeforeSpeedup = 1;
 	
 	private float duration;
@@ -154,13 +156,17 @@ public class InfoBox : MonoBehaviour {
 			if(currentBox.refreshable)
 			{
 				duration = 0f;		// refresh the time
-				// Refreshable boxes stay up and add the new value, e.g. +$5 then +$3 shows +$8.
+				// Refreshable boxes stay up and add the new value, e.g. +$5 then +$3 shows +$8; a
+				// box that pays on display pays the added value.
 				currentBox.Value += contentToShow.Value;
+				if(currentBox.gainMoneyOnReport) GameManager.GainMoney(contentToShow.Value, false);
 				return;
 			}
 			else if(currentBox.overwriteImmediateOnSame)
 			{
-				// Carries the running total into the replacement so no amount is lost.
+				// Carries the running total into the replacement so no amount is lost; an amount
+				// already paid on display is not paid again.
+				if(currentBox.gainMoneyOnReport) paidValue = currentBox.Value;
 				contentToShow.Value += currentBox.Value;
 				DisplayNewCurrent(contentToShow);
 				return;
@@ -174,6 +180,7 @@ public class InfoBox : MonoBehaviour {
 			{
 				if(currentBox.label == s)
 				{
+					if(currentBox.gainMoneyOnReport) paidValue = currentBox.Value;
 					contentToShow.Value += currentBox.Value;
 					DisplayNewCurrent(contentToShow);
 					return;
@@ -268,10 +275,11 @@ public class InfoBox : MonoBehaviour {
 			// gain money if applicable
 			if(currentBox.gainMoneyOnReport)
 			{
-				// Money is granted on display, so merged totals are paid once for the combined
-				// value.
-				GameManager.GainMoney(currentBox.IntValue, false);
+				// Money is granted on display; of a merged total, only the part the replaced box
+				// did not already pay.
+				GameManager.GainMoney(currentBox.IntValue - paidValue, false);
 			}
+			paidValue = 0;
 		}
 	}
 }
