@@ -229,6 +229,7 @@ public class MusicManager : MonoBehaviour
                 if (clips[i].sector == GameManager.SectorSkipActive + 1)
                 {
                     _currentClip = Resources.Load("Audio/Music/" + clips[i].clipName, typeof(AudioClip)) as AudioClip;
+                    _muted = false;
                     PlayClip(_currentClip);
                     _currentNum = i;
                     _mutedFromStart = false;
