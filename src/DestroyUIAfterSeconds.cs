@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using PathologicalGames;
 
 /// <summary>
-/// Removes a UI object after destroyTime, either on Start or when Countdown is called.
+/// Removes a UI object after destroyTime, either each time it is enabled (so on each spawn from a
+/// pool) or when Countdown is called.
 /// </summary>
 public class DestroyUIAfterSeconds : MonoBehaviour
 {
@@ -12,7 +13,7 @@ public class DestroyUIAfterSeconds : MonoBehaviour
 	public bool countdownFromStart;
 	public float destroyTime = 3f;
 
-	private void Start()
+	private void OnEnable()
 	{
 		if(countdownFromStart)
 		{
