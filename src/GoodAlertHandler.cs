@@ -73,7 +73,7 @@ public class GoodAlertHandler : MonoBehaviour
 			_bonusElapsed += Time.deltaTime;
 			if(_bonusElapsed >= moneyStayTime)
 			{
-				StartCoroutine(UntriggerBonusDelay());
+				StartCoroutine("UntriggerBonusDelay");
 			}
 		}
 	}
@@ -132,10 +132,9 @@ public class GoodAlertHandler : MonoBehaviour
 	
 	public void TriggerBonus(string bonusName)
 	{
-		// StopCoroutine with a new enumerator instance does not stop the one already running, so a
-		// pending hide from an earlier bonus can still fire.
-		StopCoroutine(UntriggerBonusDelay());
-		StopCoroutine (IUntriggerBonus());
+		// Stops by name the pending hide of an earlier bonus, so it cannot hide this one.
+		StopCoroutine("UntriggerBonusDelay");
+		StopCoroutine("IUntriggerBonus");
 		
 		if(!cashEarnedObject.activeSelf)
 		{
@@ -155,7 +154,7 @@ public class GoodAlertHandler : MonoBehaviour
 		_bonusRunning = false;
 		_bonusElapsed = 0F;
 		bonusTween.PlayReverse();
-		StartCoroutine(IUntriggerBonus());
+		StartCoroutine("IUntriggerBonus");
 	}
 	
 	IEnumerator IUntriggerBonus()
@@ -246,7 +245,7 @@ public class GoodAlertHandler : MonoBehaviour
 	
 	public void TriggerSector(int num)
 	{
-		StopCoroutine(IUntriggerSector());
+		StopCoroutine("IUntriggerSector");
 		
 		// Only 2, 3 and 4 have labels. Any other number reuses the previous text.
 		switch(num)
@@ -281,7 +280,7 @@ public class GoodAlertHandler : MonoBehaviour
 	private void UntriggerSector()
 	{
 		sectorUnlockTween.PlayReverse();
-		StartCoroutine(IUntriggerSector());
+		StartCoroutine("IUntriggerSector");
 		
 		_sectorRunning = false;
 		_sectorElapsed = 0F;
