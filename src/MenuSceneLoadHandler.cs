@@ -97,7 +97,7 @@ public class MenuSceneLoadHandler : MonoBehaviour
         StartCoroutine(LoadIn());
 
         //If loading too slow, check to see if user can see menu, if it's ok then go to simple mode to start menu
-        StartCoroutine(OnScreenCheck());
+        StartCoroutine("OnScreenCheck");
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ public class MenuSceneLoadHandler : MonoBehaviour
         StartCoroutine(LoadIn());
 
         //If loading too slow, check to see if user can see menu, if it's ok then go to simple mode to start menu
-        StartCoroutine(OnScreenCheck());
+        StartCoroutine("OnScreenCheck");
     }
 
     private void Update()
@@ -141,9 +141,7 @@ public class MenuSceneLoadHandler : MonoBehaviour
 
                 staticSprite.enabled = false;
                 scanlines.enabled = false;
-                // StopCoroutine with a freshly created enumerator does not stop the running
-                // OnScreenCheck; StopAllCoroutines below is what ends it.
-                StopCoroutine(OnScreenCheck());
+                StopCoroutine("OnScreenCheck");
 
                 clickPrevention.SetActive(false);
                 _loadingIn = false;
@@ -298,7 +296,7 @@ public class MenuSceneLoadHandler : MonoBehaviour
 
         staticSprite.enabled = false;
         scanlines.enabled = false;
-        StopCoroutine(OnScreenCheck());
+        StopCoroutine("OnScreenCheck");
 
         clickPrevention.SetActive(false);
         _loadingIn = false;
@@ -319,10 +317,12 @@ public class MenuSceneLoadHandler : MonoBehaviour
             ChangeLevel();
             return;
         }
-        StopCoroutine(OnScreenCheck());
+        StopCoroutine("OnScreenCheck");
 
         if (!loadWidget.activeSelf) loadWidget.SetActive(true);
-        // Update will now load the level after maxTime even if RunOut has not finished.
+        // Update will now load the level after maxTime even if RunOut has not finished; the
+        // load-in timeout no longer runs.
+        _forceBegin = false;
         _forceEnd = true;
         _elapsedMax = 0;
         _loadingIn = true;
