@@ -147,6 +147,7 @@ public class UpgradeUpper : MonoBehaviour
             // never shows for an unaffordable item.
             if (_choice.cost > GameManager.UserMoney)
             {
+                button.SetActive(false);
                 cannotAffordButton.SetActive(true);
             }
             else
