@@ -136,6 +136,7 @@ int _defaultWidth;
 			bonusLabel.enabled = false;
 			ingredientIconLarge.enabled = false;
 			lockIconLarge.enabled = true;
+			descriptionBG.enabled = false;
 		}
 	}
 }
