@@ -22,6 +22,7 @@ public class StepLabel : MonoBehaviour
         if (_label == null)
         {
             enabled = false;
+            return;
         }
         _label.text = sequence[_num];
     }
