@@ -76,7 +76,7 @@ public class MoneyBG : InterfaceElement
     {
         // "F" gives two decimals; dropping ".00" shows whole amounts as integers, e.g. 1500.00
         // becomes "1500".
-        string moneyS = GameManager.UserMoney.ToString("F");
+        string moneyS = GameManager.UserMoney.ToString("F", System.Globalization.CultureInfo.InvariantCulture);
         moneyS = moneyS.Replace(".00", string.Empty);
 
         moneyLabel.text = moneyS;
