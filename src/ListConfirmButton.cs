@@ -29,7 +29,7 @@ public class ListConfirmButton : MonoBehaviour {
 				string entryText = entry.label.text;
 				// float.Parse throws on text that is not a number, stopping the loop, so values
 				// after a bad entry are not applied and the menu stays open.
-				newNum = float.Parse(entryText);
+				newNum = float.Parse(entryText, System.Globalization.CultureInfo.InvariantCulture);
 				// Each input must carry a DebugEntry that says which setting it drives.
 				DebugEntry.VARTYPE thisType = entry.gameObject.GetComponent<DebugEntry>().varType;
 				
