@@ -16,6 +16,11 @@ public class InfoBox : MonoBehaviour {
 	private float currentTimeBetweenAmbient;
 	private InfoBoxContent currentBox;
 	private InfoBoxContent[] queue;
+	// The value and time flag each queued message was triggered with, slot for slot.
+	private int[] queueValues;
+	private bool[] queueTimes;
+	// The part of the next shown value that the box it replaces already paid on display.
+	private int paidValue;
 	private const int inQueueBeforeSpeedup = 1;
 	
 	private float duration;
@@ -28,6 +33,8 @@ public class InfoBox : MonoBehaviour {
 		GameManager.InfoBoxRef = this;
 		// Fixed capacity; messages arriving when all 20 slots are full are dropped.
 		queue = new InfoBoxContent[20];
+		queueValues = new int[20];
+		queueTimes = new bool[20];
 		currentBox = defaultContent;
 		currentTimeBetweenAmbient = Random.Range(minTimeBetweenAmbient, maxTimeBetweenAmbient);
 		parent = gameObject;
@@ -49,6 +56,7 @@ public class InfoBox : MonoBehaviour {
 		{
 			if(queue[0] != null)
 			{
+				queue[0].AssignValues(queueValues[0], queueTimes[0]);
 				DisplayNewCurrent(queue[0]);		// reset duration, setup layout, and change back/texts
 				BumpQueue();					// make a new slot for some other incoming info
 
@@ -78,6 +86,8 @@ public class InfoBox : MonoBehaviour {
 		for(int i = 0; i < newQueue.Length - 1; i++)
 		{
 			newQueue[i] = queue[i+1];
+			queueValues[i] = queueValues[i+1];
+			queueTimes[i] = queueTimes[i+1];
 		}
 		
 		newQueue[newQueue.Length - 1] = null;
@@ -130,7 +140,8 @@ public class InfoBox : MonoBehaviour {
 			return;
 		}
 
-		// This writes the value onto the shared prefab, which DisplayNewCurrent then copies.
+		// This writes the value onto the shared prefab, which DisplayNewCurrent then copies; a
+		// queued message keeps its own value and flag in queueValues and queueTimes.
 		contentToShow.AssignValues(value, convertToTime);
 		
 		// do comparisons aginst label and overwrite if necessary
@@ -145,13 +156,17 @@ public class InfoBox : MonoBehaviour {
 			if(currentBox.refreshable)
 			{
 				duration = 0f;		// refresh the time
-				// Refreshable boxes stay up and add the new value, e.g. +$5 then +$3 shows +$8.
+				// Refreshable boxes stay up and add the new value, e.g. +$5 then +$3 shows +$8; a
+				// box that pays on display pays the added value.
 				currentBox.Value += contentToShow.Value;
+				if(currentBox.gainMoneyOnReport) GameManager.GainMoney(contentToShow.Value, false);
 				return;
 			}
 			else if(currentBox.overwriteImmediateOnSame)
 			{
-				// Carries the running total into the replacement so no amount is lost.
+				// Carries the running total into the replacement so no amount is lost; an amount
+				// already paid on display is not paid again.
+				if(currentBox.gainMoneyOnReport) paidValue = currentBox.Value;
 				contentToShow.Value += currentBox.Value;
 				DisplayNewCurrent(contentToShow);
 				return;
@@ -165,6 +180,7 @@ public class InfoBox : MonoBehaviour {
 			{
 				if(currentBox.label == s)
 				{
+					if(currentBox.gainMoneyOnReport) paidValue = currentBox.Value;
 					contentToShow.Value += currentBox.Value;
 					DisplayNewCurrent(contentToShow);
 					return;
@@ -179,6 +195,8 @@ public class InfoBox : MonoBehaviour {
 			if(queue[0] == null)
 			{
 				queue[0] = contentToShow;
+				queueValues[0] = value;
+				queueTimes[0] = convertToTime;
 				
 				// The first queued message shortens the current one to overwriteTime if it allows
 				// being overwritten.
@@ -206,6 +224,8 @@ public class InfoBox : MonoBehaviour {
 				else
 				{
 					queue[availableIndex] = contentToShow;
+					queueValues[availableIndex] = value;
+					queueTimes[availableIndex] = convertToTime;
 					
 					// Two or more waiting messages hurry the current box to fastTime.
 					if(availableIndex >= 1)
@@ -255,10 +275,11 @@ public class InfoBox : MonoBehaviour {
 			// gain money if applicable
 			if(currentBox.gainMoneyOnReport)
 			{
-				// Money is granted on display, so merged totals are paid once for the combined
-				// value.
-				GameManager.GainMoney(currentBox.IntValue, false);
+				// Money is granted on display; of a merged total, only the part the replaced box
+				// did not already pay.
+				GameManager.GainMoney(currentBox.IntValue - paidValue, false);
 			}
+			paidValue = 0;
 		}
 	}
 }
