@@ -62,7 +62,7 @@ public class Crate : HelperObject {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject == GameManager.StarShipObject || ((other.transform.parent.gameObject == GameManager.StarShipObject) && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")) {
+		if (other.gameObject == GameManager.StarShipObject || (other.transform.parent != null && (other.transform.parent.gameObject == GameManager.StarShipObject) && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")) {
 		 	// Reward waits one frame so this trigger is not handled inside the physics callback.
 		 	StartCoroutine(AssignDelay());
 		}

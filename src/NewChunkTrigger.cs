@@ -19,7 +19,7 @@ public class NewChunkTrigger : BaseTrigger
 		// && binds tighter than ||, so the tag and name filters only apply to children of the
 		// ship, not to the ship itself.
 		if (other.gameObject == GameManager.StarShipObject ||
-			other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
+			other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
 		{
             StartCoroutine(WaitFrame());
         }

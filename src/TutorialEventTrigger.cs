@@ -13,7 +13,7 @@ public class TutorialEventTrigger : BaseTrigger
     {
         // && binds tighter than ||, so the weapon tag and collision trigger name exclusions filter
         // only ship children.
-        if (other.gameObject == GameManager.StarShipObject || other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
+        if (other.gameObject == GameManager.StarShipObject || other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject && other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
         {
             base.StartCoroutine(this.WaitFrame());
         }
