@@ -77,7 +77,7 @@ public class Crate : HelperObject {
 		bool goodForIngredient = GameManager.possibleCrateUnlocks != null && GameManager.possibleCrateUnlocks.Length > 0;
 		
 		//ingredient rewarded, if not -> cash
-		if (r > cashRate && GameManager.possibleCrateUnlocks != null && GameManager.possibleCrateUnlocks.Length > 0) {
+		if (r > cashRate && goodForIngredient) {
 			int r2 = Random.Range(0, GameManager.possibleCrateUnlocks.Length);
 			
 			int goodPos = -1;

@@ -210,8 +210,7 @@ public class FlightRunTests : GameTest
     public void ARadiationTintHoldsTheCameraFilterWhileAnotherTintIsOutOfRange()
     {
         Liftoff(quietSky: true);
-        Chunk belt = GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "zone").chunk;
-        GameObject tint = belt.GetComponentsInChildren<PhotoFilterDistance>(true)[0].gameObject;
+        GameObject tint = ChunkPrefab("RadiationBelt").GetComponentsInChildren<PhotoFilterDistance>(true)[0].gameObject;
         Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 100f, 0f), Quaternion.identity);
         Object.Instantiate(tint, Ship.transform.position + new Vector3(0f, 20000f, 0f), Quaternion.identity);
         Do("wait 0.5");
@@ -504,19 +503,12 @@ public class FlightRunTests : GameTest
         NoErrors();
     }
 
-    /// <summary>The sector's chunk prefab of that name.</summary>
-    static Chunk ChunkNamed(string name) => GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.name == name).chunk;
-
-    /// <summary>A copy of the chunk spawned far above the pad; its spawners run.</summary>
-    static Transform SpawnChunk(string name) =>
-        PoolManager.Pools["Chunks"].Spawn(ChunkNamed(name).transform, new Vector3(0f, 6000f, 0f), Quaternion.identity);
-
     [Fact]
     public void TheLevelSendsTheLastChunkByItsRateAndItsBeaconWithOneAnimatorLightsAtATouch()
     {
         Liftoff(quietSky: true);
         GameManager.LevelManagerRef.sectors[0].chunks.First(c => c.label == "props").rate = 1;
-        AnimationTrigger beacon = ChunkNamed("Scrapyard").transform.GetComponentInChildren<AnimationTrigger>();
+        AnimationTrigger beacon = ChunkPrefab("Scrapyard").GetComponentInChildren<AnimationTrigger>();
         beacon.animator = beacon.animators[0];
         beacon.animators = new tk2dSpriteAnimator[0];
         Assert.True(WaitUntil(() => PlayerPrefs.GetInt("Sector0props") > 0, 30f), "the scrapyard, last in the list, comes");
@@ -536,7 +528,7 @@ public class FlightRunTests : GameTest
         Do("wait 1");
         // The debris spawner with a second variant, an asteroid (the names given whole).
         PoolManager.Pools["Enemies"].prefabs.Add(Prefab("Asteroid"));
-        Spawner legacy = SpawnChunk("ShippingLane").GetComponentInChildren<Spawner>();
+        Spawner legacy = ChunkAhead("ShippingLane", 6000f).GetComponentInChildren<Spawner>();
         legacy.spawnEditorViews[0].spawnPrefix = "";
         legacy.variantList = new[] { "DebrisSmall", "Asteroid" };
         for (int i = 0; i < 10; i++) legacy.Create();
@@ -546,7 +538,7 @@ public class FlightRunTests : GameTest
         // Crates or mines: each spawn of the chunk enables one of the two.
         for (int i = 0; i < 6; i++)
         {
-            Transform swoop = SpawnChunk("SwoopPath");
+            Transform swoop = ChunkAhead("SwoopPath", 6000f);
             SpawnerChoice choice = swoop.GetComponentInChildren<SpawnerChoice>();
             Assert.Single(choice.choices, c => c.spawner != null ? c.spawner.enabled : c.spawnArea.enabled);
             PoolManager.Pools["Chunks"].Despawn(swoop);
@@ -560,21 +552,21 @@ public class FlightRunTests : GameTest
         Open(1);
         Do("wait 1");
         // The zone spawner keeps a box collider for its copies and has no spawn points to choose from.
-        SpawnerNew zone = ChunkNamed("RadiationBelt").transform.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "ZoneSpawner");
+        SpawnerNew zone = ChunkPrefab("RadiationBelt").GetComponentsInChildren<SpawnerNew>().First(s => s.name == "ZoneSpawner");
         zone.hasCollider = true;
         zone.colliderType = SpawnerNew.COLLIDERTYPE.box;
         zone.colliderIsTrigger = true;
         zone.colliderBoxSize = new Vector3(100f, 100f, 50f);
         zone.positionType = SpawnerNew.POSITIONTYPE.randChoice;
         // Every lane point lies near the lane spawner's own last point.
-        SpawnerNew lane = ChunkNamed("ShippingLane").transform.GetComponentInChildren<SpawnerNew>();
+        SpawnerNew lane = ChunkPrefab("ShippingLane").GetComponentInChildren<SpawnerNew>();
         lane.avoidSamePointAsPrev = true;
         lane.previousSpawners = new[] { lane };
         lane.previousVariance = 1000f;
 
-        Transform path = SpawnChunk("SwoopPath");
-        SpawnChunk("RadiationBelt");
-        SpawnChunk("ShippingLane");
+        Transform path = ChunkAhead("SwoopPath", 6000f);
+        ChunkAhead("RadiationBelt", 6000f);
+        ChunkAhead("ShippingLane", 6000f);
         Do("wait 0.1");
         path.GetComponentsInChildren<SpawnerNew>().First(s => s.name == "SwoopSpawner").Create();
         Do("wait 0.1");
