@@ -19,6 +19,7 @@ public class BezierController : MonoBehaviour
 	private float _speed;
 	private float _savedSpeed;
 	private float _startPercent;
+	private bool _startPercentKept;
 	private BaseSpline.SplineIterator _splineIter;
 	private Vector3 _tangent;
 	private bool _visibleVerified;
@@ -27,12 +28,6 @@ public class BezierController : MonoBehaviour
 	public SpeedChanges[] speedChanges;
 	private SpeedChanges _nextSpeedChange;
 	private int speedChangeIterator;
-
-	void Awake()
-	{
-		// The authored percentage, which the speed changes overwrite as the object travels.
-		_startPercent = percentOfStarshipSpeed;
-	}
 
 	void Start()
 	{
@@ -151,6 +146,12 @@ public class BezierController : MonoBehaviour
 			_speed = overrideSpeed;
 		}
 		
+		// The percentage set before the first Setup (authored, or copied in by a spawner), which the
+		// speed changes overwrite as the object travels, is where each later Setup starts again.
+		if (!_startPercentKept) {
+			_startPercent = percentOfStarshipSpeed;
+			_startPercentKept = true;
+		}
 		percentOfStarshipSpeed = _startPercent;
 		// Throws if speedChanges is null; an empty array leaves no pending change.
 		if (speedChanges.Length > 0)

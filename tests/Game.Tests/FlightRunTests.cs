@@ -304,6 +304,22 @@ public class FlightRunTests : GameTest
         // Reused, it starts at half the ship's pace again.
         Assert.True(WaitUntil(() => !swooper.gameObject.activeSelf, 5f));
         Assert.Same(swooper, SwoopFor(0.5f, 0.5f));
+
+        // A spawner carrying its own controller hands its pace on to each copy.
+        GameObject spawnerObject = Make.Object("GliderSpawner", null, 0f, Ship.transform.position.y + 300f);
+        BezierController pace = spawnerObject.AddComponent<BezierController>();
+        pace.percentOfStarshipSpeed = 0.25f;
+        pace.spline = Make.Child<BezierSplineComponent>("GlidePath", spawnerObject.transform);
+        pace.spline.SetControlPoints(Vector3.zero, new Vector3(700f, 0f));
+        SpawnerNew glide = spawnerObject.AddComponent<SpawnerNew>();
+        glide.prefabList = new[] { Make.Prefab(new GameObject("Glider")).transform };
+        glide.poolName = "Enemies";
+        glide.Create();
+        Host.Step();
+        Transform glider = PoolManager.Pools["Enemies"].transform.Find("Glider");
+        float start = glider.position.x;
+        Do("wait 0.5");
+        Assert.InRange(glider.position.x - start, Ship.FullVertSpeed * 0.125f - 3f, Ship.FullVertSpeed * 0.125f + 3f);
         NoErrors();
     }
 
