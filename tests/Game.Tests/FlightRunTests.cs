@@ -316,10 +316,7 @@ public class FlightRunTests : GameTest
         glide.poolName = "Enemies";
         glide.Create();
         Host.Step();
-        Transform glider = PoolManager.Pools["Enemies"].transform.Find("Glider");
-        float start = glider.position.x;
-        Do("wait 0.5");
-        Assert.InRange(glider.position.x - start, Ship.FullVertSpeed * 0.125f - 3f, Ship.FullVertSpeed * 0.125f + 3f);
+        Covers(PoolManager.Pools["Enemies"].transform.Find("Glider"), 0.5f, 0.25f);
         NoErrors();
     }
 
@@ -329,10 +326,16 @@ public class FlightRunTests : GameTest
         ChunkAhead("SwoopPath", 300f);
         Host.Step();
         Transform swooper = PoolManager.Pools["Enemies"].transform.Cast<Transform>().First(t => t.name == "Swooper" && t.gameObject.activeSelf);
-        float x = swooper.position.x, run = Ship.FullVertSpeed * share * seconds;
-        Do("wait " + seconds);
-        Assert.InRange(swooper.position.x - x, run - 3f, run + 3f);
+        Covers(swooper, seconds, share);
         return swooper;
+    }
+
+    /// <summary>Runs the given time and checks the mover went right by the given share of the ship's pace.</summary>
+    void Covers(Transform mover, float seconds, float share)
+    {
+        float x = mover.position.x, run = Ship.FullVertSpeed * share * seconds;
+        Do("wait " + seconds);
+        Assert.InRange(mover.position.x - x, run - 3f, run + 3f);
     }
 
     [Fact]
