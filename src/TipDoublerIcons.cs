@@ -76,7 +76,7 @@ public class TipDoublerIcons : MonoBehaviour
                         this.spriteNum++;
                         // Wraps to the first ID after the last one. An empty premiumIDs array
                         // throws on the index below.
-                        if (this.spriteNum >= (int)this.premiumIDs.Length)
+                        if (this.spriteNum >= this.premiumIDs.Length)
                         {
                             this.spriteNum = 0;
                         }
