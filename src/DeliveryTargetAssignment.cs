@@ -50,12 +50,12 @@ public class DeliveryTargetAssignment : MonoBehaviour
         StopAllCoroutines();
     }
 
-    IEnumerator SpawnActionDelay(int r)
+    IEnumerator SpawnActionDelay(int numToSpawn)
     {
         List<DeliveryTarget> shuffledList = new List<DeliveryTarget>();
 
-        // One step per frame: copy the list, shuffle it, then activate the first r. Example: 4
-        // targets with r = 2 gives two random ones.
+        // One step per frame: copy the list, shuffle it, then activate the first numToSpawn.
+        // Example: 4 targets with numToSpawn = 2 gives two random ones.
         for (int i = 0; i < 3; i++)
         {
             yield return null;
@@ -75,7 +75,7 @@ public class DeliveryTargetAssignment : MonoBehaviour
                     for (int j = 0; j < deliveryTargetList.Length; j++)
                     {
                         count++;
-                        if (count <= r)
+                        if (count <= numToSpawn)
                         {
                             shuffledList[j].SpawnActions();
                         }
