@@ -36,9 +36,9 @@ public class DeliveryGoal : InterfaceElement
 		followTarget.gameCamera = Camera.main;
 	}
 
-	public void Assign(Transform follower, int totalOrder)
+	public void Assign(Transform target, int totalOrder)
 	{
-		followTarget.target = follower;
+		followTarget.target = target;
 		followTarget.enabled = true;
 		StartCoroutine(Enabler(totalOrder));
 	}
