@@ -103,9 +103,9 @@ public class BarrelRollIndicator : MonoBehaviour
 	{
 		alphaAnim.ResetToBeginning();
 		alphaAnim.PlayForward();
-		foreach(UISprite go in starters)
+		foreach(UISprite starter in starters)
 		{
-			go.enabled = false;
+			starter.enabled = false;
 		}
 		// Also stops Appear, so a running starter sequence can leave the feather hidden.
 		StopAllCoroutines();
