@@ -15,8 +15,8 @@ public class DeliveryTracker : MonoBehaviour
 
     private bool flawless = true;
 
-    private int s3noMiss;
-    private int s3Flawless;
+    private int baseCashForNoMisses;
+    private int baseCashForFlawless;
 
 	private int numTargetsInZone = 0;
 	private int currentCount = 0;
@@ -29,8 +29,8 @@ public class DeliveryTracker : MonoBehaviour
 	void Awake () 
 	{
         // Base bonuses, kept so sector 3+ doubling never compounds across respawns.
-        s3noMiss = cashForNoMisses;
-        s3Flawless = cashForFlawless;
+        baseCashForNoMisses = cashForNoMisses;
+        baseCashForFlawless = cashForFlawless;
 	}
 
     void Update() 
@@ -62,13 +62,13 @@ public class DeliveryTracker : MonoBehaviour
         {
             if (GameManager.LevelManagerRef.CurrentSector < 3)
             {
-                cashForNoMisses = s3noMiss;
-                cashForFlawless = s3Flawless;
+                cashForNoMisses = baseCashForNoMisses;
+                cashForFlawless = baseCashForFlawless;
             }
             else
             {
-                cashForNoMisses = s3noMiss * 2;
-                cashForFlawless = s3Flawless * 2;
+                cashForNoMisses = baseCashForNoMisses * 2;
+                cashForFlawless = baseCashForFlawless * 2;
             }
         }
 	}
