@@ -33,7 +33,7 @@ public class DeliveryTarget : HelperObject
     /// Base delivery cash from Awake. OnSpawned doubles from this base, so repeated respawns in
     /// sector 3+ stay at 2x (100 becomes 200, never 400).
     /// </summary>
-    private int sector3cash = 50;
+    private int baseCashPerDelivery = 50;
 
     private Person _person;
 
@@ -81,7 +81,7 @@ public class DeliveryTarget : HelperObject
             }
         }
 
-        sector3cash = cashPerDelivery;
+        baseCashPerDelivery = cashPerDelivery;
 	}
 
     void OnTriggerEnter(Collider other)
@@ -293,12 +293,12 @@ public class DeliveryTarget : HelperObject
         {
             if (GameManager.LevelManagerRef.CurrentSector < 3)
             {
-                cashPerDelivery = sector3cash;
+                cashPerDelivery = baseCashPerDelivery;
             }
             else
             {
                 // Sector 3 and above pay double the base.
-                cashPerDelivery = sector3cash * 2;
+                cashPerDelivery = baseCashPerDelivery * 2;
             }
         }
 
