@@ -30,11 +30,11 @@ public class Chunk : MonoBehaviour {
 		// Each chunk checks distance every 5 to 11 frames, spreading the checks across frames.
 		_randCheckInterval = Random.Range(5, 12);
 
-		PreRuntimePoolItem px = GetComponent<PreRuntimePoolItem>();
-		if (px != null) {
+		PreRuntimePoolItem poolItem = GetComponent<PreRuntimePoolItem>();
+		if (poolItem != null) {
 			// Pre-placed chunks that stay active never receive a pool spawn call, so they run it
 			// themselves.
-			if (!px.despawnOnStart) {
+			if (!poolItem.despawnOnStart) {
 				OnSpawned();
 			}
 		}
@@ -54,8 +54,8 @@ public class Chunk : MonoBehaviour {
 				// it, so it can avoid reusing them.
 				if (i > 0) {
 					if (spawnAreas[i - 1].EnemyTransformList.Count > 0) {
-						foreach (Vector3 f in spawnAreas[i - 1].EnemyTransformList) {
-							spawnAreas[i].AddToTransformList(f);
+						foreach (Vector3 enemyPosition in spawnAreas[i - 1].EnemyTransformList) {
+							spawnAreas[i].AddToTransformList(enemyPosition);
 						}
 					}
 				}
@@ -80,9 +80,9 @@ public class Chunk : MonoBehaviour {
 			}
 		}
 		
-		SpawnerNew[] spawn = GetComponentsInChildren<SpawnerNew>();
-		if (spawn != null) {
-			foreach(SpawnerNew spawner in spawn) {
+		SpawnerNew[] newSpawners = GetComponentsInChildren<SpawnerNew>();
+		if (newSpawners != null) {
+			foreach(SpawnerNew spawner in newSpawners) {
 				if (!spawner.createOnTrigger) {
 					spawner.Create();
 				}
