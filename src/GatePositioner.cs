@@ -22,11 +22,11 @@ public class GatePositioner : Obstacle
 	public void Reposition(float prevX, float minDist)
 	{
 		bool coinToss = true;
-		bool force = false;
+		bool moveRight = false;
 		if(prevX - minDist < GameManager.RealBoundsOrigin.x + halfWidth)
 		{
 			coinToss = false;
-			force = true;
+			moveRight = true;
 		}
 		else if(prevX + minDist > GameManager.RealBoundsTopRight.x - halfWidth)
 		{
@@ -39,11 +39,11 @@ public class GatePositioner : Obstacle
 			int coin = Random.Range(0, 2);
 			if(coin == 0)
 			{
-				force = true; //right
+				moveRight = true; //right
 			}
 		}
 		
-		if(force)
+		if(moveRight)
 		{
 			transform.position = new Vector3(prevX + minDist, transform.position.y, transform.position.z);
 		}
