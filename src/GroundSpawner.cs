@@ -110,12 +110,12 @@ public class GroundSpawner : MonoBehaviour
 		
 		if(pickedObject != null)
 		{
-			Transform obj = PoolManager.Pools["Ambient"].Spawn(pickedObject, transform.position, Quaternion.identity);
+			Transform spawned = PoolManager.Pools["Ambient"].Spawn(pickedObject, transform.position, Quaternion.identity);
 			// Raises the sort order so this spawner's objects draw on another layer. GroundVehicle
 			// puts the original values back when despawned.
 			if(layerModifier != 0)
 			{
-				tk2dBaseSprite[] sprites = obj.GetComponentsInChildren<tk2dBaseSprite>();
+				tk2dBaseSprite[] sprites = spawned.GetComponentsInChildren<tk2dBaseSprite>();
 				if(sprites != null)
 				{
 					for(int i = 0; i < sprites.Length; i++)
