@@ -930,7 +930,7 @@ public class LevelManager : MonoBehaviour {
 		preppingDelivery = true;
 		ResourceRequest request = Resources.LoadAsync(name);
 		yield return request;
-		GameObject deliveryo = request.asset as GameObject;
+		GameObject deliveryPrefab = request.asset as GameObject;
 		yield return null;
 		float cameraTopPoint = GameManager.FollowCam.UnshakenPosition.y + GameManager.RealBoundsTopRight.y + 1;
 		// The load is asynchronous and may finish after the camera has already passed
@@ -938,13 +938,13 @@ public class LevelManager : MonoBehaviour {
 		if(topChunkPoint < cameraTopPoint) {
 			topChunkPoint = cameraTopPoint;
 		}
-		deliveryObject = Instantiate(deliveryo, new Vector3(0f,topChunkPoint,0f),Quaternion.identity) as GameObject;
+		deliveryObject = Instantiate(deliveryPrefab, new Vector3(0f,topChunkPoint,0f),Quaternion.identity) as GameObject;
 		
 		nextChunk = deliveryObject.transform;
 		// This chunk is instantiated rather than pooled, so the pool's spawn and despawn hooks are
 		// sent by hand here and in DestroyDelivery.
 		deliveryObject.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
-		deliveryo = null;
+		deliveryPrefab = null;
 		yield return null;
 		preppingDelivery = false;
 	}
