@@ -519,10 +519,10 @@ public class LevelManager : MonoBehaviour {
 			// Between the min and max delivery times, the chance of a delivery rises linearly with
 			// time. With min 20 and max 40, a request at 30 seconds gives 10 / 20 = 0.5. If min
 			// equals max, control never gets here, because the max check above returns first.
-			float randPoint = (sectors[_currentSector].maxTimeBetweenDeliveries - sectors[_currentSector].minTimeBetweenDeliveries);
-			float rand = (_currentDeliveryTime - sectors[_currentSector].minTimeBetweenDeliveries)/randPoint;
-			float rand2 = UnityEngine.Random.value;
-			if(rand2 <= rand) {
+			float deliveryWindow = (sectors[_currentSector].maxTimeBetweenDeliveries - sectors[_currentSector].minTimeBetweenDeliveries);
+			float deliveryChance = (_currentDeliveryTime - sectors[_currentSector].minTimeBetweenDeliveries)/deliveryWindow;
+			float roll = UnityEngine.Random.value;
+			if(roll <= deliveryChance) {
 				SpawnNewDeliveryChunk();
 				return;
 			}
