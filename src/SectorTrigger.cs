@@ -12,7 +12,7 @@ public class SectorTrigger : BaseTrigger {
     }
     public Sector sector;
 
-    private int _realNum;
+    private int _sectorNumber;
 
     void Start()
     {
@@ -20,13 +20,13 @@ public class SectorTrigger : BaseTrigger {
         {
             case Sector.two:
                 // two maps to 2, three to 3 and infinite to 4.
-                _realNum = 2;
+                _sectorNumber = 2;
                 break;
             case Sector.three:
-                _realNum = 3;
+                _sectorNumber = 3;
                 break;
             case Sector.infinite:
-                _realNum = 4;
+                _sectorNumber = 4;
                 break;
         }
     }
@@ -35,12 +35,12 @@ public class SectorTrigger : BaseTrigger {
     {
         if (other.gameObject == GameManager.StarShipObject)
         {
-            GameManager.LevelManagerRef.goodAlertRef.TriggerSector(_realNum);
+            GameManager.LevelManagerRef.goodAlertRef.TriggerSector(_sectorNumber);
             GameManager.PlaySound("NewSector", null, true, 1);
             // Sector music changes only for 2 and 3.
-            if (_realNum < 4)
+            if (_sectorNumber < 4)
             {
-                GameManager.MusicManagerRef.SectorCheck(_realNum);
+                GameManager.MusicManagerRef.SectorCheck(_sectorNumber);
             }
         }
         else if (other.transform.parent != null && other.transform.parent.gameObject == GameManager.StarShipObject)
@@ -49,11 +49,11 @@ public class SectorTrigger : BaseTrigger {
             // count as the ship arriving.
             if (other.gameObject.tag != "UserWeapon" && other.gameObject.name != "PlayerCollisionTrigger")
             {
-                GameManager.LevelManagerRef.goodAlertRef.TriggerSector(_realNum);
+                GameManager.LevelManagerRef.goodAlertRef.TriggerSector(_sectorNumber);
                 GameManager.PlaySound("NewSector", null, true, 1);
-                if (_realNum < 4)
+                if (_sectorNumber < 4)
                 {
-                    GameManager.MusicManagerRef.SectorCheck(_realNum);
+                    GameManager.MusicManagerRef.SectorCheck(_sectorNumber);
                 }
             }
         }
