@@ -112,11 +112,11 @@ public class SpawnArea : MonoBehaviour {
 					float y = Random.Range( transform.position.y, areaTop.position.y );
 	
 					bool goodLocation = true;
-					Vector3 newXPos = new Vector3(x, y, zDepth);
+					Vector3 newPosition = new Vector3(x, y, zDepth);
 					
 					if ( enemyTransformList.Count > 0 ) {
 						for ( int k = 0; k < enemyTransformList.Count; k++ ) {
-							Vector3 diff = enemyTransformList[k] - newXPos;
+							Vector3 diff = enemyTransformList[k] - newPosition;
 							
 							float dist = diff.sqrMagnitude;
 							// Squared distances avoid a square root. The default of 50 compares
@@ -128,7 +128,7 @@ public class SpawnArea : MonoBehaviour {
 					}
 					
 					if ( goodLocation ) {
-						enemyTransformList.Add(newXPos);
+						enemyTransformList.Add(newPosition);
 						
 						int enemyIndex = Random.Range(0, enemyPrefabs.Length );
 
@@ -142,9 +142,9 @@ public class SpawnArea : MonoBehaviour {
 						// The replacement only happens if the spawn at replacementNum finds a spot
 						// within its five tries. Otherwise this group gets no replacement.
 						if ( i == replacementNum && (replaceOne && replaceOneSpawnAtRandom ) ) {
-							PathologicalGames.PoolManager.Pools[replacementPoolName].Spawn(replacementSpawner, newXPos, rotation);
+							PathologicalGames.PoolManager.Pools[replacementPoolName].Spawn(replacementSpawner, newPosition, rotation);
 						} else {
-							PathologicalGames.PoolManager.Pools[poolName].Spawn(enemyPrefabs[enemyIndex].transform, newXPos, rotation );
+							PathologicalGames.PoolManager.Pools[poolName].Spawn(enemyPrefabs[enemyIndex].transform, newPosition, rotation );
 						}
 						
 						break;
