@@ -19,25 +19,25 @@ public class TriggerSizeAdjuster : MonoBehaviour
     [ContextMenu("Adjust Trigger Sizes")]
     public void Adjust()
     {
-        BaseTrigger[] componentsInChildren = base.GetComponentsInChildren<BaseTrigger>();
+        BaseTrigger[] triggers = base.GetComponentsInChildren<BaseTrigger>();
         // Nothing to grow when there are no BaseTrigger children.
-        if (componentsInChildren == null || (int)componentsInChildren.Length < 1)
+        if (triggers == null || triggers.Length < 1)
         {
             return;
         }
-        for (int i = 0; i < (int)componentsInChildren.Length; i++)
+        for (int i = 0; i < triggers.Length; i++)
         {
-            BoxCollider component = componentsInChildren[i].GetComponent<BoxCollider>();
-            if (component != null)
+            BoxCollider box = triggers[i].GetComponent<BoxCollider>();
+            if (box != null)
             {
                 // Only boxes shorter than threshold grow, so running Adjust twice does not grow a
                 // box again once it reaches threshold.
-                if (component.size.y < this.threshold)
+                if (box.size.y < this.threshold)
                 {
-                    component.size = new Vector3(component.size.x, component.size.y + this.newTotal, component.size.z);
+                    box.size = new Vector3(box.size.x, box.size.y + this.newTotal, box.size.z);
                     // Raising the centre by half the added height keeps the bottom edge in place,
                     // e.g. adding 300 moves the centre up 150, so the box only extends upward.
-                    component.center = new Vector3(component.center.x, component.center.y + this.newTotal * 0.5f, component.center.z);
+                    box.center = new Vector3(box.center.x, box.center.y + this.newTotal * 0.5f, box.center.z);
                 }
             }
         }
