@@ -62,15 +62,15 @@ public class LevelPreLoadHandler : MonoBehaviour
     {
         if (group != null && group.Length > 0)
         {
-            foreach (UITweener component in group)
+            foreach (UITweener tween in group)
             {
                 if (play)
                 {
-                    component.PlayForward();
+                    tween.PlayForward();
                 }
                 else
                 {
-                    component.ResetToBeginning();
+                    tween.ResetToBeginning();
                 }
             }
         }
