@@ -39,10 +39,10 @@ public class GenericTrigger : BaseTrigger
 	
 	private void DoIt()
 	{
-		foreach(GameObject obj in objectsToTrigger)
+		foreach(GameObject target in objectsToTrigger)
 		{
 			// Targets without an OnTriggered method are skipped quietly.
-			obj.SendMessage("OnTriggered",SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnTriggered",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
