@@ -576,8 +576,8 @@ public class LevelManager : MonoBehaviour {
 	/// This keeps a permanent per-sector, per-label count in PlayerPrefs and saves it on every
 	/// pick.
 	/// </summary>
-	private void DebugChunkTracker(string chunkName) {
-		string pref = "Sector" + _currentSector.ToString() + chunkName;
+	private void DebugChunkTracker(string chunkLabel) {
+		string pref = "Sector" + _currentSector.ToString() + chunkLabel;
 		int val = PlayerPrefs.GetInt(pref, 0);
 		val++;
 		PlayerPrefs.SetInt(pref, val);
