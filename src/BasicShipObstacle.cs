@@ -255,15 +255,15 @@ public class BasicShipObstacle : Obstacle
             _childSprites = new tk2dBaseSprite[allSprites.Length - 1];
             _childPositionDefaults = new Vector3[_childSprites.Length];
             _childFlipDefault = new bool[_childSprites.Length];
-            int _Ind2 = 0;
-            foreach (tk2dBaseSprite _sprite1 in allSprites)
+            int _childIndex = 0;
+            foreach (tk2dBaseSprite _eachSprite in allSprites)
             {
-                if (_sprite1 != _sprite)
+                if (_eachSprite != _sprite)
                 {
-                    _childSprites[_Ind2] = _sprite1;
-                    _childPositionDefaults[_Ind2] = _childSprites[_Ind2].transform.localPosition;
-                    _childFlipDefault[_Ind2] = _childSprites[_Ind2].FlipX;
-                    _Ind2++;
+                    _childSprites[_childIndex] = _eachSprite;
+                    _childPositionDefaults[_childIndex] = _childSprites[_childIndex].transform.localPosition;
+                    _childFlipDefault[_childIndex] = _childSprites[_childIndex].FlipX;
+                    _childIndex++;
                 }
             }
         }
@@ -354,11 +354,11 @@ public class BasicShipObstacle : Obstacle
 										                    
                                         if (_childSprites != null)
                                         {
-                                            foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                                            foreach (tk2dBaseSprite _childSprite in _childSprites)
                                             {
-                                                _sprite1.FlipX = true;
-                                                if (_sprite1 != _sprite)
-                                                { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                                                _childSprite.FlipX = true;
+                                                if (_childSprite != _sprite)
+                                                { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                                             }
                                         }
                                     }
@@ -368,11 +368,11 @@ public class BasicShipObstacle : Obstacle
 
                                         if (_childSprites != null)
                                         {
-                                            foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                                            foreach (tk2dBaseSprite _childSprite in _childSprites)
                                             {
-                                                _sprite1.FlipX = false;
-                                                if (_sprite1 != _sprite)
-                                                { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                                                _childSprite.FlipX = false;
+                                                if (_childSprite != _sprite)
+                                                { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                                             }
                                         }
                                     }
@@ -399,11 +399,11 @@ public class BasicShipObstacle : Obstacle
 
                                         if (_childSprites != null)
                                         {
-                                            foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                                            foreach (tk2dBaseSprite _childSprite in _childSprites)
                                             {
-                                                _sprite1.FlipX = true;
-                                                if (_sprite1 != _sprite)
-                                                { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                                                _childSprite.FlipX = true;
+                                                if (_childSprite != _sprite)
+                                                { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                                             }
                                         }
                                     }
@@ -413,11 +413,11 @@ public class BasicShipObstacle : Obstacle
 
                                         if (_childSprites != null)
                                         {
-                                            foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                                            foreach (tk2dBaseSprite _childSprite in _childSprites)
                                             {
-                                                _sprite1.FlipX = false;
-                                                if (_sprite1 != _sprite)
-                                                { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                                                _childSprite.FlipX = false;
+                                                if (_childSprite != _sprite)
+                                                { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                                             }
                                         }
                                     }
@@ -491,14 +491,14 @@ public class BasicShipObstacle : Obstacle
 
                 if (_childSprites != null)
                 {
-                    foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                    foreach (tk2dBaseSprite _childSprite in _childSprites)
                     {
                         // A child's position is mirrored back only if that child is currently
                         // flipped, so repeated calls without a change of direction do not keep
                         // swapping its side.
-                        if (_sprite1.FlipX == true && _sprite1 != _sprite)
-                        { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
-                        _sprite1.FlipX = false;
+                        if (_childSprite.FlipX == true && _childSprite != _sprite)
+                        { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
+                        _childSprite.FlipX = false;
                     }
                 }
             }
@@ -508,11 +508,11 @@ public class BasicShipObstacle : Obstacle
 
                 if (_childSprites != null)
                 {
-                    foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                    foreach (tk2dBaseSprite _childSprite in _childSprites)
                     {
-                        if (_sprite1.FlipX == false && _sprite1 != _sprite)
-                        { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
-                        _sprite1.FlipX = true;
+                        if (_childSprite.FlipX == false && _childSprite != _sprite)
+                        { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
+                        _childSprite.FlipX = true;
                     }
                 }
             }
@@ -525,11 +525,11 @@ public class BasicShipObstacle : Obstacle
 
                 if (_childSprites != null)
                 {
-                    foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                    foreach (tk2dBaseSprite _childSprite in _childSprites)
                     {
-                        if (_sprite1.FlipX == true && _sprite1 != _sprite)
-                        { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
-                        _sprite1.FlipX = false;
+                        if (_childSprite.FlipX == true && _childSprite != _sprite)
+                        { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
+                        _childSprite.FlipX = false;
                     }
                 }
             }
@@ -539,11 +539,11 @@ public class BasicShipObstacle : Obstacle
 
                 if (_childSprites != null)
                 {
-                    foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                    foreach (tk2dBaseSprite _childSprite in _childSprites)
                     {
-                        if (_sprite1.FlipX == false && _sprite1 != _sprite)
-                        { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
-                        _sprite1.FlipX = true;
+                        if (_childSprite.FlipX == false && _childSprite != _sprite)
+                        { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
+                        _childSprite.FlipX = true;
                     }
                 }
             }
@@ -572,11 +572,11 @@ public class BasicShipObstacle : Obstacle
 
             if (_childSprites != null)
             {
-                foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                foreach (tk2dBaseSprite _childSprite in _childSprites)
                 {
-                    if (_sprite1.FlipX == true && _sprite1 != _sprite)
-                    { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
-                    _sprite1.FlipX = false;
+                    if (_childSprite.FlipX == true && _childSprite != _sprite)
+                    { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
+                    _childSprite.FlipX = false;
                 }
             }
         }
@@ -600,10 +600,10 @@ public class BasicShipObstacle : Obstacle
         if (childObstacles != null && childObstacles.Length > 0)
         {
             _shipExpReady = new bool[childObstacles.Length];
-            for (int _Ind2 = 0; _Ind2 < _shipExpReady.Length; _Ind2++)
+            for (int _childIndex = 0; _childIndex < _shipExpReady.Length; _childIndex++)
             {
-                if (childObstacles[_Ind2].renderer.enabled == true)
-                { _shipExpReady[_Ind2] = true; }
+                if (childObstacles[_childIndex].renderer.enabled == true)
+                { _shipExpReady[_childIndex] = true; }
             }
         }
 
@@ -612,10 +612,10 @@ public class BasicShipObstacle : Obstacle
 
         //Spawn remnants
         if (childObstacles != null && childObstacles.Length > 0)	{
-            for (int _Ind2 = 0; _Ind2 < childObstacles.Length; _Ind2++)
+            for (int _childIndex = 0; _childIndex < childObstacles.Length; _childIndex++)
             {
                 // Only children that were visible when the blast happened leave a remnant.
-                if (childObstacles[_Ind2].remnantObstacle != null && _shipExpReady[_Ind2] == true) { childObstacles[_Ind2].SpawnRemnant(); }  // spawn remnant?
+                if (childObstacles[_childIndex].remnantObstacle != null && _shipExpReady[_childIndex] == true) { childObstacles[_childIndex].SpawnRemnant(); }  // spawn remnant?
             }
         }
         // Always returns null, even when the base call produced an animation.
@@ -686,10 +686,10 @@ public class BasicShipObstacle : Obstacle
 
                             if (_childSprites != null)
                             {
-                                foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                                foreach (tk2dBaseSprite _childSprite in _childSprites)
                                 {
-                                    _sprite1.FlipX = true;
-                                    if (_sprite1 != _sprite) { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                                    _childSprite.FlipX = true;
+                                    if (_childSprite != _sprite) { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                                 }
                             }
                         }
@@ -704,10 +704,10 @@ public class BasicShipObstacle : Obstacle
 
                     if (_childSprites != null)
                     {
-                        foreach (tk2dBaseSprite _sprite1 in _childSprites)
+                        foreach (tk2dBaseSprite _childSprite in _childSprites)
                         {
-                            _sprite1.FlipX = true;
-                            if (_sprite1 != _sprite) { _sprite1.transform.localPosition = new Vector3(_sprite1.transform.localPosition.x * -1, _sprite1.transform.localPosition.y, _sprite1.transform.localPosition.z); }
+                            _childSprite.FlipX = true;
+                            if (_childSprite != _sprite) { _childSprite.transform.localPosition = new Vector3(_childSprite.transform.localPosition.x * -1, _childSprite.transform.localPosition.y, _childSprite.transform.localPosition.z); }
                         }
                     }
                 }
