@@ -1079,9 +1079,9 @@ public class BasicShipObstacle : Obstacle
     {
         // Compares squared distances to avoid a square root. A range of 10 means within 100
         // squared units.
-        Vector3 _shipPos = GameManager.StarShipPosition - transform.position;
-        float _Dis = _shipPos.sqrMagnitude;
-        if (_Dis < avoidanceRange * avoidanceRange)
+        Vector3 _toShip = GameManager.StarShipPosition - transform.position;
+        float _sqrDist = _toShip.sqrMagnitude;
+        if (_sqrDist < avoidanceRange * avoidanceRange)
         {
             if (_fleeing == false)
             {
