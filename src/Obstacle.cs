@@ -125,14 +125,14 @@ public class Obstacle : MonoBehaviour{
             // A projectile only counts if one of its renderers is on screen, so off-screen shots
             // can't destroy obstacles. A weapon with no renderers always counts.
             Renderer[] colliderRenderers = other.gameObject.GetComponentsInChildren<Renderer>();
-            bool isVisible = false;
+            bool colliderVisible = false;
             if (colliderRenderers != null)
             {
                 foreach (Renderer r in colliderRenderers)
                 {
                     if (r.isVisible)
                     {
-                        isVisible = true;
+                        colliderVisible = true;
                         break;
                     }
                 }
@@ -160,7 +160,7 @@ public class Obstacle : MonoBehaviour{
             else 
 			{
 				if (other.gameObject.tag == "UserWeapon" && isHittable) {
-	            	if (isVisible || colliderRenderers == null || colliderRenderers.Length == 0) {
+	            	if (colliderVisible || colliderRenderers == null || colliderRenderers.Length == 0) {
 						if (blowUpOnSpecial) {
 							BlowUp(true);
 						}
