@@ -426,12 +426,12 @@ public class Obstacle : MonoBehaviour{
 
     protected void RemoveCrates()
     {
-        Crate[] cur = GetComponentsInChildren<Crate>();
-        if (cur != null)
+        Crate[] crates = GetComponentsInChildren<Crate>();
+        if (crates != null)
         {
-            foreach (Crate c in cur)
+            foreach (Crate crate in crates)
             {
-                c.DoDespawn();
+                crate.DoDespawn();
             }
         }
     }
