@@ -78,11 +78,11 @@ public class Crate : HelperObject {
 		
 		//ingredient rewarded, if not -> cash
 		if (r > cashRate && goodForIngredient) {
-			int r2 = Random.Range(0, GameManager.possibleCrateUnlocks.Length);
+			int unlockIndex = Random.Range(0, GameManager.possibleCrateUnlocks.Length);
 			
 			int goodPos = -1;
 			for (int i = 0; i < GameManager.savedCrateUnlocks.Length; i++) {
-				if ( GameManager.savedCrateUnlocks[i] == GameManager.possibleCrateUnlocks[r2] )
+				if ( GameManager.savedCrateUnlocks[i] == GameManager.possibleCrateUnlocks[unlockIndex] )
 					goodForIngredient = false;
 					
 				// The first zero slot is the free one; with none free the topping is shown but not
@@ -92,25 +92,25 @@ public class Crate : HelperObject {
 			}
 			
 			if (goodForIngredient) {
-				DisplayPopUp(true, r2);
+				DisplayPopUp(true, unlockIndex);
 				GameManager.PlaySound("NewIngredientCrate", null, true, 1.0f);
 				GameManager.LevelManagerRef.goodAlertRef.TriggerBonus("NEW TOPPING!");
 	     		
 				if (goodPos != -1)
-					GameManager.savedCrateUnlocks[goodPos] = GameManager.possibleCrateUnlocks[r2];
+					GameManager.savedCrateUnlocks[goodPos] = GameManager.possibleCrateUnlocks[unlockIndex];
 			} 
 		}
 		
 		if (goodForIngredient == false || r <= cashRate) {
 			//give cash
-			int r3 = Random.Range(minCash, maxCash + 1);
+			int cash = Random.Range(minCash, maxCash + 1);
 			
 			// In the tutorial the doubler is offset by halving, so 7 becomes 4 before doubling.
 			if (tutorialOverride && GameManager.DoublerActive)
-				r3 = Mathf.RoundToInt(r3 / 2.0f);
+				cash = Mathf.RoundToInt(cash / 2.0f);
 			
 			GameManager.PlaySound("EarnedCash", null, true, 1.0f);
-			GameManager.LevelManagerRef.goodAlertRef.TriggerCashEarned(r3, false, "PERFECT!");
+			GameManager.LevelManagerRef.goodAlertRef.TriggerCashEarned(cash, false, "PERFECT!");
 		}
 		
 		
