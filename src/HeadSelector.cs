@@ -73,7 +73,7 @@ public class HeadSelector : MonoBehaviour {
 		// random tint, single-color ones stay white.
 		int randomHeadType = Random.Range(0, totalHeads);
 		Sprite headSelect = null;
-		Color set = Color.white;
+		Color tint = Color.white;
 		if(randomHeadType < randomHeadsSingleColor.Length)
 		{
 			headSelect = randomHeadsSingleColor[Random.Range(0, randomHeadsSingleColor.Length)];
@@ -81,10 +81,10 @@ public class HeadSelector : MonoBehaviour {
 		else
 		{
 			headSelect = randomHeadsMultiColor[Random.Range(0, randomHeadsMultiColor.Length)];
-			set = randomHeadColors[Random.Range(0, randomHeadColors.Length)];
+			tint = randomHeadColors[Random.Range(0, randomHeadColors.Length)];
 		}
 		
-		SetHead(headSelect, angry, set);
+		SetHead(headSelect, angry, tint);
 	}
 	
 	public void SetHeadFromRenderer(SpriteRenderer rend, bool angry)
