@@ -177,9 +177,9 @@ public class AsteroidObstacle : Obstacle
 
     public override AnimationOneShot BlowUp(bool isSpecial, bool noMoney = false)
     {
-        AnimationOneShot a = base.BlowUp(isSpecial, noMoney);
-        if (a != null && a.maintainTrajectory)
-            a.trajectorySpeed = _moveSpeed;
+        AnimationOneShot explosion = base.BlowUp(isSpecial, noMoney);
+        if (explosion != null && explosion.maintainTrajectory)
+            explosion.trajectorySpeed = _moveSpeed;
         // Always returns null even when an effect spawned, so callers never get the effect back.
         return null;
     }
