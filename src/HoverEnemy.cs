@@ -97,12 +97,12 @@ public class HoverEnemy : Obstacle {
 	void OutOfRangeUpdate()
 	{
 		Vector3 diff = GameManager.StarShipPosition - transform.position;
-		float dist = diff.sqrMagnitude;
+		float sqrDist = diff.sqrMagnitude;
 
 		// Compares squared distances to avoid a square root, so followVertRange is squared here
 		// too. The check runs only while out of range, so the timer and firing coroutines start
 		// once per spawn.
-		if (dist < followVertRange * followVertRange) {
+		if (sqrDist < followVertRange * followVertRange) {
 			// Start the timer.
 			if (useDistanceInsteadOfTime) {
 				// Coroutines are started by name so StopAllCoroutines in Exit can end them along
