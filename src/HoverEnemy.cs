@@ -237,10 +237,10 @@ public class HoverEnemy : Obstacle {
 		// full or centered state.
 		while (elTime < tiltTime) {
 			elTime += Time.deltaTime;
-			float r = 0f;
-			r = Mathf.Lerp(fromRotation, target, elTime / tiltTime);
+			float angle = 0f;
+			angle = Mathf.Lerp(fromRotation, target, elTime / tiltTime);
 
-			bodyObject.transform.eulerAngles = new Vector3 (0f, 0f, r);
+			bodyObject.transform.eulerAngles = new Vector3 (0f, 0f, angle);
 			yield return null;
 		}
 
@@ -470,16 +470,16 @@ public class HoverEnemy : Obstacle {
 
 	IEnumerator Flap()
 	{
-		Vector3 sc = Vector3.one;
+		Vector3 wingScale = Vector3.one;
 		while (true) {
 			// Every 0.03 s both wings flip vertically, with x mirrored between the left and right
 			// wing.
 			yield return new WaitForSeconds (0.03f);
-			sc.y *= -1f;
-			sc.x = 1f;
-			wings [0].transform.localScale = sc;
-			sc.x = -1f;
-			wings [1].transform.localScale = sc;
+			wingScale.y *= -1f;
+			wingScale.x = 1f;
+			wings [0].transform.localScale = wingScale;
+			wingScale.x = -1f;
+			wings [1].transform.localScale = wingScale;
 		}
 	}
 
