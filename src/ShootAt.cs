@@ -44,21 +44,21 @@ public class ShootAt : MonoBehaviour {
         {
             newRate = -1;
             timer = 0;
-            Transform p = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(projectile.transform, originPoint.position, transform.rotation);
+            Transform shot = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(projectile.transform, originPoint.position, transform.rotation);
 
             //Point to destination
             if (destinationPoint != null)
             {
                 Vector3 dest = destinationPoint.position;
                 // Giving both points the same z keeps the aim in the 2D plane.
-                dest.z = p.position.z;
+                dest.z = shot.position.z;
 
 
-                Vector3 dir = dest - p.position;
+                Vector3 dir = dest - shot.position;
                 float angle = Mathf.Atan2(dir.y, dir.x);
                 // Subtracting 90 turns the projectile's up axis toward the target. For example, a
                 // target straight to the right gives atan2 0 and a z rotation of -90.
-                p.rotation = Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg - 90);
+                shot.rotation = Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg - 90);
             }
         }
 	}
