@@ -56,33 +56,33 @@ public class RandomWiggle : MonoBehaviour {
 		// Each branch picks from the three indexes other than _prev; Random.Range with ints
 		// excludes the upper bound.
 		if(_prev == -1) {//random button
-			int newInt = Random.Range(0, 4);
-			_selection = objects[newInt];
-			_prev = newInt;
+			int index = Random.Range(0, 4);
+			_selection = objects[index];
+			_prev = index;
 		} else if(_prev == 0) {//topper
-			int newInt = Random.Range(1, 4);
-			_selection = objects[newInt];
-			_prev = newInt;
+			int index = Random.Range(1, 4);
+			_selection = objects[index];
+			_prev = index;
 		} else if(_prev == 1) {//top
-			int newInt = Random.Range(0, 3);
-			if(newInt == 1) {
-				newInt = 2;
-			} else if(newInt == 2) {
-				newInt = 3;
+			int index = Random.Range(0, 3);
+			if(index == 1) {
+				index = 2;
+			} else if(index == 2) {
+				index = 3;
 			}
-			_selection = objects[newInt];
-			_prev = newInt;
+			_selection = objects[index];
+			_prev = index;
 		} else if(_prev == 2) {//bottom
-			int newInt = Random.Range(0, 3);
-			if(newInt == 2) {
-				newInt = 3;
+			int index = Random.Range(0, 3);
+			if(index == 2) {
+				index = 3;
 			}
-			_selection = objects[newInt];
-			_prev = newInt;
+			_selection = objects[index];
+			_prev = index;
 		} else {//_prev == 3 //random boards
-			int newInt = Random.Range(0, 3);
-			_selection = objects[newInt];
-			_prev = newInt;
+			int index = Random.Range(0, 3);
+			_selection = objects[index];
+			_prev = index;
 		}
 		int _totalWiggles = Random.Range(numWiggles[0], numWiggles[1] + 1);
 		int _wiggleCount = 0;
