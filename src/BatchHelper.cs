@@ -9,21 +9,21 @@ public class BatchHelper : MonoBehaviour
 	[ContextMenu("Layer Sprites By Depth")]
 	public void Run()
 	{
-		tk2dBaseSprite[] taggedObjects = GetComponentsInChildren<tk2dBaseSprite>();
+		tk2dBaseSprite[] sprites = GetComponentsInChildren<tk2dBaseSprite>();
 
-		foreach (tk2dBaseSprite taggedObject in taggedObjects)
+		foreach (tk2dBaseSprite sprite in sprites)
 		{
-			if (taggedObject.transform.parent != transform)
+			if (sprite.transform.parent != transform)
 			{
-				taggedObject.transform.parent = transform;
+				sprite.transform.parent = transform;
 			}
 
 			// Each sprite's order becomes its own z, scaled by 0.01.
-			Transform spriteTransform = taggedObject.transform;
-			spriteTransform.localPosition = new Vector3(spriteTransform.localPosition.x, spriteTransform.localPosition.y, taggedObject.SortingOrder * 0.01f);
+			Transform spriteTransform = sprite.transform;
+			spriteTransform.localPosition = new Vector3(spriteTransform.localPosition.x, spriteTransform.localPosition.y, sprite.SortingOrder * 0.01f);
 
 			// The order is cleared so depth comes from z alone.
-			taggedObject.SortingOrder = 0;
+			sprite.SortingOrder = 0;
 		}
 	}
 }
