@@ -8,7 +8,7 @@ public class ColorLerpSprites : MonoBehaviour {
 	private bool _toB = true;
 	
 	private tk2dBaseSprite[] _sprites;
-	private Color _c;
+	private Color _color;
 	
 	void Start()
 	{
@@ -26,14 +26,14 @@ public class ColorLerpSprites : MonoBehaviour {
 		if (_toB) {
 			// Ping-pongs between the two colours, one leg taking `time` seconds; a time of 0 gives
 			// a ratio of NaN or infinity.
-			_c = Color.Lerp(colorA, colorB, _elapsed / time);
+			_color = Color.Lerp(colorA, colorB, _elapsed / time);
 		}
 		else {
-			_c = Color.Lerp (colorB, colorA, _elapsed / time);
+			_color = Color.Lerp (colorB, colorA, _elapsed / time);
 		}
 		
 		for (int i = 0; i < _sprites.Length; ++i) {
-			_sprites[i].color = _c;
+			_sprites[i].color = _color;
 		}
 		
 		if (_elapsed >= time) {
