@@ -8,7 +8,7 @@ using System.Collections;
 public class QuickFollow : MonoBehaviour
 {
 	public CC_PhotoFilter photoFilterRef;
-	Vector3 camDir;
+	Vector3 camPos;
 	
 	float yOffset;
 	Vector3 defaultPos;
@@ -48,34 +48,34 @@ public class QuickFollow : MonoBehaviour
 
     public void CameraUpdate()
     {
-        camDir = transform.position;
+        camPos = transform.position;
 
         // Make sure we haven't drifted off binding.
-        if (camDir.x != defaultPos.x || camDir.z != defaultPos.z)
+        if (camPos.x != defaultPos.x || camPos.z != defaultPos.z)
         {
 			// Unless we're shaking, in which case we want the drift to continue until it's over.
 			if(!shaking) {
-	            camDir.x = defaultPos.x;
-	            camDir.z = defaultPos.z;
+	            camPos.x = defaultPos.x;
+	            camPos.z = defaultPos.z;
 			}
         }
 		
 		if(!GameManager.TutorialManagerRef.StopCamera)
-	        camDir.y = follower.position.y - yOffset;
+	        camPos.y = follower.position.y - yOffset;
 		else {
 			// When the tutorial stops the camera, it keeps drifting at the ship's speed, slowing
 			// to a halt over 2.5 seconds (1 / 0.4).
 			if(decelPct > 0) {
 				decelPct -= decelRate * Time.deltaTime;
-				camDir.y += (GameManager.StarShip.VertSpeed * Time.deltaTime) * decelPct;	
+				camPos.y += (GameManager.StarShip.VertSpeed * Time.deltaTime) * decelPct;	
 			}
 		}
 		
 		// Z is always forced to -70, even while shaking.
-		camDir.z = -70;
+		camPos.z = -70;
 		
-		transform.position = camDir;
-		unshakenPosition = camDir;
+		transform.position = camPos;
+		unshakenPosition = camPos;
     }
 
     /// <summary>
