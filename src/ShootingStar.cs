@@ -23,7 +23,7 @@ public class ShootingStar : MonoBehaviour {
     private float _halfTime;
     public float timeToFade = .2f;
     private float _fullScale;
-    private float _scaleElapsed;
+    private float _stateElapsed;
     public float fullAlpha = 1f;
     public float stretchFactor = 1f;
     private float _sizeElapsed;
@@ -75,7 +75,7 @@ public class ShootingStar : MonoBehaviour {
         _sprite.color = _color.WithAlpha(0);
         _starAnim.StopAndResetFrame();
         state = STATE.rampUp;
-        _scaleElapsed = 0;
+        _stateElapsed = 0;
         _sizeElapsed = 0;
 
         // The stretch grows over _halfTime + timeToFade, which is the length of rampUp plus
@@ -95,9 +95,9 @@ public class ShootingStar : MonoBehaviour {
             transform.Translate(Vector3.right * _speed * Time.deltaTime);
         }
 
-        // Two clocks run. _sizeElapsed drives the stretch and _scaleElapsed drives the alpha
+        // Two clocks run. _sizeElapsed drives the stretch and _stateElapsed drives the alpha
         // states. The whole life lasts fullTime + 2 * timeToFade, for example 1 + 0.4 = 1.4 s.
-        _scaleElapsed += Time.deltaTime;
+        _stateElapsed += Time.deltaTime;
         _sizeElapsed += Time.deltaTime;
         float value = 0;
         switch (state)
@@ -124,35 +124,35 @@ public class ShootingStar : MonoBehaviour {
         switch (state)
         {
             case STATE.rampUp:
-                value = Mathf.Lerp(0, fullAlpha, (_scaleElapsed / timeToFade));
-                if (_scaleElapsed >= timeToFade)
+                value = Mathf.Lerp(0, fullAlpha, (_stateElapsed / timeToFade));
+                if (_stateElapsed >= timeToFade)
                 {
-                    _scaleElapsed = 0;
+                    _stateElapsed = 0;
                     value = fullAlpha;
                     state = STATE.fullUp;
                 }
                 break;
             case STATE.fullUp:
                 value = fullAlpha;
-                if (_scaleElapsed >= _halfTime)
+                if (_stateElapsed >= _halfTime)
                 {
-                    _scaleElapsed = 0;
+                    _stateElapsed = 0;
                     state = STATE.fullDown;
                 }
                 break;
             case STATE.fullDown:
                 value = fullAlpha;
-                if (_scaleElapsed >= _halfTime)
+                if (_stateElapsed >= _halfTime)
                 {
-                    _scaleElapsed = 0;
+                    _stateElapsed = 0;
                     state = STATE.rampDown;
                     // The star animation starts at the beginning of the fade-out.
                     _starAnim.Play();
                 }
                 break;
             case STATE.rampDown:
-                value = Mathf.Lerp(fullAlpha, 0, (_scaleElapsed / timeToFade));
-                if (_scaleElapsed >= timeToFade)
+                value = Mathf.Lerp(fullAlpha, 0, (_stateElapsed / timeToFade));
+                if (_stateElapsed >= timeToFade)
                 {
                     if (!_debug)
                     {
