@@ -11,7 +11,7 @@ public class ShootingStarHandler : MonoBehaviour {
     private float _elapsed;
     private float _firstSplit;
     private float _secondSplit;
-    private float _halfHeight;
+    private float _bandHeight;
 
 	// Use this for initialization
 	void Start () {
@@ -20,7 +20,7 @@ public class ShootingStarHandler : MonoBehaviour {
         // head.
         _firstSplit = GameManager.RealBoundsOrigin.x + (width / 3f);
         _secondSplit = GameManager.RealBoundsTopRight.x - (width / 3f) ;
-        _halfHeight = (GameManager.RealBoundsTopRight.y - GameManager.RealBoundsOrigin.y) * 0.25f;
+        _bandHeight = (GameManager.RealBoundsTopRight.y - GameManager.RealBoundsOrigin.y) * 0.25f;
         _timeBetween = Random.Range(timeRange.x, timeRange.y);
         _elapsed = _timeBetween * Random.value;
         // The first star arrives after _timeBetween - _elapsed seconds. Example: a 10 s gap with
@@ -41,7 +41,7 @@ public class ShootingStarHandler : MonoBehaviour {
                 // The spawn height is tied to StarShipHeight so stars follow the climbing ship.
                 // The band is a quarter of the view height below starHeight.
                 float starHeight = (GameManager.StarShipHeight - 221.451f) + GameManager.RealBoundsTopRight.y;
-                Transform star = PathologicalGames.PoolManager.Pools["Particles"].Spawn(shootingStar, new Vector3(Random.Range(GameManager.RealBoundsOrigin.x, GameManager.RealBoundsTopRight.x), Random.Range(starHeight - _halfHeight, starHeight), 1), Quaternion.identity);
+                Transform star = PathologicalGames.PoolManager.Pools["Particles"].Spawn(shootingStar, new Vector3(Random.Range(GameManager.RealBoundsOrigin.x, GameManager.RealBoundsTopRight.x), Random.Range(starHeight - _bandHeight, starHeight), 1), Quaternion.identity);
                 if (star.position.x >= _secondSplit)
                 {
                     // Stars move along their local right. Angles 180..270 send a star left and
