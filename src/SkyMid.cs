@@ -11,9 +11,9 @@ public class SkyMid : MonoBehaviour {
 	{
 		// Picks one of four quarter turns around Z, then flips around X half the time.
 		int rot = Random.Range(0, 4);
-		float cache = rot * 90.0f;
+		float zAngle = rot * 90.0f;
 		rot = Random.Range(0, 2);
-		float rot2 = rot * 180.0f;
-		transform.rotation = Quaternion.Euler(new Vector3(rot2, 0.0f, cache));
+		float xAngle = rot * 180.0f;
+		transform.rotation = Quaternion.Euler(new Vector3(xAngle, 0.0f, zAngle));
 	}
 }
