@@ -18,7 +18,7 @@ public class TweenAlphaFlip : MonoBehaviour
 	
 	private bool _up = true;
 	
-	private Vector3 _one = Vector3.one;
+	private Vector3 _scale = Vector3.one;
 	
 	void Awake ()
 	{
@@ -32,7 +32,7 @@ public class TweenAlphaFlip : MonoBehaviour
 		}
 		
 		// Keeps the sprite's own scale so flipping negates only its x.
-		_one = _sprite.scale;
+		_scale = _sprite.scale;
 		
 		if(_animator != null)
 		{
@@ -89,8 +89,8 @@ public class TweenAlphaFlip : MonoBehaviour
 		
 		if(frame.triggerEvent)
 		{
-			_one.x *= -1f;
-			_sprite.scale = _one;
+			_scale.x *= -1f;
+			_sprite.scale = _scale;
 		}
 	}
 }
