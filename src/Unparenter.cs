@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Unparenter : MonoBehaviour 
 {
-	private UnparentOnDestroy _toDestroy;
+	private UnparentOnDestroy _unparented;
 
 	private void Start()
 	{
@@ -11,7 +11,7 @@ public class Unparenter : MonoBehaviour
 
 	public void Assign(UnparentOnDestroy unparented)
 	{
-		_toDestroy = unparented;
+		_unparented = unparented;
 	}
 
 	/// <summary>
@@ -19,7 +19,7 @@ public class Unparenter : MonoBehaviour
 	/// </summary>
 	private void OnDespawned()
 	{
-		if (_toDestroy != null) { _toDestroy.Unparent(); }
+		if (_unparented != null) { _unparented.Unparent(); }
 	}
 
 }
