@@ -61,7 +61,7 @@ public class ActiveIngredientCounter : MonoBehaviour
 
 	public void Refresh()
 	{
-		int i = 0;
+		int count = 0;
 		switch(type)
 		{
 		// Crust always reads full; it has no active-crust field to check.
@@ -105,30 +105,30 @@ public class ActiveIngredientCounter : MonoBehaviour
 			{
 				if(GameManager.ActiveMeats[j] != 0)
 				{
-					i++;
+					count++;
 				}
 			}
-			label.text = i + " / 3";
+			label.text = count + " / 3";
 			break;
 		case TYPE.veggie:
 			for(int j = 0; j < GameManager.ActiveVeggies.Length; j++)
 			{
 				if(GameManager.ActiveVeggies[j] != 0)
 				{
-					i++;
+					count++;
 				}
 			}
-			label.text = i + " / 3";
+			label.text = count + " / 3";
 			break;
 		case TYPE.questionable:
 			for(int j = 0; j < GameManager.ActiveQuestionables.Length; j++)
 			{
 				if(GameManager.ActiveQuestionables[j] != 0)
 				{
-					i++;
+					count++;
 				}
 			}
-			label.text = i + " / 4";
+			label.text = count + " / 4";
 			break;
 		}
 	}
