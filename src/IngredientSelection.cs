@@ -36,7 +36,7 @@ public class IngredientSelection : MonoBehaviour
     private int bonusType;
     private UISprite[] _borderSprites;
     private Color _defaultBorderColor;
-    private int _state;
+    private int _colorCycleStep;
     private float _elapsed;
     public bool isPremium;
 
@@ -341,14 +341,14 @@ public class IngredientSelection : MonoBehaviour
         // colour, each step lasting colorCycleTime seconds. With 0.1 the whole loop takes 0.6 s.
         // The lerp factor may pass 1 for one frame, which Color.Lerp clamps.
         _elapsed += Time.deltaTime;
-        switch (_state)
+        switch (_colorCycleStep)
         {
             case 0:
                 colorCycleSprite.color = Color.Lerp(_defaultCycleColor, colorCash.WithAlpha(colorCycleAlpha), _elapsed / colorCycleTime);
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    ++_state;
+                    ++_colorCycleStep;
                 }
                 break;
             case 1:
@@ -356,7 +356,7 @@ public class IngredientSelection : MonoBehaviour
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    ++_state;
+                    ++_colorCycleStep;
                 }
                 break;
             case 2:
@@ -364,7 +364,7 @@ public class IngredientSelection : MonoBehaviour
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    ++_state;
+                    ++_colorCycleStep;
                 }
                 break;
             case 3:
@@ -372,7 +372,7 @@ public class IngredientSelection : MonoBehaviour
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    ++_state;
+                    ++_colorCycleStep;
                 }
                 break;
             case 4:
@@ -380,7 +380,7 @@ public class IngredientSelection : MonoBehaviour
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    ++_state;
+                    ++_colorCycleStep;
                 }
                 break;
             case 5:
@@ -388,7 +388,7 @@ public class IngredientSelection : MonoBehaviour
                 if (_elapsed >= colorCycleTime)
                 {
                     _elapsed = 0f;
-                    _state = 0;
+                    _colorCycleStep = 0;
                     break;
                 }
                 break;
