@@ -15,16 +15,16 @@ public class LiftoffButton : Button
         // two is active.
         if (panelsToEnable.Length > 0)
         {
-            foreach (UIPanel component in panelsToEnable)
+            foreach (UIPanel panel in panelsToEnable)
             {
-                component.gameObject.SetActive(true);
+                panel.gameObject.SetActive(true);
             }
         }
         if (panelsToDisable.Length > 0)
         {
-            foreach (UIPanel component in panelsToDisable)
+            foreach (UIPanel panel in panelsToDisable)
             {
-                component.gameObject.SetActive(false);
+                panel.gameObject.SetActive(false);
             }
         }
         if (GameManager.QuickStartRef.gameObject.activeSelf)
