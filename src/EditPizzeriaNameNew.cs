@@ -187,9 +187,9 @@ public class EditPizzeriaNameNew : MonoBehaviour
         j++;
       }
     }
-    string str = alternateSet[Random.Range(0, alternateSet.Length)];
-    mottoLabel.text = "\"" + str.ToUpper() + "\"";
-    GameManager.ShopTagline = str;
+    string motto = alternateSet[Random.Range(0, alternateSet.Length)];
+    mottoLabel.text = "\"" + motto.ToUpper() + "\"";
+    GameManager.ShopTagline = motto;
     if(ads != null && ads.Length > 0)
     {
       foreach(PizzaAd ad in ads)
