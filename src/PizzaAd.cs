@@ -192,9 +192,9 @@ public class PizzaAd : MonoBehaviour
 				counterx ++;
 			}
 			
-			PizzaToppingViewer.Topping tt = allToppings[Random.Range(0, allToppings.Length)];
-			calloutSprite.spriteName = "Icon_" + tt.id.ToString();
-			calloutLabel.text = tt.name.ToUpper();
+			PizzaToppingViewer.Topping randomTopping = allToppings[Random.Range(0, allToppings.Length)];
+			calloutSprite.spriteName = "Icon_" + randomTopping.id.ToString();
+			calloutLabel.text = randomTopping.name.ToUpper();
 			
 		}
 		
