@@ -21,14 +21,14 @@ public UILabel pizzaIngredients;
         pizzeriaTagline.text = GameManager.ShopTagline;
         pizzaName.text = GameManager.PizzaName;
 
-        string ingredientsrt = string.Empty;
+        string ingredientsText = string.Empty;
         // The extra slot holds ActiveExtra. Toppings fill the array in catalog order, not in the
         // order they were chosen.
         string[] ingredients = new string[GameManager.ActiveMeats.Length
             + GameManager.ActiveVeggies.Length
             + GameManager.ActiveQuestionables.Length + 1]; //+1 for extra
 
-        string cheesert = string.Empty;
+        string cheese = string.Empty;
         string sauce = string.Empty;
         string crust = string.Empty;
 
@@ -96,7 +96,7 @@ public UILabel pizzaIngredients;
 		        _count++;
 		    }
             if (!_addedFlag && GameManager.ActiveCheese > 0 && GameManager.ActiveCheese == t.toppingID) {
-                cheesert = t.toppingName;
+                cheese = t.toppingName;
                 _hasCheese = true;
                 _addedFlag = true;
             }
@@ -119,7 +119,7 @@ public UILabel pizzaIngredients;
 
         //null case
 		if (!_hasIngreds && !_hasSauce &&!_hasCheese) {
-            ingredientsrt = string.Empty 
+            ingredientsText = string.Empty 
                 + crust.FirstCharToUpper() + ". "
                 + "Just " + crust.ToLower() + ". "
                 + "Can we even still call this pizza?";
@@ -127,15 +127,15 @@ public UILabel pizzaIngredients;
 
         //Cheese
 		else if (!_hasIngreds && !_hasSauce && _hasCheese) {
-            ingredientsrt = string.Empty
+            ingredientsText = string.Empty
                 + crust.FirstCharToUpper() + " covered in "
-                + cheesert.ToLower() + ". " 
+                + cheese.ToLower() + ". " 
                 + "More cheesy bread than pizza.";
 		}
 
         //Sauce
 		else if (!_hasIngreds && _hasSauce && !_hasCheese) {
-			ingredientsrt = string.Empty
+			ingredientsText = string.Empty
 				+ sauce.FirstCharToUpper() + " on "
 				+ crust.ToLower() + ". "
                 + "For those who don't like to choose: choose nothing!";
@@ -143,8 +143,8 @@ public UILabel pizzaIngredients;
 
         //Cheese + Sauce
 		else if (!_hasIngreds && _hasSauce && _hasCheese) {
-			ingredientsrt = string.Empty
-				+ cheesert.FirstCharToUpper() + " over "
+			ingredientsText = string.Empty
+				+ cheese.FirstCharToUpper() + " over "
 				+ sauce.ToLower() + " on "
 				+ crust.ToLower();
 		}
@@ -173,52 +173,52 @@ public UILabel pizzaIngredients;
 			// example, 2 toppings plus cheese give "A, b and cheese".
 			if (_actualIngreds.Length == 1) {
 				if (_hasCheese) {
-					ingredientsrt = string.Empty + _actualIngreds[0] + " and "
-						+ cheesert.ToLower() + " ";
+					ingredientsText = string.Empty + _actualIngreds[0] + " and "
+						+ cheese.ToLower() + " ";
 				}
 				else {
-					ingredientsrt = string.Empty + _actualIngreds[0] + " ";
+					ingredientsText = string.Empty + _actualIngreds[0] + " ";
                 }
 			}
 			else if (_actualIngreds.Length == 2) {
 				if (_hasCheese) {
-					ingredientsrt = string.Empty + _actualIngreds[0] + ", " + _actualIngreds[1] + " and "
-						+ cheesert.ToLower() + " ";
+					ingredientsText = string.Empty + _actualIngreds[0] + ", " + _actualIngreds[1] + " and "
+						+ cheese.ToLower() + " ";
 				}
 				else {
-					ingredientsrt = string.Empty + _actualIngreds[0] + " and " + _actualIngreds[1] + " ";
+					ingredientsText = string.Empty + _actualIngreds[0] + " and " + _actualIngreds[1] + " ";
                 }
 			}
 			else if(_actualIngreds.Length > 2) {
-				ingredientsrt = string.Empty;
+				ingredientsText = string.Empty;
 				for (int i = 0; i < _actualIngreds.Length; i ++) {
 					if (i < _actualIngreds.Length - 2) {
-						ingredientsrt += _actualIngreds[i] + ", ";
+						ingredientsText += _actualIngreds[i] + ", ";
 					}
 					else if(i == _actualIngreds.Length - 2) {
 						if (_hasCheese)
-							ingredientsrt += _actualIngreds[i] + ", ";
+							ingredientsText += _actualIngreds[i] + ", ";
 						else {
-							ingredientsrt += _actualIngreds[i] + " and ";
+							ingredientsText += _actualIngreds[i] + " and ";
                         }
 					}
 					else {
 						if (_hasCheese)
-							ingredientsrt += _actualIngreds[i] + " and " + cheesert.ToLower() + " ";
+							ingredientsText += _actualIngreds[i] + " and " + cheese.ToLower() + " ";
 						else {
-                            ingredientsrt += _actualIngreds[i] + " ";
+                            ingredientsText += _actualIngreds[i] + " ";
                         }
 					}
 				}
 			}
 
             if (_hasSauce) {
-                ingredientsrt += "over " + sauce.ToLower() + " ";
+                ingredientsText += "over " + sauce.ToLower() + " ";
             }
 
-            ingredientsrt += "on our " +  crust.ToLower();
+            ingredientsText += "on our " +  crust.ToLower();
 		}
 
-		pizzaIngredients.text = ingredientsrt;
+		pizzaIngredients.text = ingredientsText;
 	}
 }
