@@ -43,30 +43,30 @@ int _defaultWidth;
 	/// shown.
 	/// </summary>
 	public void ShowIngredientInfo(int ingredientID, string spriteName, bool locked) {
-		PizzaToppingAttributes.Topping _t = null;
+		PizzaToppingAttributes.Topping topping = null;
 
 		for (int i = 0; i < GameManager.PizzaToppings.toppings.Length; i++) {
 			if (GameManager.PizzaToppings.toppings[i].toppingID == ingredientID) {
-				_t = GameManager.PizzaToppings.toppings[i];
+				topping = GameManager.PizzaToppings.toppings[i];
 				break;
 			}
 		}
 
-		if (_t == null) {
+		if (topping == null) {
 			for (int i = 0; i < GameManager.PremiumToppings.toppings.Length; i++) {
 				if (GameManager.PremiumToppings.toppings[i].toppingID == ingredientID) {
-					_t = GameManager.PremiumToppings.toppings[i];
+					topping = GameManager.PremiumToppings.toppings[i];
 					break;
 				}
 			}
 		}
 
-		if (_t == null) {
+		if (topping == null) {
 			return;
 		}
 		
 		nameLabel.enabled = true;
-		nameLabel.text = _t.toppingName;
+		nameLabel.text = topping.toppingName;
 
 		if (!locked) {
 			descriptionLabel.enabled = true;
@@ -75,11 +75,11 @@ int _defaultWidth;
 			lockIconLarge.enabled = false;
 			descriptionBG.enabled = true;
 			
-			descriptionLabel.text = _t.description;
+			descriptionLabel.text = topping.description;
 			ingredientIconLarge.spriteName = spriteName;
 			
 			bonusLabel.width = _defaultWidth;
-			switch (_t.bonusID) {
+			switch (topping.bonusID) {
 			case 501:
 				//Always default (NoBonus)
 				bonusLabel.enabled = false;
@@ -88,35 +88,35 @@ int _defaultWidth;
 			
 			case 502:
 				//Fuel Capacity
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% EXTRA FUEL";
+				bonusLabel.text = "+" + (topping.bonusAmount * 100f).ToString("G7") + "% EXTRA FUEL";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorFuel;
 				break;
 				
 			case 503:
 				//Delivery Bar Increase
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% DELIVERY BAR CAPACITY";
+				bonusLabel.text = "+" + (topping.bonusAmount * 100f).ToString("G7") + "% DELIVERY BAR CAPACITY";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorFuel;
 				break;
 				
 			case 504:
 				//Reduce Acceleration
-				bonusLabel.text = "BEGIN RUNS " + (_t.bonusAmount * 100f).ToString("G7") + "% SLOWER";
+				bonusLabel.text = "BEGIN RUNS " + (topping.bonusAmount * 100f).ToString("G7") + "% SLOWER";
 				bonusLabel.color = Color.white;
 				descriptionBG.color = writerRef.colorSpeed;
 				break;
 				
 			case 505:
 				//More Driver Protection
-				bonusLabel.text = "+" + (_t.bonusAmount).ToString("G7") + "s. DAMAGE PROTECTION AFTER HITS";
+				bonusLabel.text = "+" + (topping.bonusAmount).ToString("G7") + "s. DAMAGE PROTECTION AFTER HITS";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorProt;
 				break;
 				
 			case 506:
 				//Extra Cash
-				bonusLabel.text = "+" + (_t.bonusAmount * 100f).ToString("G7") + "% DELIVERY CASH EARNED";
+				bonusLabel.text = "+" + (topping.bonusAmount * 100f).ToString("G7") + "% DELIVERY CASH EARNED";
 				bonusLabel.color = _defaultBonusColor;
 				descriptionBG.color = writerRef.colorCash;
 				break;
