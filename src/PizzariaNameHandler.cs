@@ -99,18 +99,18 @@ public class PizzariaNameHandler : MonoBehaviour
             return;
         }
 
-        bool hasSpecialChar = false;
+        bool hasLetterOrDigit = false;
         // A name passes only if it holds at least one letter or digit, so "!!!" is rejected.
         foreach (char c in pizzaBoxLabel.text)
         {
             if (char.IsLetter(c) || char.IsNumber(c))
             {
-                hasSpecialChar = true;
+                hasLetterOrDigit = true;
                 break;
             }
         }
 
-        if (!hasSpecialChar)
+        if (!hasLetterOrDigit)
         {
             helperMessages[2].enabled = true;
             submitButton.gameObject.SetActive(false);
