@@ -59,13 +59,13 @@ public class PizzaToppingViewer : MonoBehaviour {
 	/// Sprite assets are expected to end in their four-digit id, so a name ending in the same id
 	/// means the layer already shows it and needs no reload.
 	/// </summary>
-	bool CheckAssignNew(UI2DSprite sprite, int slot) {
+	bool CheckAssignNew(UI2DSprite sprite, int id) {
 		if(sprite.sprite2D == null) {
 			return true;
 		}
 		string spstring = sprite.sprite2D.name;
 		// A sprite name shorter than four characters makes Substring throw.
-		if(spstring.Substring(spstring.Length - 4, 4) == slot.ToString()) {
+		if(spstring.Substring(spstring.Length - 4, 4) == id.ToString()) {
 			//no change
 			return false;
 		}
@@ -278,18 +278,18 @@ public class PizzaToppingViewer : MonoBehaviour {
 		}
 		//check for changes
 		if(toppingChange) {
-			// different is true when every id matches; an unchanged pizza skips the animation
+			// unchanged is true when every id matches; an unchanged pizza skips the animation
 			// entirely.
 			if(_savedToppings != null && _equippedToppings.Length == _savedToppings.Length) {
-				bool different = true;
+				bool unchanged = true;
 				for(int i = 0; i < _equippedToppings.Length; i++) {
 					if(_equippedToppings[i] != _savedToppings[i]) {
 						//different
-						different = false;
+						unchanged = false;
 						break;
 					}
 				}
-				if(different) {//they are the same
+				if(unchanged) {//they are the same
 					_savedToppings = _equippedToppings;
 					return;
 				}
