@@ -10,7 +10,7 @@ public class ShareManager : MonoBehaviour
 {
 	public UISprite shareOnlyBG;
     public GameObject[] ads;
-    int num = -1;
+    int adIndex = -1;
     public UIPanel panelRef;
 
     void Start()
@@ -18,21 +18,21 @@ public class ShareManager : MonoBehaviour
         // The saved index is used as it stands; it must still fall inside the ads array.
         if (PlayerPrefs.HasKey("Share"))
         {
-            num = PlayerPrefs.GetInt("Share");
-            ads[num].SetActive(true);
+            adIndex = PlayerPrefs.GetInt("Share");
+            ads[adIndex].SetActive(true);
         }
         else
         {
-            num = Random.Range(0, ads.Length);
+            adIndex = Random.Range(0, ads.Length);
             SetAndSave();
         }
     }
 
     void SetAndSave()
     {
-        ads[num].SetActive(true);
+        ads[adIndex].SetActive(true);
         panelRef.Refresh();
-        PlayerPrefs.SetInt("Share", num);
+        PlayerPrefs.SetInt("Share", adIndex);
         PlayerPrefs.Save();
     }
 
@@ -49,30 +49,30 @@ public class ShareManager : MonoBehaviour
 	void OnClick()
 	{
         GameManager.PlaySound("MenuClick");
-        foreach (GameObject obj in ads)
+        foreach (GameObject ad in ads)
         {
-            obj.SetActive(false);
+            ad.SetActive(false);
         }
         
         // Picks a different card from the current one. At either end a single draw from the other
         // entries is enough; from the middle, draws repeat until one differs.
-        if (num == 0)
+        if (adIndex == 0)
         {
             // With only one ad this range is empty and returns 1, which wraps back to that ad.
-            num = Random.Range(1, ads.Length) % ads.Length;
+            adIndex = Random.Range(1, ads.Length) % ads.Length;
         }
-        else if (num == ads.Length - 1)
+        else if (adIndex == ads.Length - 1)
         {
-            num = Random.Range(0, ads.Length - 1);
+            adIndex = Random.Range(0, ads.Length - 1);
         }
         else
         {
-            int temp = num;
+            int previousIndex = adIndex;
             do
             {
-                num = Random.Range(0, ads.Length);
+                adIndex = Random.Range(0, ads.Length);
             }
-            while (num == temp);
+            while (adIndex == previousIndex);
         }
         SetAndSave();
 	}
