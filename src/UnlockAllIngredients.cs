@@ -35,13 +35,13 @@ public class UnlockAllIngredients : MonoBehaviour
 		if(!allUnlocked)
 		{
 			// Ingredient ids run upward from 3001, one for each IngredientUnlock slot.
-			int index = 3000;
+			int ingredientID = 3000;
 			
 			for(int i = 0; i < GameManager.IngredientUnlock.Length; i++)
 			{
-				index++;
+				ingredientID++;
 				// Saves each ingredient unlocked, one id per slot.
-				GameManager.SaveNewIngredient(index, false);
+				GameManager.SaveNewIngredient(ingredientID, false);
 			}
 			
 			allUnlocked = true;
