@@ -340,26 +340,26 @@ public class UpgradeSlot : MonoBehaviour
     /// </summary>
     public bool DecideToCenter(Transform t)
     {        
-        UIPanel ps = t.parent.transform.GetComponent<UIPanel>();
-        if (ps == null)
+        UIPanel panel = t.parent.transform.GetComponent<UIPanel>();
+        if (panel == null)
             return false;
 
-        UIWidget uiW = t.GetComponent<UIWidget>();
-        if (uiW == null)
+        UIWidget widget = t.GetComponent<UIWidget>();
+        if (widget == null)
             return false;
 
-        Vector4 clip = ps.finalClipRegion;
-        Bounds b = NGUIMath.CalculateRelativeWidgetBounds(ps.transform, t);
+        Vector4 clip = panel.finalClipRegion;
+        Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(panel.transform, t);
         float hx = (clip.z == 0f) ? Screen.width : clip.z * 0.5f;
         float hy = (clip.w == 0f) ? Screen.height : clip.w * 0.5f;               
 
         // The vertical extent hy is worked out but never tested.
-        if (b.min.x < (clip.x - hx))
+        if (bounds.min.x < (clip.x - hx))
             return true;
-        if (b.max.x > (clip.x + hx))
+        if (bounds.max.x > (clip.x + hx))
             return true;
 
-        UIScrollView sv = ps.GetComponent<UIScrollView>();
+        UIScrollView sv = panel.GetComponent<UIScrollView>();
         if (sv != null)
         {
             // Resets the scroll view when the widget is already in view.
