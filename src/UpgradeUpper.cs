@@ -203,7 +203,7 @@ public class UpgradeUpper : MonoBehaviour
 
     private void Equip()
     {
-        UpgradeChoiceNoWarp extra = null;
+        UpgradeChoiceNoWarp noWarpChoice = null;
         switch (type)
         {
             case TYPE.active:
@@ -233,7 +233,7 @@ public class UpgradeUpper : MonoBehaviour
                 if (_choice.id < 9000)
                 {
                     GameManager.SectorSkipActive = 0;
-                    extra = centerOnChildRef.GetComponentInChildren<UpgradeChoiceNoWarp>();
+                    noWarpChoice = centerOnChildRef.GetComponentInChildren<UpgradeChoiceNoWarp>();
                 }
                 else
                     GameManager.SectorSkipActive = _choice.id - 9005;
@@ -275,8 +275,8 @@ public class UpgradeUpper : MonoBehaviour
             }
         }
 
-        if (extra != null)
-            extra.OnClick();
+        if (noWarpChoice != null)
+            noWarpChoice.OnClick();
     }
 
     public void MakeOtherChoicesDeselected(UpgradeChoice toIgnore)
