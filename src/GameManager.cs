@@ -837,11 +837,11 @@ public class GameManager : Singleton<GameManager> {
 
     private void CheckAudioSettings()
     {
-        int musicOn = PlayerPrefs.GetInt("music");
-        int sfxOn = PlayerPrefs.GetInt("sfx");
+        int musicMuted = PlayerPrefs.GetInt("music");
+        int sfxMuted = PlayerPrefs.GetInt("sfx");
 
-        // In the stored setting, 1 means muted, not on. The same holds for music below.
-        if (sfxOn == 1) //mute all sound effects
+        // In the stored setting, 1 means muted. The same holds for music below.
+        if (sfxMuted == 1) //mute all sound effects
         {
             MasterAudio.MuteBus("sfx");
             MasterAudio.MuteBus("UI");
@@ -856,7 +856,7 @@ public class GameManager : Singleton<GameManager> {
             MasterAudio.UnmuteBus("destroy");
         }
 
-        if (musicOn == 1) //mute music
+        if (musicMuted == 1) //mute music
         {
             MasterAudio.PlaylistsMuted = true; //mute playlists
         }
