@@ -54,17 +54,17 @@ public class GameOverManager : MonoBehaviour
   {
     // Tween targets are derived from the float panels' layout positions, so they are read at
     // Start, before Update hides those panels.
-    float y = bottomFloatPanel.transform.localPosition.y;
-    float y2 = topFloatPanel.transform.localPosition.y;
+    float bottomPanelY = bottomFloatPanel.transform.localPosition.y;
+    float topPanelY = topFloatPanel.transform.localPosition.y;
     veryBottomBG.height = lowerBottomFloatPane.height;
     foreach(TweenPosition t in bottomTweens)
     {
-      t.to = new Vector3(t.to.x, y - bottomOffset, t.to.z);
+      t.to = new Vector3(t.to.x, bottomPanelY - bottomOffset, t.to.z);
     }
     foreach(TweenPosition t in topTweens)
     {
       // Top target is offset from its own start, e.g. from.y 10, panel y 200, offset 0 gives 210.
-      t.to = new Vector3(t.to.x, t.from.y + y2 + topOffset, t.to.z);
+      t.to = new Vector3(t.to.x, t.from.y + topPanelY + topOffset, t.to.z);
     }
   }
 
