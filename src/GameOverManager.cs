@@ -214,17 +214,17 @@ public class GameOverManager : MonoBehaviour
     // reached and its cost fits the money.
     foreach(Upgrades upgrade in upgrades)
     {
-      bool dependencyOwned = false;
+      bool alreadyOwned = false;
 
       foreach(int k in GameManager.AbilityUnlock)
       {
         if(k == upgrade.id)
         {
-          dependencyOwned = true;
+          alreadyOwned = true;
           break;
         }
       }
-      if(dependencyOwned)
+      if(alreadyOwned)
         continue;
 
       if(upgrade.dependency > -1)
